@@ -1,0 +1,46 @@
+/*
+ * Rewarded video panel: when ironSource reports a rewarded video ready, the click shows it,
+ * credits 2000 cash and hides the panel.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class VideoAd : MonoBehaviour
+{
+	[SerializeField] private Text m_Cash;
+
+	private void OnEnable()
+	{       
+	}
+
+	private void OnDisable()
+	{
+	}
+
+	public void OnMoneyPackClick()
+	{
+	}
+
+	public void RateUs()
+	{
+	}
+
+	public void OnWatchVidoClick()
+	{
+		if (IronSource.Agent.isRewardedVideoAvailable ()) {
+			IronSource.Agent.showRewardedVideo ();
+			// The reward is granted in the same call that starts the ad, without waiting for the
+			// ad to end.
+			OnVideoAdFinished(2000, RewardedVideoType.Money);
+		}
+	}
+
+	private void OnVideoAdFinished(int cash, RewardedVideoType rewardedVideoType)
+	{
+		if (rewardedVideoType == RewardedVideoType.Money) {
+			gameObject.SetActive (false);
+			UIManager.Instance.RecieveCash (cash);
+		}
+	}
+}

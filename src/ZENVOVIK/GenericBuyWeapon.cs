@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ZENVOVIK
+{
+	public class GenericBuyWeapon : GenericMission
+	{
+
+	
+
+	}
+}

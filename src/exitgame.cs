@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class exitgame : MonoBehaviour {
+
+ public  Canvas exitCanvas;
+
+
+
+void Start ()
+  {
+        exitCanvas = exitCanvas.GetComponent<Canvas>();
+        exitCanvas.enabled =false;
+    }
+
+public void OnExitPressed()
+    {
+    }
+
+public void YesPressed()
+    {
+    }
+
+public void LikePressed()
+    {
+    }
+
+public void NoPressed()
+    {
+        Application.Quit();
+    }
+
+     
+
+}

@@ -26,7 +26,7 @@ public class GunShop : MonoBehaviour
 
     private void Update()
     {
-        if (m_GunOwner.GetAlive() && !m_AudioSource.isPlaying && m_GunOwner.AIState == PedestrianAI.State.GeneralPatrol)
+        if (m_GunOwner.GetAlive() && !m_AudioSource.isPlaying && m_GunOwner.AIState == Pedestrian.cAIState.peace)
         {
             if (m_CurrentAudioTimer >= m_RandomAudioTimer)
             {

@@ -19,7 +19,7 @@ namespace ZENVOVIK
 			if (MainManager.MAIN_MANAGER) {
 				if (MissionManager.MISSION_MANAGER) {
 					if (col.gameObject == MainManager.MAIN_MANAGER.mainCharacter.gameObject) {
-						if (MainManager.MAIN_MANAGER.mainCharacter.GetComponent <GenericControllable> ().controllableType == GenericControllable.cControllableType.human) {
+						if (MainManager.MAIN_MANAGER.mainCharacter.GetComponent <GenericControllable> ().controllableType == GenericControllable.cControllableType.pedestrian) {
 							MissionManager.MISSION_MANAGER.PlayGetMoneySoundSound ();
 							cashGiver.gameObject.SetActive (false);
 							int cash = 0;

@@ -34,7 +34,7 @@ namespace ZENVOVIK
 		{
 			switch (ownState) {
 			case cOwnState.driving:
-				if (MainManager.MAIN_MANAGER.mainCharacter.controllableType != GenericControllable.cControllableType.humanGround) {
+				if (MainManager.MAIN_MANAGER.mainCharacter.controllableType != GenericControllable.cControllableType.pedestrian) {
 					bool goodVehicle = false;
 					if(weCanUseACar && MainManager.MAIN_MANAGER.mainCharacter.controllableType==GenericControllable.cControllableType.car)
 					{goodVehicle=true;}

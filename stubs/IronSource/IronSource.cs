@@ -1,0 +1,78 @@
+// Stand-in for the IronSource ads SDK (IronSource.Agent). No ad network is reachable here:
+// init, load and show only record and log what was asked (Calls and the counters below, for the
+// host to read), and an ad is available only when the environment variable
+// IRONSOURCE_ADS_AVAILABLE is "1" or "true" (read at each call; off by default).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class IronSource
+{
+    /// <summary>Name of the environment variable that makes ads available ("1" or "true").</summary>
+    public const string AdsAvailableVariable = "IRONSOURCE_ADS_AVAILABLE";
+
+    private static readonly IronSource s_Agent = new IronSource();
+
+    public static IronSource Agent
+    {
+        get { return s_Agent; }
+    }
+
+    /// <summary>Every call made, in order: "init:KEY", "loadInterstitial", "showInterstitial", "showRewardedVideo".</summary>
+    public static readonly List<string> Calls = new List<string>();
+    public static string AppKey;
+    public static int InitCount;
+    public static int LoadInterstitialCount;
+    public static int ShowInterstitialCount;
+    public static int ShowRewardedVideoCount;
+
+    public static bool AdsAvailable
+    {
+        get
+        {
+            string value = Environment.GetEnvironmentVariable(AdsAvailableVariable);
+            return value != null && (value.Trim() == "1" || value.Trim().Equals("true", StringComparison.OrdinalIgnoreCase));
+        }
+    }
+
+    public void init(string appKey)
+    {
+        AppKey = appKey;
+        InitCount++;
+        Record("init:" + appKey);
+    }
+
+    public void loadInterstitial()
+    {
+        LoadInterstitialCount++;
+        Record("loadInterstitial");
+    }
+
+    public bool isInterstitialReady()
+    {
+        return AdsAvailable;
+    }
+
+    public void showInterstitial()
+    {
+        ShowInterstitialCount++;
+        Record("showInterstitial");
+    }
+
+    public bool isRewardedVideoAvailable()
+    {
+        return AdsAvailable;
+    }
+
+    public void showRewardedVideo()
+    {
+        ShowRewardedVideoCount++;
+        Record("showRewardedVideo");
+    }
+
+    private static void Record(string call)
+    {
+        Calls.Add(call);
+        Debug.Log("IronSource: " + call);
+    }
+}

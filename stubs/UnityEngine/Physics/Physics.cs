@@ -1,0 +1,102 @@
+// Stand-in for the Unity engine: Physics queries (Raycast, RaycastAll, OverlapSphere) against the enabled colliders of active objects, RaycastHit and Collision.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+
+	public struct RaycastHit
+	{
+		Collider m_Collider;
+		Vector3 m_Point, m_Normal;
+		float m_Distance;
+
+		internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+		{
+			m_Collider = collider; m_Point = point; m_Normal = normal; m_Distance = distance;
+		}
+
+		public Collider collider { get { return m_Collider; } }
+		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
+		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
+		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
+		public float distance { get { return m_Distance; } set { m_Distance = value; } }
+	}
+
+	/// <summary>What OnCollisionEnter/Stay receive. A host builds one from the other collider.</summary>
+	public class Collision
+	{
+		readonly Collider m_Collider;
+		readonly Vector3 m_RelativeVelocity;
+
+		public Collision(Collider other) : this(other, Vector3.zero) { }
+		public Collision(Collider other, Vector3 relativeVelocity) { m_Collider = other; m_RelativeVelocity = relativeVelocity; }
+
+		public Collider collider { get { return m_Collider; } }
+		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
+		/// <summary>The body's object when the collider has a Rigidbody, else the collider's, as in the engine.</summary>
+		public GameObject gameObject { get { Rigidbody r = rigidbody; return r != null ? r.gameObject : m_Collider != null ? m_Collider.gameObject : null; } }
+		public Transform transform { get { GameObject g = gameObject; return g != null ? g.transform : null; } }
+		public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
+	}
+
+	public static class Physics
+	{
+		public const int IgnoreRaycastLayer = 1 << 2;
+		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+		public const int AllLayers = ~0;
+
+		static Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
+		public static Vector3 gravity { get { return s_Gravity; } set { s_Gravity = value; } }
+
+		static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction triggers)
+		{
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			{
+				if (!c.enabled || c.gameObject == null || !c.gameObject.activeInHierarchy) continue;
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (c.isTrigger && triggers == QueryTriggerInteraction.Ignore) continue;
+				yield return c;
+			}
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+		{
+			return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+		{
+			return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
+		}
+
+		/// <summary>The nearest hit along the ray.</summary>
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+		{
+			hitInfo = new RaycastHit();
+			bool found = false;
+			foreach (RaycastHit h in RaycastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction))
+				if (!found || h.distance < hitInfo.distance) { hitInfo = h; found = true; }
+			return found;
+		}
+
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			if (direction.sqrMagnitude < 1e-12f) return hits.ToArray();
+			Vector3 dir = direction.normalized;
+			foreach (Collider c in Candidates(layerMask, queryTriggerInteraction))
+				if (c.RaycastShape(origin, dir, maxDistance, out float distance, out Vector3 normal))
+					hits.Add(new RaycastHit(c, origin + dir * distance, normal, distance));
+			return hits.ToArray();
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius)
+		{
+			List<Collider> found = new List<Collider>();
+			foreach (Collider c in Candidates(AllLayers, QueryTriggerInteraction.UseGlobal))
+				if (c.OverlapsSphere(position, radius)) found.Add(c);
+			return found.ToArray();
+		}
+	}
+}

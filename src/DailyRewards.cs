@@ -30,5 +30,6 @@ public void okayPressed()
 }
 
 void  Start (){
+    rewardCanvas = GetComponent<Canvas>();
 }
 }

@@ -8,11 +8,12 @@ public class IAPScreen : MonoBehaviour
 
     private void OnEnable()
     {
-      
+        StreamVideo.OnVideoFinished += OnVideoAdFinished;
     }
 
     private void OnDisable()
     {
+        StreamVideo.OnVideoFinished -= OnVideoAdFinished;
     }
 
     public void On1000CashClick()
@@ -40,6 +41,11 @@ public class IAPScreen : MonoBehaviour
         }
         else if(StreamVideo.Instance.adType == AdType.IronSource)
         {
+            if (IronSource.Agent.isRewardedVideoAvailable())
+            {
+                IronSource.Agent.showRewardedVideo();
+                OnVideoAdFinished(1000, RewardedVideoType.CashPurchase);
+            }
         }
     }
 

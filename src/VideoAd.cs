@@ -20,6 +20,7 @@ public class VideoAd : MonoBehaviour
 
 	public void OnMoneyPackClick()
 	{
+		UIManager.Instance.ToggleScreen(ScreenType.InApp, true);
 	}
 
 	public void RateUs()

@@ -14,6 +14,7 @@ void Start ()
 
 public void OnExitPressed()
     {
+        exitCanvas.enabled = true;
     }
 
 public void YesPressed()

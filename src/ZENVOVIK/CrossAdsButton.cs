@@ -82,6 +82,7 @@ namespace ZENVOVIK
 
         public void OnClick()
         {
+            Application.OpenURL(targetUrl);
         }
     }
 }

@@ -118,6 +118,7 @@ namespace Example
 
 			BloodController blood = Ui<BloodController>("Blood", canvas);
 			blood.gameObject.AddComponent<CanvasGroup>();
+			Set(blood, "m_AlphaSpeed", 4f);
 			blood.gameObject.SetActive(false);
 			Set(UI, "m_BloodController", blood);
 
@@ -361,7 +362,7 @@ namespace Example
 			Weapon("Bazooka", weapons.transform, WeaponType.Bazooka, 3000, 100f, 60f);
 			Weapons.weaponsPrefab = weapons;
 
-			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider));
+			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider), typeof(Rigidbody));
 			fist.GetComponent<Collider>().isTrigger = true;
 			fist.AddComponent<PedestrianKiller>();
 			Weapons.ManualWeaponPrefab = fist;
@@ -371,9 +372,11 @@ namespace Example
 			Weapons.genericBullet = bullet;
 			Weapons.shootLightPrefab = Go("ShootLight", Prefabs, typeof(Light));
 
-			GameObject missile = Go("BazookaMissile", Prefabs, typeof(Rigidbody), typeof(SphereCollider));
+			GameObject missile = Go("BazookaMissile", Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(TrailRenderer));
 			Weapons.bazookaMissile = missile.AddComponent<BazookaMissile>();
 			Set(Weapons.bazookaMissile, "m_Explosion", Go("Explosion", Prefabs).transform);
+			Set(Weapons.bazookaMissile, "m_DestroyTime", 3f);
+			Set(Weapons.bazookaMissile, "m_ExplosionRadius", 5f);
 		}
 
 		GenericWeapon Weapon(string name, Transform parent, WeaponType type, int price, float damage, float accuracy)
@@ -397,7 +400,7 @@ namespace Example
 		Pedestrian PedestrianPrefab(string name, bool ai)
 		{
 			string bone = ai ? "" : "mixamorig:";
-			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent));
+			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent), typeof(AudioSource));
 			root.tag = ai ? "Untagged" : "Player";
 			root.AddComponent<SmoothMouseLook>();
 			Transform pedBase = Go("PedBase", root.transform, typeof(Animator)).transform;
@@ -407,7 +410,7 @@ namespace Example
 			Transform spine2 = Go(bone + "Spine2", spine1).transform;
 			Go(bone + "LeftHand", spine2);
 			Go(bone + "RightHand", spine2);
-			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider));
+			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider), typeof(Rigidbody));
 			leg.GetComponent<Collider>().isTrigger = true;
 			leg.AddComponent<PedestrianKiller>().damage = ai ? 75f : 10f;
 			Go("Weapons", spine2);
@@ -440,7 +443,9 @@ namespace Example
 			Set(pedestrian, "m_Blood", Go("BloodDrop", Prefabs).transform);
 			GameObject bat = Go("BaseBallBat", spine2, typeof(BoxCollider));
 			bat.GetComponent<Collider>().isTrigger = true;
-			bat.AddComponent<PedestrianKiller>().handWeapon = true;
+			PedestrianKiller batKiller = bat.AddComponent<PedestrianKiller>();
+			batKiller.handWeapon = true;
+			batKiller.speed = 2f;
 			Set(pedestrian, "m_BaseBallBat", bat);
 			pedestrian.visualType = Pedestrian.cVisualType.male;
 			return pedestrian;

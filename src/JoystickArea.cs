@@ -32,7 +32,7 @@ public class JoystickArea : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
     private void Awake()
     {
-        m_originalPosition = m_JoystickCanvas.transform.position;
+        m_originalPosition = m_JoystickBG.position;
     }
 
     public void OnPointerDown(PointerEventData data)

@@ -265,6 +265,9 @@ namespace Example
 		void CreateManagers()
 		{
 			GameObject main = Go("MainManager");
+			// CrimeRate spawns police at the children of its object's first child, beyond minDistToSpawn (100) from the player.
+			Transform policeSpawns = Go("PoliceSpawnPoints", main.transform).transform;
+			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(80f * (i % 2 == 0 ? 1 : -1), 0f, 80f * (i < 2 ? 1 : -1));
 			Health = main.AddComponent<Health>();
 			Health.MealChartPanel = Panel("MealChartPanel", UI.transform);
 			Health.videoAdPanel = Panel("VideoAdPanel", UI.transform);
@@ -308,8 +311,11 @@ namespace Example
 			Set(SoundA, "CarHitAudioClip", Clips("CarHit", 2));
 
 			Crime = main.AddComponent<CrimeRate>();
-			Transform policeSpawns = Go("PoliceSpawnPoints").transform;
-			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(60f * (i % 2 == 0 ? 1 : -1), 0f, 60f * (i < 2 ? 1 : -1));
+			// Crime in parts per thousand of 10000: 1000 cash shows one star and calls one police car.
+			Set(Crime, "maxCrime", 10000);
+			Set(Crime, "minCrime", 100);
+			Set(Crime, "crimeRatio", new[] { 100, 250, 500, 750, 1000 });
+			Set(Crime, "playerLostDistance", 300f);
 			Set(Crime, "policeCarPrefab", PoliceCarPrefab());
 			Set(UI, "crimeRate", Crime);
 
@@ -361,7 +367,7 @@ namespace Example
 			Weapon("Bazooka", weapons.transform, WeaponType.Bazooka, 3000, 100f, 60f);
 			Weapons.weaponsPrefab = weapons;
 
-			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider));
+			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider), typeof(Rigidbody));
 			fist.GetComponent<Collider>().isTrigger = true;
 			fist.AddComponent<PedestrianKiller>();
 			Weapons.ManualWeaponPrefab = fist;
@@ -397,7 +403,7 @@ namespace Example
 		Pedestrian PedestrianPrefab(string name, bool ai)
 		{
 			string bone = ai ? "" : "mixamorig:";
-			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent));
+			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent), typeof(AudioSource));
 			root.tag = ai ? "Untagged" : "Player";
 			root.AddComponent<SmoothMouseLook>();
 			Transform pedBase = Go("PedBase", root.transform, typeof(Animator)).transform;
@@ -407,7 +413,7 @@ namespace Example
 			Transform spine2 = Go(bone + "Spine2", spine1).transform;
 			Go(bone + "LeftHand", spine2);
 			Go(bone + "RightHand", spine2);
-			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider));
+			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider), typeof(Rigidbody));
 			leg.GetComponent<Collider>().isTrigger = true;
 			leg.AddComponent<PedestrianKiller>().damage = ai ? 75f : 10f;
 			Go("Weapons", spine2);
@@ -422,6 +428,7 @@ namespace Example
 				Set(sound, clips, Clips(clips, 2));
 			Set(sound, "m_TriggerEnter", Clip("TriggerEnter"));
 			Set(sound, "m_TriggerExit", Clip("TriggerExit"));
+			Set(sound, "m_RandomAudioTime", 20f);
 
 			Pedestrian pedestrian = root.AddComponent<Pedestrian>();
 			pedestrian.weAreAI = ai;
@@ -437,6 +444,7 @@ namespace Example
 			pedestrian.AICanShoot = false;
 			Set(pedestrian, "m_InteractionRaycast", ray);
 			Set(pedestrian, "m_InteractionRaycastDistance", 3f);
+			Set(pedestrian, "m_LookRotationSpeed", 5f);
 			Set(pedestrian, "m_Blood", Go("BloodDrop", Prefabs).transform);
 			GameObject bat = Go("BaseBallBat", spine2, typeof(BoxCollider));
 			bat.GetComponent<Collider>().isTrigger = true;
@@ -446,17 +454,41 @@ namespace Example
 			return pedestrian;
 		}
 
+		/// <summary>A police car with what CarMotor and CrimeRate look up: the parked obstacle on child 0, the door,
+		/// the officer as child 2 (its agent and collider off until it leaves the car), its way out, and the siren flares.</summary>
 		GameObject PoliceCarPrefab()
 		{
-			GameObject car = Go("PoliceCar", Prefabs, typeof(NavMeshAgent), typeof(NavMeshObstacle), typeof(Rigidbody), typeof(BoxCollider));
+			GameObject car = Go("PoliceCar", Prefabs, typeof(NavMeshAgent), typeof(Rigidbody), typeof(BoxCollider));
 			car.tag = "PoliceCar";
-			Go("Body", car.transform);
-			Go("Door", car.transform);
-			GameObject officer = Go("Officer", car.transform, typeof(NavMeshAgent), typeof(Animator), typeof(Rigidbody), typeof(SphereCollider));
+			car.GetComponent<NavMeshAgent>().speed = 12f;
+			Go("Body", car.transform, typeof(NavMeshObstacle)).GetComponent<NavMeshObstacle>().enabled = false;
+			Transform door = Go("Door", car.transform).transform;
+			GameObject officer = Go("Officer", car.transform, typeof(NavMeshAgent), typeof(Animator), typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
 			officer.tag = "PoliceAI";
-			Go("Hips", officer.transform);
-			officer.AddComponent<EnemyController>();
-			car.AddComponent<CarMotor>();
+			officer.GetComponent<NavMeshAgent>().enabled = false;
+			officer.GetComponent<NavMeshAgent>().stoppingDistance = 8f;
+			officer.GetComponent<Collider>().enabled = false;
+			officer.GetComponent<Rigidbody>().isKinematic = true;
+			Go("Hips", officer.transform, typeof(Rigidbody)).GetComponent<Rigidbody>().isKinematic = true;
+			Animator animator = officer.GetComponent<Animator>();
+			animator.AddTransition("DrivingMode", 1, "OutLeft_Car");
+			Transform carOut = Go("CarOutPosition", car.transform).transform;
+			carOut.localPosition = new Vector3(-2.5f, 0f, 0f);
+			EnemyController enemy = officer.AddComponent<EnemyController>();
+			Set(enemy, "m_Animator", animator);
+			Set(enemy, "carOutPosition", carOut);
+			Set(enemy, "gunFireAudioSource", Sound("GunFire", officer.transform));
+			CarMotor motor = car.AddComponent<CarMotor>();
+			Set(motor, "carDoor", door);
+			motor.policeCarData.policeDistanceFromPlayer = 10f;
+			motor.policeCarData.carMinimumSpeed = 5f;
+			foreach (string side in new[] { "leftLight", "rightLight" })
+			{
+				LensFlareAnim flare = Get<LensFlareAnim>(motor, side);
+				flare.lensFlare = Make<LensFlare>(side, car.transform);
+				flare.lensFlareBrightness = 1f;
+				flare.fadeSpeed = 1f;
+			}
 			return car;
 		}
 

@@ -191,7 +191,7 @@ public class CarMotor : MonoBehaviour
 
     void OnCollisionEnter(Collision col)
     {
-        if (col.gameObject.tag == "VehicleArea" || col.gameObject.tag== "VehicleArea")
+        if (col.gameObject.tag == "Vehicle" || col.gameObject.tag== "VehicleArea")
         {
             if (Time.time > nextDelay)
             {

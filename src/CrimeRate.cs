@@ -259,6 +259,7 @@ public class CrimeRate : MonoBehaviour
         {
             currentCrime = 0;
             currentPoliceNum = 0;
+            diedPolice = 0;
             policeIn = false;
             UIManager.Instance.ShowCrime(0);
         }

@@ -56,6 +56,8 @@ namespace ZENVOVIK
                 switch (audioType)
                 {
                     case AudioType.FallFromBuilding:
+                        random = Random.Range(0, m_FallFromBuilding.Length);
+                        m_InteractionAudioSource.PlayOneShot(m_FallFromBuilding[random]);
                         break;
                     case AudioType.PlayerNearBy:
                         random = Random.Range(0, m_PlayerNearBy.Length);
@@ -74,6 +76,8 @@ namespace ZENVOVIK
                         m_InteractionAudioSource.PlayOneShot(m_AbusePedestrian[random]);
                         break;
                     case AudioType.ProvokePedestrian:
+                        random = Random.Range(0, m_ProvokePedestrian.Length);
+                        m_InteractionAudioSource.PlayOneShot(m_ProvokePedestrian[random]);
                         break;
                     case AudioType.TriggerEnter:
                         m_InteractionAudioSource.PlayOneShot(m_TriggerEnter);

@@ -36,6 +36,7 @@ namespace UnityEngine
 		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 		Dictionary<string, int> m_Ints = new Dictionary<string, int>();
 		Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+		Dictionary<string, string> m_IntTransitions = new Dictionary<string, string>();
 		Dictionary<AvatarIKGoal, Vector3> m_IKPositions = new Dictionary<AvatarIKGoal, Vector3>();
 		Dictionary<AvatarIKGoal, Quaternion> m_IKRotations = new Dictionary<AvatarIKGoal, Quaternion>();
 		Dictionary<AvatarIKGoal, float> m_IKPositionWeights = new Dictionary<AvatarIKGoal, float>();
@@ -71,7 +72,13 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { m_Floats[name] = value; }
 		public float GetFloat(string name) { return m_Floats.TryGetValue(name, out float v) ? v : 0f; }
-		public void SetInteger(string name, int value) { m_Ints[name] = value; }
+		public void SetInteger(string name, int value)
+		{
+			m_Ints[name] = value;
+			if (m_IntTransitions.TryGetValue(name + "=" + value, out string state)) Enter(state, float.NegativeInfinity);
+		}
+		/// <summary>For a host: a transition of the animator controller, into the state once the integer parameter is set to the value.</summary>
+		public void AddTransition(string parameter, int value, string stateName) { m_IntTransitions[parameter + "=" + value] = stateName; }
 		public int GetInteger(string name) { return m_Ints.TryGetValue(name, out int v) ? v : 0; }
 		public void SetBool(string name, bool value) { m_Bools[name] = value; }
 		public bool GetBool(string name) { return m_Bools.TryGetValue(name, out bool v) && v; }

@@ -36,14 +36,19 @@ namespace Example
 		public GameObject Player { get { return GameObject.Find("MainPedestrian"); } }
 		public Pedestrian PlayerPedestrian { get { return Pedestrian.MAIN_PEDESTRIAN; } }
 
-		/// <summary>Builds the scene with fresh engine state and a save folder of its own, then runs its first frame.</summary>
-		public static GameScene Build(string saveFolder)
+		/// <summary>Builds the scene with fresh engine state and a save folder of its own, then runs its first frame.
+		/// extraBuild, if given, adds objects to the scene as part of the same load (before any Awake).</summary>
+		public static GameScene Build(string saveFolder, System.Action<GameScene> extraBuild = null)
 		{
 			EngineHost.Reset();
 			System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
 			ConfigSaver.CONFIG_SAVER = null;
 			GameScene scene = new GameScene();
-			EngineHost.BuildScene(scene.Create);
+			EngineHost.BuildScene(() =>
+			{
+				scene.Create();
+				if (extraBuild != null) extraBuild(scene);
+			});
 			EngineHost.RunFrame();
 			return scene;
 		}

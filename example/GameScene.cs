@@ -270,6 +270,8 @@ namespace Example
 		void CreateManagers()
 		{
 			GameObject main = Go("MainManager");
+			// CrimeRate spawns the police at the children of its object's first child, farther than 100 from the player.
+			Transform policeSpawns = Go("PoliceSpawnPoints", main.transform).transform;
 			Health = main.AddComponent<Health>();
 			Health.MealChartPanel = Panel("MealChartPanel", UI.transform);
 			Health.videoAdPanel = Panel("VideoAdPanel", UI.transform);
@@ -313,8 +315,7 @@ namespace Example
 			Set(SoundA, "CarHitAudioClip", Clips("CarHit", 2));
 
 			Crime = main.AddComponent<CrimeRate>();
-			Transform policeSpawns = Go("PoliceSpawnPoints").transform;
-			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(60f * (i % 2 == 0 ? 1 : -1), 0f, 60f * (i < 2 ? 1 : -1));
+			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(100f * (i % 2 == 0 ? 1 : -1), 0f, 100f * (i < 2 ? 1 : -1));
 			Set(Crime, "policeCarPrefab", PoliceCarPrefab());
 			Set(UI, "crimeRate", Crime);
 
@@ -366,7 +367,7 @@ namespace Example
 			Weapon("Bazooka", weapons.transform, WeaponType.Bazooka, 3000, 100f, 60f);
 			Weapons.weaponsPrefab = weapons;
 
-			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider));
+			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider), typeof(Rigidbody));
 			fist.GetComponent<Collider>().isTrigger = true;
 			fist.AddComponent<PedestrianKiller>();
 			Weapons.ManualWeaponPrefab = fist;
@@ -402,7 +403,7 @@ namespace Example
 		Pedestrian PedestrianPrefab(string name, bool ai)
 		{
 			string bone = ai ? "" : "mixamorig:";
-			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent));
+			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent), typeof(AudioSource));
 			root.tag = ai ? "Untagged" : "Player";
 			root.AddComponent<SmoothMouseLook>();
 			Transform pedBase = Go("PedBase", root.transform, typeof(Animator)).transform;
@@ -412,7 +413,7 @@ namespace Example
 			Transform spine2 = Go(bone + "Spine2", spine1).transform;
 			Go(bone + "LeftHand", spine2);
 			Go(bone + "RightHand", spine2);
-			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider));
+			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider), typeof(Rigidbody));
 			leg.GetComponent<Collider>().isTrigger = true;
 			leg.AddComponent<PedestrianKiller>().damage = ai ? 75f : 10f;
 			Go("Weapons", spine2);

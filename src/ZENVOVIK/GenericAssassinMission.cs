@@ -87,6 +87,7 @@ namespace ZENVOVIK
 				for (int c = 0; c < crowdList.Count; c++) {
 					if (!crowdList [c].GetAlive ()) {
 						Fail ();
+						return;
 					}
 				}
 				for (int e = 0; e < enemyList.Count; e++) {

@@ -61,7 +61,6 @@ namespace ZENVOVIK
 						if (weCanUseAnHelicopter) {
 							UIManager.Instance.Mission.ShowMissionInformation ("This is not a helicopted");
 						}
-						counterDriving += Time.deltaTime;
 					}
 				} else {
 					if (counterDriving > 1) {

@@ -112,10 +112,11 @@ public class Health : MonoBehaviour
 
                 if (Pedestrian.MAIN_PEDESTRIAN != null)
                 {
-                    // Rates are per second: running forward, or any backward or sideways input,
-                    // costs 2; walking forward costs 1; standing still with a lastRealVehicle set
-                    // costs 0.5, otherwise 0.4. Running for 10 seconds costs 20 of the 100.
-                    if(((Pedestrian.MAIN_PEDESTRIAN.actionRun && Pedestrian.MAIN_PEDESTRIAN.actionForward) || Pedestrian.MAIN_PEDESTRIAN.actionBackward || Pedestrian.MAIN_PEDESTRIAN.actionLeft || Pedestrian.MAIN_PEDESTRIAN.actionRight))
+                    // Rates are per second: running (actionRun with any of the four directions)
+                    // costs 2; walking in any direction costs 1; standing still with a
+                    // lastRealVehicle set costs 0.5, otherwise 0.4. Running for 10 seconds costs
+                    // 20 of the 100.
+                    if(Pedestrian.MAIN_PEDESTRIAN.actionRun && (Pedestrian.MAIN_PEDESTRIAN.actionForward || Pedestrian.MAIN_PEDESTRIAN.actionBackward || Pedestrian.MAIN_PEDESTRIAN.actionLeft || Pedestrian.MAIN_PEDESTRIAN.actionRight))
                     {
                         HealthDownRate = 2f;
                     }

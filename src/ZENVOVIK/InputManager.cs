@@ -665,6 +665,11 @@ public void GoToDanceBar()
     }
     else if(StreamVideo.Instance.adType == AdType.IronSource)
     {
+        if (IronSource.Agent.isRewardedVideoAvailable())
+        {
+            IronSource.Agent.showRewardedVideo();
+            OnVideoAdFinished(0, RewardedVideoType.DanceBar);
+        }
     }
 }
 

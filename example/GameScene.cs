@@ -112,6 +112,7 @@ namespace Example
 			Set(UI.carhealth, "healthSlider", Ui<Slider>("CarHealthSlider", UI.carhealth.transform));
 			Set(UI.carhealth, "healthCanvas", UI.carhealth.gameObject);
 			Set(UI, "staminaBar", Ui<Slider>("StaminaBar", gameUI.transform));
+			Get<Slider>(UI, "staminaBar").maxValue = 100f;
 			Transform crimeBar = Go("CrimeBar", gameUI.transform, typeof(RectTransform)).transform;
 			for (int i = 0; i < 5; i++) Panel("Star" + i, crimeBar);
 			Set(UI, "crimeBar", crimeBar);
@@ -158,9 +159,11 @@ namespace Example
 			Set(GunStore, "m_NotEnoughCash", Panel("NotEnoughCash", store));
 			Set(GunStore, "m_NotEnoughCashAudio", Clip("NotEnoughCash"));
 			Set(GunStore, "m_CashText", Label("CashText", store));
-			GameObject success = Panel("GunPurchaseSuccess", store);
+			WeaponUI success = WeaponRow("GunPurchaseSuccess", store);
+			success.gameObject.SetActive(false);
 			Set(GunStore, "m_GunGodsRay", Panel("GunGodsRay", success.transform, true).transform);
-			Set(GunStore, "m_GunPurchaseUI", WeaponRow("GunPurchaseUI", success.transform));
+			Set(GunStore, "m_GunPurchaseUI", success);
+			Set(GunStore, "m_GodsRaySpeed", 30f);
 			Set(GunStore, "m_CashGodsRay", Panel("CashGodsRay", store, true).transform);
 			Set(UI, "m_GunStore", GunStore);
 		}
@@ -173,6 +176,7 @@ namespace Example
 			row.gunImage = Ui<Image>("GunImage", row.transform);
 			row.damageSlider = Ui<Slider>("Damage", row.transform);
 			row.accuracySlider = Ui<Slider>("Accuracy", row.transform);
+			row.damageSlider.maxValue = row.accuracySlider.maxValue = 100f;
 			row.buyText = Label("BuyText", row.transform);
 			return row;
 		}
@@ -265,6 +269,8 @@ namespace Example
 		void CreateManagers()
 		{
 			GameObject main = Go("MainManager");
+			// CrimeRate spawns the police at the children of its object's first child.
+			Transform policeSpawns = Go("PoliceSpawnPoints", main.transform).transform;
 			Health = main.AddComponent<Health>();
 			Health.MealChartPanel = Panel("MealChartPanel", UI.transform);
 			Health.videoAdPanel = Panel("VideoAdPanel", UI.transform);
@@ -274,8 +280,10 @@ namespace Example
 			Health.mealSprite = new Sprite[6];
 			for (int i = 0; i < 6; i++) Health.mealSprite[i] = Sprite("Meal" + i);
 			Health._buttonValue = new List<ButtonValue>();
+			Health.m_mealChartPropertise = new mealChartPropertise[6];
 			for (int i = 0; i < 6; i++)
 			{
+				Health.m_mealChartPropertise[i] = new mealChartPropertise();
 				ButtonValue button = Ui<ButtonValue>("Meal_" + i, Health.MealChartPanel.transform);
 				button.meal1.mealImage = Ui<Image>("Image", button.transform);
 				button.meal1.mealPrice = Label("Price", button.transform);
@@ -308,9 +316,12 @@ namespace Example
 			Set(SoundA, "CarHitAudioClip", Clips("CarHit", 2));
 
 			Crime = main.AddComponent<CrimeRate>();
-			Transform policeSpawns = Go("PoliceSpawnPoints").transform;
 			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(60f * (i % 2 == 0 ? 1 : -1), 0f, 60f * (i < 2 ? 1 : -1));
 			Set(Crime, "policeCarPrefab", PoliceCarPrefab());
+			Set(Crime, "crimeRatio", new[] { 100, 250, 500, 750, 1000 });
+			Set(Crime, "maxCrime", 100);
+			Set(Crime, "minDistToSpawn", 50f);
+			Set(Crime, "playerLostDistance", 300f);
 			Set(UI, "crimeRate", Crime);
 
 			Main = main.AddComponent<MainManager>();
@@ -361,7 +372,7 @@ namespace Example
 			Weapon("Bazooka", weapons.transform, WeaponType.Bazooka, 3000, 100f, 60f);
 			Weapons.weaponsPrefab = weapons;
 
-			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider));
+			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider), typeof(Rigidbody));
 			fist.GetComponent<Collider>().isTrigger = true;
 			fist.AddComponent<PedestrianKiller>();
 			Weapons.ManualWeaponPrefab = fist;
@@ -397,7 +408,7 @@ namespace Example
 		Pedestrian PedestrianPrefab(string name, bool ai)
 		{
 			string bone = ai ? "" : "mixamorig:";
-			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent));
+			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent), typeof(AudioSource));
 			root.tag = ai ? "Untagged" : "Player";
 			root.AddComponent<SmoothMouseLook>();
 			Transform pedBase = Go("PedBase", root.transform, typeof(Animator)).transform;
@@ -407,7 +418,7 @@ namespace Example
 			Transform spine2 = Go(bone + "Spine2", spine1).transform;
 			Go(bone + "LeftHand", spine2);
 			Go(bone + "RightHand", spine2);
-			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider));
+			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider), typeof(Rigidbody));
 			leg.GetComponent<Collider>().isTrigger = true;
 			leg.AddComponent<PedestrianKiller>().damage = ai ? 75f : 10f;
 			Go("Weapons", spine2);

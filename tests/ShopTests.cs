@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Example;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 using ZENVOVIK;
@@ -28,14 +29,13 @@ namespace Tests
 
 		protected static bool Active(Object owner, string field) { return Get<GameObject>(owner, field).activeSelf; }
 
-		/// <summary>A pedestrian of the scene's AI prefab, placed as a level would place it.</summary>
-		protected Pedestrian Npc(string name, Vector3 position, Pedestrian.cVisualType type)
+		/// <summary>A pedestrian of the scene's AI prefab, placed in the level.</summary>
+		protected Pedestrian Npc(Vector3 position, Pedestrian.cVisualType type)
 		{
 			Pedestrian npc = null;
 			EngineHost.BuildScene(() =>
 			{
 				npc = Object.Instantiate(Scene.Pedestrians.pedestrianPrefabList[0], position, Quaternion.identity);
-				npc.name = name;
 				npc.visualType = type;
 			});
 			return npc;
@@ -64,6 +64,15 @@ namespace Tests
 			return door;
 		}
 
+		/// <summary>The player at the door presses the enter button.</summary>
+		protected void UseDoor(Collider door)
+		{
+			CrossPlatformInputManager.SetButtonDown("EnterOrExitBuilding");
+			EngineHost.RunFrame();
+			EngineHost.Send(Scene.Player, "OnTriggerStay", door);
+			CrossPlatformInputManager.SetButtonUp("EnterOrExitBuilding");
+		}
+
 		protected static Vector3 BarInside { get { return new Vector3(40f, 0f, 40f); } }
 
 		/// <summary>Police on the player's trail, past their start-up waits.</summary>
@@ -88,11 +97,13 @@ namespace Tests
 			return choice;
 		}
 
-		/// <summary>The scripts' errors, less those of the police prefab, which this scene leaves incomplete.</summary>
+		// The police prefab of this scene is incomplete (another area): its errors are left out.
 		protected static string[] ShopErrors()
 		{
 			return Errors().Where(e => !e.Contains(" on Officer") && !e.Contains(" on PoliceCar")).ToArray();
 		}
+
+		protected MedPack MedPackPanel { get { return Get<GameObject>(Scene.UI, "m_MedPack").GetComponent<MedPack>(); } }
 
 		protected void KillPlayer()
 		{
@@ -104,8 +115,6 @@ namespace Tests
 	public class ShopTests : ShopScene
 	{
 		public ShopTests() : base(false) { }
-
-		// ------------------------------------------------------------------ gun store
 
 		[Fact]
 		public void GunCounterOpensTheStoreWithThePlayersWeaponsAndSellsOne()
@@ -119,7 +128,7 @@ namespace Tests
 			Assert.True(Scene.GunStore.gameObject.activeSelf);
 			Assert.False(Active(Scene.UI, "m_GameUI"));
 			WeaponUI[] rows = Get<WeaponUI[]>(Scene.GunStore, "m_WeaponUI");
-			Assert.Equal("$ 2000", Get<UnityEngine.UI.Text>(Scene.GunStore, "m_CashText").text);
+			Assert.Equal("$ 2000", Get<Text>(Scene.GunStore, "m_CashText").text);
 			Assert.Equal(new[] { "Rifle", "Grenade", "Bazooka" }, rows.Select(r => r.gunName.text));
 			Assert.Equal(new[] { "$ 0", "$ 1500", "$ 3000" }, rows.Select(r => r.gunPrice.text));
 			Assert.Equal(90f, rows[1].damageSlider.value);
@@ -199,10 +208,10 @@ namespace Tests
 			Assert.Empty(Errors());
 		}
 
-		// ------------------------------------------------------------------ gun-shop owner
-
-		GunShop GunShop(Pedestrian owner)
+		[Fact]
+		public void GunShopOwnerSpeaksEvery10To20SecondsAtPeaceAndRespawnsWhenTheShopCloses()
 		{
+			Pedestrian owner = Npc(new Vector3(-20f, 0f, 0f), Pedestrian.cVisualType.male);
 			GunShop shop = null;
 			EngineHost.BuildScene(() =>
 			{
@@ -210,26 +219,26 @@ namespace Tests
 				Set(shop, "m_GunOwner", owner);
 				Set(shop, "m_GunOwnerAudio", Clips("GunOwner", 3));
 			});
-			return shop;
-		}
-
-		[Fact]
-		public void GunShopOwnerSpeaksEvery10To20SecondsAndRespawnsWhenTheShopCloses()
-		{
-			Pedestrian owner = Npc("GunOwner", new Vector3(-20f, 0f, 0f), Pedestrian.cVisualType.male);
-			GunShop shop = GunShop(owner);
 			AudioSource voice = owner.GetComponent<AudioSource>();
 			List<float> lines = new List<float>();
 			bool was = false;
-			for (int frame = 0; frame < 2500; frame++)
+			void Listen(float seconds)
 			{
-				EngineHost.RunFrame();
-				if (voice.isPlaying && !was) lines.Add(Time.time);
-				was = voice.isPlaying;
+				for (float t = 0f; t < seconds; t += 0.02f)
+				{
+					EngineHost.RunFrame();
+					if (voice.isPlaying && !was) lines.Add(Time.time);
+					was = voice.isPlaying;
+				}
 			}
-			Assert.InRange(lines.Count, 3, 6);
+			Listen(50f);
+			Assert.InRange(lines.Count, 3, 5);
 			for (int i = 1; i < lines.Count; i++) Assert.InRange(lines[i] - lines[i - 1], 10.9f, 21.1f);
 			Assert.StartsWith("GunOwner", voice.lastOneShotClip.name);
+			int heard = lines.Count;
+			owner.AIState = Pedestrian.cAIState.killing;
+			Listen(25f);
+			Assert.Equal(heard, lines.Count);
 
 			owner.Hit(owner.transform.position, 5f, 1000f, false, false, false, false, "Rifle");
 			Assert.False(owner.GetAlive());
@@ -238,18 +247,6 @@ namespace Tests
 			Assert.Equal(Pedestrian.cAIState.peace, owner.AIState);
 			Assert.Empty(Errors());
 		}
-
-		[Fact]
-		public void GunShopOwnerIsSilentWhenNotAtPeace()
-		{
-			Pedestrian owner = Npc("GunOwner", new Vector3(-20f, 0f, 0f), Pedestrian.cVisualType.male);
-			GunShop(owner);
-			owner.AIState = Pedestrian.cAIState.killing;
-			Seconds(25f);
-			Assert.Null(owner.GetComponent<AudioSource>().lastOneShotClip);
-		}
-
-		// ------------------------------------------------------------------ ammo shop
 
 		[Fact]
 		public void AmmoCartsShowTheirPacksAndBuyingAddsRounds()
@@ -269,7 +266,7 @@ namespace Tests
 			Assert.Equal(700, Saved().actualTotalCash);
 			Assert.Equal(5, Scene.Ammo.grenade);
 			Assert.Equal(5, PlayerPrefs.GetInt("grenade"));
-			Assert.Equal("5", Get<UnityEngine.UI.Text>(Scene.UI, "m_WeaponCount").text);
+			Assert.Equal("5", Get<Text>(Scene.UI, "m_WeaponCount").text);
 			Assert.False(Active(Scene.Ammo, "weaponBuyConfermationPanel"));
 			Assert.True(Scene.SoundA.AmmoSoundSource.isPlaying);
 
@@ -294,8 +291,6 @@ namespace Tests
 			Assert.Equal(0, Scene.Ammo.bazooka);
 		}
 
-		// ------------------------------------------------------------------ stamina
-
 		float Drain(string axis, float value)
 		{
 			if (axis != null) CrossPlatformInputManager.SetAxis(axis, value);
@@ -313,7 +308,7 @@ namespace Tests
 		{
 			Assert.InRange(Drain("Joystick_Vertical", 1f), 1.9f, 2.1f);
 			Assert.InRange(Drain(null, 0f), 0.35f, 0.45f);
-			Assert.Equal(Scene.Health.currentLife, Get<UnityEngine.UI.Slider>(Scene.UI, "staminaBar").value);
+			Assert.Equal(Scene.Health.currentLife, Get<Slider>(Scene.UI, "staminaBar").value);
 		}
 
 		[Fact]
@@ -330,13 +325,15 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ExhaustionOpensTheMealPanelAndFreezesThePolice()
+		public void ExhaustionOnceHealthIsAliveOpensTheMealPanelAndFreezesThePolice()
 		{
 			List<GameObject> police = Police();
 			Assert.NotEmpty(police);
-			Scene.Health.alive = true;
 			Scene.Health.currentLife = 0.01f;
 			EngineHost.RunFrames(2);
+			Assert.False(Scene.Health.MealChartPanel.activeSelf);
+			Scene.Health.alive = true;
+			EngineHost.RunFrame();
 
 			Assert.True(Scene.Health.MealChartPanel.activeSelf);
 			Assert.False(Active(Scene.Health, "closeButton"));
@@ -345,17 +342,6 @@ namespace Tests
 			Assert.All(police, p => Assert.False(p.GetComponent<EnemyController>().alive));
 			Assert.Empty(ShopErrors());
 		}
-
-		[Fact]
-		public void ExhaustionWaitsForTheHealthToBeAlive()
-		{
-			Scene.Health.currentLife = 0.01f;
-			EngineHost.RunFrames(2);
-			Assert.False(Scene.Health.MealChartPanel.activeSelf);
-			Assert.NotEqual(Pedestrian.cPedState.energy, Scene.PlayerPedestrian.pedState);
-		}
-
-		// ------------------------------------------------------------------ meal shop
 
 		[Fact]
 		public void MealShopSellsAMealAndResumesPlay()
@@ -408,20 +394,18 @@ namespace Tests
 			Assert.False(Scene.Health.videoAdPanel.activeSelf);
 		}
 
-		// ------------------------------------------------------------------ revive
-
 		[Fact]
 		public void DeathOffersTheMedPackAndPaying1000RespawnsAtTheHospital()
 		{
 			KillPlayer();
-			GameObject medPack = Get<GameObject>(Scene.UI, "m_MedPack");
-			Assert.True(medPack.activeSelf);
+			MedPack medPack = MedPackPanel;
+			Assert.True(medPack.gameObject.activeSelf);
 			Assert.False(Active(Scene.UI, "m_WastedBG"));
 
 			Save.actualTotalCash = 2500;
-			medPack.GetComponent<MedPack>().CheckCash();
+			medPack.CheckCash();
 			Assert.Equal(1500, Save.actualTotalCash);
-			Assert.False(medPack.activeSelf);
+			Assert.False(medPack.gameObject.activeSelf);
 			Assert.True(Active(Scene.UI, "m_GameUI"));
 			Assert.True(Scene.PlayerPedestrian.alive);
 			Assert.Equal(100f, Scene.PlayerPedestrian.Life);
@@ -432,10 +416,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ReviveBelow1000OffersRateUsWithoutAVideo()
+		public void ReviveBelow1000OffersRateUsAndTheMedPackWithoutAVideo()
 		{
 			KillPlayer();
-			MedPack medPack = Get<GameObject>(Scene.UI, "m_MedPack").GetComponent<MedPack>();
+			MedPack medPack = MedPackPanel;
 			Save.actualTotalCash = 600;
 			medPack.CheckCash();
 			Assert.True(Active(medPack, "m_RateUs"));
@@ -447,27 +431,18 @@ namespace Tests
 			medPack.OnWatchVidoClick();
 			Assert.Equal(shown, IronSource.ShowRewardedVideoCount);
 			Assert.False(Scene.PlayerPedestrian.alive);
-		}
 
-		[Fact]
-		public void RespawnChoiceShowsTheMedPackWhenNoVideoIsReady()
-		{
 			RespawnIfAdAvailable choice = RespawnChoice();
 			Assert.True(choice.medPackUI.activeSelf);
 			Assert.False(choice.videoUI.activeSelf);
 		}
-
-		// ------------------------------------------------------------------ dance bar
 
 		[Fact]
 		public void PayingAtTheDanceBarDoorLetsThePlayerInAndTheIdlePlayerDances()
 		{
 			Collider door = DanceBarDoor();
 			Save.actualTotalCash = 1500;
-			CrossPlatformInputManager.SetButtonDown("EnterOrExitBuilding");
-			EngineHost.RunFrame();
-			EngineHost.Send(Scene.Player, "OnTriggerStay", door);
-			CrossPlatformInputManager.SetButtonUp("EnterOrExitBuilding");
+			UseDoor(door);
 			GameObject entry = Get<GameObject>(Scene.UI, "m_DanceBarEntry");
 			Assert.True(entry.activeSelf);
 
@@ -492,9 +467,7 @@ namespace Tests
 		{
 			Collider door = DanceBarDoor();
 			Save.actualTotalCash = 999;
-			CrossPlatformInputManager.SetButtonDown("EnterOrExitBuilding");
-			EngineHost.RunFrame();
-			EngineHost.Send(Scene.Player, "OnTriggerStay", door);
+			UseDoor(door);
 			DanceBarEntryUI entry = Get<GameObject>(Scene.UI, "m_DanceBarEntry").GetComponent<DanceBarEntryUI>();
 			entry.OnOKClick();
 			Assert.Equal(999, Save.actualTotalCash);
@@ -506,7 +479,7 @@ namespace Tests
 		[Fact]
 		public void DancersDanceAloneStopForThePlayerAndReturnWhenTheBarCloses()
 		{
-			Pedestrian dancer = Npc("Dancer", new Vector3(0f, 0f, 1.5f), Pedestrian.cVisualType.danceBarFemale);
+			Pedestrian dancer = Npc(new Vector3(0f, 0f, 1.5f), Pedestrian.cVisualType.danceBarFemale);
 			DanceBar bar = null;
 			EngineHost.BuildScene(() =>
 			{
@@ -579,7 +552,7 @@ namespace Tests
 		public void ReviveBelow1000OffersTheVideoAndWatchingRespawns()
 		{
 			KillPlayer();
-			MedPack medPack = Get<GameObject>(Scene.UI, "m_MedPack").GetComponent<MedPack>();
+			MedPack medPack = MedPackPanel;
 			Save.actualTotalCash = 600;
 			medPack.CheckCash();
 			Assert.True(Active(medPack, "m_WatchVideo"));

@@ -117,6 +117,7 @@ namespace Example
 			Set(UI.carhealth, "healthSlider", Ui<Slider>("CarHealthSlider", UI.carhealth.transform));
 			Set(UI.carhealth, "healthCanvas", UI.carhealth.gameObject);
 			Set(UI, "staminaBar", Ui<Slider>("StaminaBar", gameUI.transform));
+			Get<Slider>(UI, "staminaBar").maxValue = 100f;
 			Transform crimeBar = Go("CrimeBar", gameUI.transform, typeof(RectTransform)).transform;
 			for (int i = 0; i < 5; i++) Panel("Star" + i, crimeBar);
 			Set(UI, "crimeBar", crimeBar);
@@ -164,9 +165,11 @@ namespace Example
 			Set(GunStore, "m_NotEnoughCash", Panel("NotEnoughCash", store));
 			Set(GunStore, "m_NotEnoughCashAudio", Clip("NotEnoughCash"));
 			Set(GunStore, "m_CashText", Label("CashText", store));
-			GameObject success = Panel("GunPurchaseSuccess", store);
+			WeaponUI success = WeaponRow("GunPurchaseSuccess", store);
+			success.gameObject.SetActive(false);
 			Set(GunStore, "m_GunGodsRay", Panel("GunGodsRay", success.transform, true).transform);
-			Set(GunStore, "m_GunPurchaseUI", WeaponRow("GunPurchaseUI", success.transform));
+			Set(GunStore, "m_GunPurchaseUI", success);
+			Set(GunStore, "m_GodsRaySpeed", 30f);
 			Set(GunStore, "m_CashGodsRay", Panel("CashGodsRay", store, true).transform);
 			Set(UI, "m_GunStore", GunStore);
 		}
@@ -179,6 +182,7 @@ namespace Example
 			row.gunImage = Ui<Image>("GunImage", row.transform);
 			row.damageSlider = Ui<Slider>("Damage", row.transform);
 			row.accuracySlider = Ui<Slider>("Accuracy", row.transform);
+			row.damageSlider.maxValue = row.accuracySlider.maxValue = 100f;
 			row.buyText = Label("BuyText", row.transform);
 			return row;
 		}
@@ -283,8 +287,10 @@ namespace Example
 			Health.mealSprite = new Sprite[6];
 			for (int i = 0; i < 6; i++) Health.mealSprite[i] = Sprite("Meal" + i);
 			Health._buttonValue = new List<ButtonValue>();
+			Health.m_mealChartPropertise = new mealChartPropertise[6];
 			for (int i = 0; i < 6; i++)
 			{
+				Health.m_mealChartPropertise[i] = new mealChartPropertise();
 				ButtonValue button = Ui<ButtonValue>("Meal_" + i, Health.MealChartPanel.transform);
 				button.meal1.mealImage = Ui<Image>("Image", button.transform);
 				button.meal1.mealPrice = Label("Price", button.transform);

@@ -79,7 +79,7 @@ namespace Tests
 		protected List<GameObject> Police()
 		{
 			Seconds(2.1f);
-			Scene.Crime.checkCrime(30f);
+			Scene.Crime.checkCrime(1000f);
 			Seconds(2.1f);
 			return Get<List<GameObject>>(Scene.Crime, "policeAi");
 		}

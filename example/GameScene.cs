@@ -265,6 +265,9 @@ namespace Example
 		void CreateManagers()
 		{
 			GameObject main = Go("MainManager");
+			// CrimeRate spawns police at the children of its object's first child, over 100 units from the player.
+			Transform policeSpawns = Go("PoliceSpawnPoints", main.transform).transform;
+			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(90f * (i % 2 == 0 ? 1 : -1), 0f, 90f * (i < 2 ? 1 : -1));
 			Health = main.AddComponent<Health>();
 			Health.MealChartPanel = Panel("MealChartPanel", UI.transform);
 			Health.videoAdPanel = Panel("VideoAdPanel", UI.transform);
@@ -308,8 +311,6 @@ namespace Example
 			Set(SoundA, "CarHitAudioClip", Clips("CarHit", 2));
 
 			Crime = main.AddComponent<CrimeRate>();
-			Transform policeSpawns = Go("PoliceSpawnPoints").transform;
-			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(60f * (i % 2 == 0 ? 1 : -1), 0f, 60f * (i < 2 ? 1 : -1));
 			Set(Crime, "policeCarPrefab", PoliceCarPrefab());
 			Set(UI, "crimeRate", Crime);
 

@@ -80,6 +80,10 @@ namespace UnityEngine
 		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { m_IKPositionWeights[goal] = value; }
 		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { m_IKRotations[goal] = goalRotation; }
 		public void SetIKRotationWeight(AvatarIKGoal goal, float value) { m_IKRotationWeights[goal] = value; }
+		public Vector3 GetIKPosition(AvatarIKGoal goal) { return m_IKPositions.TryGetValue(goal, out Vector3 v) ? v : transform.position; }
+		public float GetIKPositionWeight(AvatarIKGoal goal) { return m_IKPositionWeights.TryGetValue(goal, out float v) ? v : 0f; }
+		public Quaternion GetIKRotation(AvatarIKGoal goal) { return m_IKRotations.TryGetValue(goal, out Quaternion q) ? q : transform.rotation; }
+		public float GetIKRotationWeight(AvatarIKGoal goal) { return m_IKRotationWeights.TryGetValue(goal, out float v) ? v : 0f; }
 
 		/// <summary>The descendant named after the bone ("Hips", "Chest"; also "prefix:Hips" and the like),
 		/// else the animator's own transform.</summary>

@@ -261,8 +261,8 @@ namespace UnityEngine
 		public static void RunFrames(int count) { for (int i = 0; i < count; i++) RunFrame(); }
 		public static void RunSeconds(float seconds) { RunFrames(Mathf.CeilToInt(seconds / FrameTime)); }
 
-		/// <summary>Runs one frame: Start, the fixed steps, Update, coroutines and Invoke, LateUpdate,
-		/// the end-of-frame coroutines and the pending Destroy calls.</summary>
+		/// <summary>Runs one frame: Start, the fixed steps, Update, coroutines and Invoke, the animators'
+		/// IK pass, LateUpdate, OnGUI, the end-of-frame coroutines and the pending Destroy calls.</summary>
 		public static void RunFrame()
 		{
 			Time.BeginFrame(FrameTime);
@@ -278,7 +278,9 @@ namespace UnityEngine
 			Broadcast("Update");
 			RunInvokes();
 			RunCoroutines(false);
+			BroadcastAnimatorIK();
 			Broadcast("LateUpdate");
+			Broadcast("OnGUI");
 			RunCoroutines(true);
 			foreach (KeyValuePair<Object, float> d in s_Destroys.ToArray())
 			{
@@ -302,6 +304,18 @@ namespace UnityEngine
 					c.m_Started = true;
 					Send(c, "Start");
 				}
+			}
+		}
+
+		/// <summary>OnAnimatorIK(layer 0) to the scripts beside an enabled Animator, as its IK pass does.</summary>
+		static void BroadcastAnimatorIK()
+		{
+			foreach (GameObject go in GameObject.s_All.ToArray())
+			{
+				Animator animator = go.activeInHierarchy ? go.GetComponent<Animator>() : null;
+				if (animator == null || !animator.enabled) continue;
+				foreach (Component c in go.m_Components.ToArray())
+					if (c.m_Started && c.Runs && !(c is Animator)) Send(c, "OnAnimatorIK", 0);
 			}
 		}
 

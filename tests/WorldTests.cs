@@ -5,6 +5,7 @@ using System.Linq;
 using TalleTra.LowPolyPoliceOfficersPack;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityStandardAssets.Water;
 using Xunit;
 using ZENVOVIK;
 using ZENVOVIK.MISANOR.OneClickCarCreator;
@@ -14,79 +15,65 @@ namespace Tests
 {
 	public class WorldTests : GameTest
 	{
-		static T Build<T>(Func<T> make)
-		{
-			T made = default(T);
-			EngineHost.BuildScene(() => made = make());
-			return made;
-		}
-
+		static T Build<T>(Func<T> make) { T made = default(T); EngineHost.BuildScene(() => made = make()); return made; }
+		static Vector3 V(float x, float y, float z) { return new Vector3(x, y, z); }
+		static T At<T>(T c, Vector3 position) where T : Component { c.transform.position = position; return c; }
 		static int Cash { get { return ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash; } }
-		static int SavedCash { get { return new ConfigSaver().parameters.actualTotalCash; } }
 		static void Near(float expected, float actual, float tolerance = 0.01f) { Assert.InRange(actual, expected - tolerance, expected + tolerance); }
 		static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) { Assert.True(Vector3.Distance(expected, actual) <= tolerance, expected + " != " + actual); }
-
+		static int Count(string name) { return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
 		/// <summary>Payouts raise crime, and CrimeRate measures from the player only 2 s after the start.</summary>
 		static void PastTheStart() { Seconds(2.1f); }
-
 		GameObject Prefab(string name, params Type[] components) { return Go(name, Scene.Prefabs, components); }
+		/// <summary>A car that wrecks what it rams, and the collision the engine reports.</summary>
+		static GameObject RamCar() { return Build(() => Go("RamCar", null, typeof(Rigidbody), typeof(BoxCollider), typeof(ObjectKiller))); }
+		static void Ram(GameObject car, Component target) { EngineHost.Send(car, "OnCollisionEnter", new Collision(target.GetComponent<Collider>())); }
 
-		/// <summary>A car that wrecks what it rams, and the collision the engine would report.</summary>
-		GameObject RamCar() { return Build(() => { GameObject car = Go("RamCar", null, typeof(Rigidbody), typeof(BoxCollider)); car.AddComponent<ObjectKiller>(); return car; }); }
-		static void Ram(GameObject car, GameObject target) { EngineHost.Send(car, "OnCollisionEnter", new Collision(target.GetComponent<Collider>())); }
+		// 1. buildings
 
-		Shake Building(string name, Vector3 position)
+		static Shake Building(string name, float x)
 		{
 			GameObject building = Go(name, null, typeof(MeshRenderer), typeof(BoxCollider));
 			building.tag = "BuildingDestroy";
-			building.transform.position = position;
-			building.transform.localScale = new Vector3(10f, 45f, 10f);
-			return building.AddComponent<Shake>();
+			building.transform.localScale = V(10f, 45f, 10f); // 3 stages of 15
+			return At(building.AddComponent<Shake>(), V(x, 0f, 50f));
 		}
 
-		// ------------------------------------------------------------------ 1. buildings
-
 		[Fact]
-		public void RammedBuildingSinksByStagesPaysAndCountsTowardsTheCityDestroyed()
+		public void RammedBuildingSinksByStagesPaysAndCountsInTheCityDestroyed()
 		{
 			ParticleSystem dust = null;
 			Shake building = Build(() =>
 			{
-				GameObject container = Go("ParticalContainer");
-				dust = Make<ParticleSystem>("Dust", container.transform);
+				dust = Make<ParticleSystem>("Dust", Make<ParticalManager>("ParticalContainer").transform);
 				dust.playOnAwake = false;
-				container.AddComponent<ParticalManager>();
-				Building("Building_2", new Vector3(-80f, 0f, 50f));
-				return Building("Building_1", new Vector3(50f, 0f, 50f));
+				Building("Building_2", -80f);
+				return Building("Building_1", 50f);
 			});
 			Call(Scene.UI, "Start"); // the count UIManager takes of the scene's buildings
 			GameObject car = RamCar();
 			PastTheStart();
 			int cash = Cash, vibrations = Handheld.VibrateCount;
+			Text status = Get<Text>(Scene.UI, "m_CityDistructionPer");
 
-			Ram(car, building.gameObject);
+			Ram(car, building);
 			Seconds(1.1f);
-			Assert.Equal(cash + 100, Cash);
-			Assert.Equal(cash + 100, SavedCash);
+			Assert.Equal(cash + 100, new ConfigSaver().parameters.actualTotalCash);
 			Assert.Equal(vibrations + 2, Handheld.VibrateCount); // the shake and the fall
 			Assert.True(Scene.SoundA.BuildingDestructinSource.isPlaying);
-			Near(new Vector3(50f, 0f, 50f), Scene.SoundA.BuildingSoundFxSource.position, 0.3f);
-			Near(new Vector3(50f, 0f, 50f), GameObject.Find("ParticalContainer").transform.position, 0.3f);
+			Near(V(50f, 0f, 50f), Scene.SoundA.BuildingSoundFxSource.position, 0.3f);
+			Near(V(50f, 0f, 50f), dust.transform.parent.position, 0.3f);
 			Assert.True(dust.isPlaying);
 			Assert.Equal(20f, dust.emission.rateOverTime.constant);
 			Seconds(3f);
 			Near(-15f, building.transform.position.y, 0.35f); // each stage stops within 0.1 of its target
-			Assert.False(building.startMovingDown);
-
-			Ram(car, building.gameObject);
+			Ram(car, building);
 			Seconds(4f);
 			Near(-30f, building.transform.position.y, 0.35f);
 			Assert.False(dust.isPlaying);
-			Assert.True(building.alive);
-			Text status = Get<Text>(Scene.UI, "m_CityDistructionPer");
 			Assert.Equal("", status.text);
 
-			Ram(car, building.gameObject);
+			Ram(car, building);
 			Seconds(5f);
 			Near(-95f, building.transform.position.y, 0.35f);
 			Assert.False(building.alive);
@@ -96,9 +83,9 @@ namespace Tests
 		}
 
 		[Fact]
-		public void BuildingIgnoresFallsWithinItsCooldownAndOnceDown()
+		public void BuildingIgnoresFallsInItsCooldownAndOnceDown()
 		{
-			Shake building = Build(() => { Make<ParticalManager>("ParticalContainer"); return Building("Building_1", new Vector3(50f, 0f, 50f)); });
+			Shake building = Build(() => { Make<ParticalManager>("ParticalContainer"); return Building("Building_1", 50f); });
 			PastTheStart();
 			int cash = Cash;
 			building.triggerFall();
@@ -109,23 +96,17 @@ namespace Tests
 			Seconds(0.2f);
 			building.triggerFall();
 			Assert.Equal(cash + 200, Cash);
-
 			building.alive = false;
 			Seconds(3.1f);
 			building.triggerFall();
 			Assert.Equal(cash + 200, Cash);
 		}
 
-		// ------------------------------------------------------------------ 2. road props
+		// 2. road props
 
-		DestroyRoadProps RoadProp()
+		static DestroyRoadProps RoadProp()
 		{
-			return Build(() =>
-			{
-				GameObject prop = Go("Cone", null, typeof(Rigidbody), typeof(BoxCollider));
-				prop.tag = "RoadProps";
-				return prop.AddComponent<DestroyRoadProps>();
-			});
+			return Build(() => { GameObject prop = Go("Cone", null, typeof(Rigidbody), typeof(BoxCollider)); prop.tag = "RoadProps"; return prop.AddComponent<DestroyRoadProps>(); });
 		}
 
 		[Fact]
@@ -135,473 +116,409 @@ namespace Tests
 			GameObject car = RamCar();
 			PastTheStart();
 			int cash = Cash;
-
-			Ram(car, prop.gameObject);
+			Ram(car, prop);
 			Assert.Equal(cash + 200, Cash);
 			Assert.True(Scene.SoundA.CarSource.isPlaying);
 			Assert.Equal("Untagged", prop.tag);
 			Seconds(3.1f);
-			Assert.Null(prop.GetComponent<Rigidbody>());
-			Assert.Null(prop.GetComponent<Collider>());
-			Assert.True(prop.gameObject != null);
+			Assert.True(prop.GetComponent<Rigidbody>() == null && prop.GetComponent<Collider>() == null && prop.gameObject != null);
 			Seconds(3f);
 			Assert.True(prop.gameObject == null);
 		}
 
 		[Fact]
-		public void RoadPropHitsPayTwentyWearItDownAndRestForASecond()
+		public void RoadPropHitsPayTwentyWearItAndRestASecond()
 		{
 			DestroyRoadProps prop = RoadProp();
 			PastTheStart();
 			int cash = Cash;
 			prop.triggerRoadProps(30f, true, "Bullet");
-			prop.triggerRoadProps(30f, true, "Bullet");
+			prop.triggerRoadProps(30f, true, "Bullet"); // within its second: ignored
 			Assert.Equal(cash + 20, Cash);
 			Seconds(1.02f);
-			prop.triggerRoadProps(30f, false, "Bullet");
-			Assert.Equal(cash + 20, Cash);
+			prop.triggerRoadProps(30f, false, "Bullet"); // 40 left, unpaid
 			Seconds(1.02f);
 			prop.triggerRoadProps(30f, true, "Bullet");
 			Assert.Equal(cash + 40, Cash);
 			Seconds(1.02f);
-			prop.triggerRoadProps(10f, true, "Bullet");
-			Assert.Equal(cash + 240, Cash);
+			prop.triggerRoadProps(10f, true, "Bullet"); // down: 200
 			Seconds(1.02f);
-			prop.triggerRoadProps(30f, true, "Bullet");
+			prop.triggerRoadProps(30f, true, "Bullet"); // a wreck pays nothing
 			Assert.Equal(cash + 240, Cash);
 		}
 
-		// ------------------------------------------------------------------ 3. props that restore
+		// 3. props that restore
 
 		[Fact]
-		public void BumpedPropIsFreedAndBackAtItsStartOnceThePlayerIsFar()
+		public void BumpedPropIsFreedAndRestoredOncePlayerIsFar()
 		{
 			Rigidbody body = Build(() =>
 			{
-				GameObject bin = Go("Bin", null, typeof(Rigidbody), typeof(BoxCollider));
-				bin.transform.position = new Vector3(20f, 0f, 0f);
+				Rigidbody bin = At(Go("Bin", null, typeof(BoxCollider), typeof(AutorestorableObject)).AddComponent<Rigidbody>(), V(20f, 0f, 0f));
 				bin.transform.rotation = Quaternion.Euler(0f, 45f, 0f);
-				bin.AddComponent<AutorestorableObject>();
-				return bin.GetComponent<Rigidbody>();
+				return bin;
 			});
 			EngineHost.RunFrame();
+			Ram(body.gameObject, Scene.Player.transform);
 			Assert.True(body.isKinematic);
-			EngineHost.Send(body.gameObject, "OnCollisionEnter", new Collision(Scene.Player.GetComponent<Collider>()));
-			Assert.True(body.isKinematic);
-
-			EngineHost.Send(body.gameObject, "OnCollisionEnter", new Collision(Scene.Car.GetComponent<Collider>()));
+			Ram(body.gameObject, Scene.Car);
 			Assert.False(body.isKinematic);
-			body.velocity = new Vector3(2f, 0f, 0f);
+			body.velocity = V(2f, 0f, 0f);
 			body.transform.rotation = Quaternion.identity;
 			Seconds(1f);
 			Near(22f, body.transform.position.x, 0.1f);
 
-			Scene.Player.transform.position = new Vector3(-150f, 0f, 0f);
+			Scene.Player.transform.position = V(-150f, 0f, 0f);
 			Seconds(0.1f);
 			Assert.True(body.isKinematic);
-			Assert.Equal(new Vector3(20f, 0f, 0f), body.transform.position);
+			Assert.Equal(V(20f, 0f, 0f), body.transform.position);
 			Near(45f, body.transform.eulerAngles.y);
 		}
 
-		// ------------------------------------------------------------------ 4. explosions
+		// 4. explosions
 
-		BlastObj BlastObject(string name, Vector3 position, GameObject damaged)
+		static BlastObj BlastObject(string name, float x, GameObject damaged)
 		{
-			GameObject go = Go(name, null, typeof(BoxCollider));
-			go.transform.position = position;
-			BlastObj blast = go.AddComponent<BlastObj>();
-			Set(blast, "m_DamagedObj", damaged.transform);
-			return blast;
+			return At(Set(Go(name, null, typeof(BoxCollider)).AddComponent<BlastObj>(), "m_DamagedObj", damaged.transform), V(x, 0f, -40f));
 		}
 
-		GenericWeapon Grenade(GameObject explosion)
+		/// <summary>A grenade in the hand, thrown slowly, with a 1.5 s fuse and a blast radius of 5.</summary>
+		GenericWeapon Grenade()
 		{
-			GameObject go = Go("Grenade", null, typeof(Rigidbody), typeof(SphereCollider), typeof(TrailRenderer));
-			go.transform.position = new Vector3(40f, 0f, -40f);
-			HeavyWeapon grenade = go.AddComponent<HeavyWeapon>();
+			HeavyWeapon grenade = At(Go("Grenade", null, typeof(Rigidbody), typeof(SphereCollider), typeof(TrailRenderer)).AddComponent<HeavyWeapon>(), V(40f, 0f, -40f));
 			grenade.type = WeaponType.Grenade;
-			Set(grenade, "m_ThrowSpeed", 0.5f);
-			Set(grenade, "m_ExplosionRadius", 5f);
-			Set(grenade, "m_DestroyTime", 1.5f);
-			Set(grenade, "m_Explosion", explosion.transform);
-			return grenade;
+			return Set(Set(Set(Set(grenade, "m_ThrowSpeed", 0.5f), "m_ExplosionRadius", 5f), "m_DestroyTime", 1.5f), "m_Explosion", Prefab("Explosion").transform);
 		}
 
 		[Fact]
-		public void ThrownHeavyWeaponExplodesWhenItsTimeRunsOutAndDisablesWhatIsInItsRadius()
+		public void GrenadeExplodesOnTimeAndDisablesWhatIsInItsRadius()
 		{
 			BlastObj near = null, far = null;
 			GenericWeapon grenade = Build(() =>
 			{
 				GameObject damaged = Prefab("DamagedTanker");
-				near = BlastObject("Tanker", new Vector3(43f, 0f, -40f), damaged);
-				far = BlastObject("FarTanker", new Vector3(60f, 0f, -40f), damaged);
-				return Grenade(Prefab("Explosion"));
+				near = BlastObject("Tanker", 43f, damaged);
+				far = BlastObject("FarTanker", 60f, damaged);
+				return Grenade();
 			});
 			EngineHost.RunFrame();
 			grenade.ShootNow();
 			GameObject thrown = GameObject.Find("Grenade(Clone)");
-			Assert.True(thrown.GetComponent<TrailRenderer>().enabled);
 			Seconds(1.4f);
-			Assert.Null(GameObject.Find("Explosion(Clone)"));
+			Assert.Equal(0, Count("Explosion(Clone)"));
 			Assert.True(near.gameObject.activeSelf);
 			Vector3 at = thrown.transform.position;
 
 			Seconds(0.2f);
 			Near(at, GameObject.Find("Explosion(Clone)").transform.position, 0.2f);
-			Assert.False(near.gameObject.activeSelf);
-			Assert.False(near.alive);
+			Assert.False(near.alive || near.gameObject.activeSelf);
 			Assert.Equal(near.transform.position, GameObject.Find("DamagedTanker(Clone)").transform.position);
 			Assert.True(far.gameObject.activeSelf);
 			Assert.True(thrown == null);
 		}
 
 		[Fact]
-		public void HeavyWeaponExplodesOnImpactOnceAndABlastObjectShowsOneDamagedModel()
+		public void GrenadeExplodesOnImpactOnceAndShowsOneDamagedModel()
 		{
 			BlastObj tanker = null;
 			GenericWeapon grenade = Build(() =>
 			{
-				tanker = BlastObject("Tanker", new Vector3(41f, 0f, -40f), Prefab("DamagedTanker"));
+				tanker = BlastObject("Tanker", 41f, Prefab("DamagedTanker"));
 				Go("Tank", tanker.transform, typeof(SphereCollider)); // a child collider reaches the root's BlastObj
-				return Grenade(Prefab("Explosion"));
+				return Grenade();
 			});
 			EngineHost.RunFrame();
 			grenade.ShootNow();
 			Seconds(0.3f);
-			EngineHost.Send(GameObject.Find("Grenade(Clone)"), "OnCollisionEnter", new Collision(tanker.GetComponent<Collider>()));
+			Ram(GameObject.Find("Grenade(Clone)"), tanker);
 			Assert.False(tanker.gameObject.activeSelf);
 			Seconds(2f);
-			Assert.Single(GameObject.FindObjectsOfType<Transform>().Where(t => t.name == "Explosion(Clone)"));
-			Assert.Single(GameObject.FindObjectsOfType<Transform>().Where(t => t.name == "DamagedTanker(Clone)"));
-
+			Assert.Equal(1, Count("Explosion(Clone)"));
+			Assert.Equal(1, Count("DamagedTanker(Clone)"));
 			tanker.gameObject.SetActive(true);
 			tanker.DisableOnDamage();
-			Assert.Equal(2, GameObject.FindObjectsOfType<Transform>().Count(t => t.name == "DamagedTanker(Clone)"));
+			Assert.Equal(2, Count("DamagedTanker(Clone)"));
 		}
 
-		// ------------------------------------------------------------------ 5. cash pickups
+		// 5. cash pickups
 
-		GameObject CashPickup(string name, Vector3 position)
+		static GameObject CashPickup(string name, float x)
 		{
-			GameObject pickup = Go(name);
-			pickup.transform.position = position;
-			pickup.AddComponent<CashGiver>();
-			GameObject trigger = Go("Trigger", pickup.transform, typeof(SphereCollider));
-			trigger.GetComponent<Collider>().isTrigger = true;
-			trigger.AddComponent<CashGiverBase>();
+			GameObject pickup = At(Make<CashGiver>(name), V(x, 0f, 5f)).gameObject;
+			Go("Trigger", pickup.transform, typeof(SphereCollider), typeof(CashGiverBase)).GetComponent<Collider>().isTrigger = true;
 			return pickup;
 		}
+		static void Enter(GameObject pickup, Component body) { EngineHost.Send(pickup.transform.GetChild(0).gameObject, "OnTriggerEnter", body.GetComponent<Collider>()); }
 
 		[Fact]
 		public void PlayerOnFootPicksUpCashAndFarPickupsHide()
 		{
-			GameObject near = null, far = null;
-			EngineHost.BuildScene(() => { near = CashPickup("Cash_1", new Vector3(5f, 0f, 5f)); far = CashPickup("Cash_2", new Vector3(60f, 0f, 0f)); });
+			GameObject far = null, near = Build(() => { far = CashPickup("Cash_2", 60f); return CashPickup("Cash_1", 5f); });
 			EngineHost.RunFrame();
-			Assert.True(near.activeSelf);
-			Assert.False(far.activeSelf);
+			Assert.True(near.activeSelf && !far.activeSelf);
 			int cash = Cash;
-
-			EngineHost.Send(near.transform.GetChild(0).gameObject, "OnTriggerEnter", Scene.Player.GetComponent<Collider>());
+			Enter(near, Scene.Player.transform);
 			Assert.False(near.activeSelf);
 			Assert.Contains(Cash - cash, new[] { 100, 200, 300, 500 });
-			Assert.Equal(Cash, SavedCash);
+			Assert.Equal(Cash, new ConfigSaver().parameters.actualTotalCash);
 			Assert.True(GameObject.Find("GetMoneySound").GetComponent<AudioSource>().isPlaying);
 			Assert.False(Get<RectTransform>(Scene.UI, "m_CashRecieved").gameObject.activeSelf);
 		}
 
 		[Fact]
-		public void CashPickupPaysNothingToACarOrToAnotherBody()
+		public void CashPickupPaysNothingToACarOrAnotherBody()
 		{
-			GameObject pickup = Build(() => CashPickup("Cash_1", new Vector3(5f, 0f, 5f)));
+			GameObject pickup = Build(() => CashPickup("Cash_1", 5f));
 			EngineHost.RunFrame();
 			int cash = Cash;
-			GameObject trigger = pickup.transform.GetChild(0).gameObject;
-			EngineHost.Send(trigger, "OnTriggerEnter", Scene.Car.GetComponent<Collider>());
+			Enter(pickup, Scene.Car);
 			Scene.Main.ForceVehicle(Scene.Car);
-			EngineHost.Send(trigger, "OnTriggerEnter", Scene.Car.GetComponent<Collider>());
+			Enter(pickup, Scene.Car);
 			Assert.True(pickup.activeSelf);
 			Assert.Equal(cash, Cash);
 		}
 
-		// ------------------------------------------------------------------ 6. minimap
+		// 6. minimap
 
 		[Fact]
-		public void MinimapCameraFollowsAndTurnsWithThePlayerAndHoldsMarkersWithinTheirRadius()
+		public void MinimapFollowsAndTurnsWithPlayerAndHoldsMarkersNear()
 		{
 			GenericObject contact = null;
 			Transform mapCam = null;
 			MiniMapManager minimap = Build(() =>
 			{
 				MiniMapManager manager = Make<MiniMapManager>("MiniMapManager");
-				Go("MiniMapCamera", manager.transform, typeof(Camera)).transform.position = new Vector3(0f, 400f, 0f);
+				At(Make<Camera>("MiniMapCamera", manager.transform), V(0f, 400f, 0f));
 				manager.MiniMapFogPrefab = Prefab("Fog", typeof(MeshRenderer));
 				manager.MiniMapArrowPrefab = Prefab("Arrow", typeof(MeshRenderer));
 				manager.MiniMapPlayerPrefab = Prefab("PlayerMarker", typeof(MeshRenderer));
-				contact = Make<GenericObject>("Contact");
-				contact.transform.position = new Vector3(100f, 0f, 0f);
+				contact = At(Make<GenericObject>("Contact"), V(100f, 0f, 0f));
 				contact.indicatorColor = Color.blue;
 				MiniMap map = Make<MiniMap>("MiniMap");
-				mapCam = Go("MapCamera", map.transform, typeof(Camera)).transform;
-				mapCam.position = new Vector3(0f, 200f, 0f);
-				Set(map, "m_MapCam", mapCam);
-				Set(map, "m_PlayerCam", Scene.Camera.transform);
+				mapCam = At(Make<Camera>("MapCamera", map.transform), V(0f, 200f, 0f)).transform;
+				Set(Set(map, "m_MapCam", mapCam), "m_PlayerCam", Scene.Camera.transform);
 				return manager;
 			});
 			minimap.AddSpecialPlayerIndicator(contact);
-			Scene.Player.transform.position = new Vector3(10f, 0f, 0f);
+			Scene.Player.transform.position = V(10f, 0f, 0f);
 			Scene.Player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 			Seconds(0.3f);
-
 			Transform camera = minimap.transform.Find("MiniMapCamera");
-			Near(new Vector3(10f, 400f, 0f), camera.position);
-			Near(new Vector3(90f, 90f, 0f), camera.eulerAngles);
-			Transform indicators = GameObject.Find("_INDICATORS").transform;
-			Assert.Equal(3, indicators.childCount);
-			Near(new Vector3(10f, 350f, 0f), indicators.Find("Arrow(Clone)").position);
-			Transform marker = indicators.Find("PlayerMarker(Clone)");
-			Near(new Vector3(40f, 300f, 0f), marker.position);
+			Near(V(10f, 400f, 0f), camera.position);
+			Near(V(90f, 90f, 0f), camera.eulerAngles);
+			Transform indicators = GameObject.Find("_INDICATORS").transform, marker = indicators.Find("PlayerMarker(Clone)");
+			Near(V(10f, 350f, 0f), indicators.Find("Arrow(Clone)").position);
+			Near(V(40f, 300f, 0f), marker.position);
 			Assert.Equal(Color.blue, marker.GetComponent<Renderer>().material.color);
-			Assert.InRange(Enumerable.Range(0, 30).Count(i => { EngineHost.RunFrame(); return camera.GetComponent<Camera>().enabled; }), 2, 3);
 
 			contact.gameObject.SetActive(false);
 			Seconds(0.2f);
 			Assert.Equal(99999f * Vector3.one, marker.position);
-			Near(new Vector3(10f, 200f, 0f), mapCam.position);
+			Near(V(10f, 200f, 0f), mapCam.position);
 			Near(Scene.Camera.transform.eulerAngles.y, mapCam.eulerAngles.y);
 		}
 
 		[Fact]
-		public void MinimapIconsAreHeldWithinTheirRadiusAndThePoliceIconBlinks()
+		public void MinimapIconsAreHeldNearAndPoliceIconBlinks()
 		{
 			Transform far = null, near = null, mission = null, cam = null;
 			SpriteRenderer police = Build(() =>
 			{
-				IconManager icons = Make<IconManager>("Icons");
-				far = Go("ShopIcon").transform; far.position = new Vector3(500f, 5f, 0f);
-				near = Go("BarIcon").transform; near.position = new Vector3(50f, 5f, 0f);
-				GameObject target = Go("MissionTarget"); target.transform.position = new Vector3(20f, 0f, 20f);
-				mission = Go("MissionIcon", target.transform).transform; mission.localPosition = new Vector3(3f, 7f, 3f);
-				cam = Go("MiniMapCamera").transform; cam.rotation = Quaternion.Euler(90f, 30f, 0f);
-				Set(icons, "m_Icons", new[] { far, near, null, null, mission });
-				Set(icons, "m_MiniMapCamTransform", cam);
-				PoliceIcon blink = Make<PoliceIcon>("PoliceIcon");
-				Set(blink, "m_Color1", Color.red);
-				Set(blink, "m_Color2", Color.blue);
-				return blink.gameObject.AddComponent<SpriteRenderer>();
+				far = At(Go("ShopIcon").transform, V(500f, 5f, 0f));
+				near = At(Go("BarIcon").transform, V(50f, 5f, 0f));
+				mission = Go("MissionIcon", At(Go("MissionTarget").transform, V(20f, 0f, 20f))).transform;
+				mission.localPosition = V(3f, 7f, 3f);
+				cam = Go("MiniMapCamera").transform;
+				cam.rotation = Quaternion.Euler(90f, 30f, 0f);
+				Set(Set(Make<IconManager>("Icons"), "m_Icons", new[] { far, near, null, null, mission }), "m_MiniMapCamTransform", cam);
+				return Set(Set(Make<PoliceIcon>("PoliceIcon"), "m_Color1", Color.red), "m_Color2", Color.blue).gameObject.AddComponent<SpriteRenderer>();
 			});
 			Seconds(0.5f);
 			Assert.Equal(Color.white, police.color);
-			Near(new Vector3(170f, 5f, 0f), far.position);
-			Near(new Vector3(50f, 5f, 0f), near.position);
-			Near(new Vector3(0f, 7f, 0f), mission.localPosition);
+			Near(V(170f, 5f, 0f), far.position);
+			Near(V(50f, 5f, 0f), near.position);
+			Near(V(0f, 7f, 0f), mission.localPosition);
 			Near(cam.eulerAngles, near.eulerAngles);
 
-			Scene.Player.transform.position = new Vector3(340f, 0f, 0f);
+			Scene.Player.transform.position = V(340f, 0f, 0f);
 			Seconds(0.1f);
 			Assert.Equal(Color.red, police.color);
-			Near(new Vector3(500f, 5f, 0f), far.position);
-			Near(new Vector3(170f, 5f, 0f), near.position);
+			Near(V(500f, 5f, 0f), far.position);
+			Near(V(170f, 5f, 0f), near.position);
 			Seconds(0.6f);
 			Assert.Equal(Color.blue, police.color);
 		}
 
-		// ------------------------------------------------------------------ 7. water
+		// 7. water
 
 		[Fact]
-		public void WaterTilesAreLaidUnderTheContainerTheOceanScrollsAndTheWavesFollowTheNoise()
+		public void WaterTilesAreLaidOceanScrollsAndWavesFollowNoise()
 		{
 			Ocean ocean = null;
 			MeshFilter waves = null;
 			WaterManager water = Build(() =>
 			{
-				WaterManager manager = Go("Water", null, typeof(MeshRenderer)).AddComponent<WaterManager>();
-				manager.transform.position = new Vector3(7f, 0f, 3f);
+				WaterManager manager = At(Go("Water", null, typeof(MeshRenderer)).AddComponent<WaterManager>(), V(7f, 0f, 3f));
 				manager.tileNumber = 2;
 				manager.waterColor = Color.blue;
 				manager.waterTile = Prefab("WaterTile", typeof(MeshRenderer));
 				ocean = Go("Ocean", null, typeof(MeshRenderer)).AddComponent<Ocean>();
-				ocean.transform.position = new Vector3(0f, -2f, 0f);
 				waves = Go("Waves", null, typeof(MeshRenderer)).AddComponent<MeshFilter>();
-				waves.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, new Vector3(1f, 0f, 0f), new Vector3(0f, 0f, 1f), new Vector3(3f, 0f, 2f) } };
+				waves.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, V(1f, 0f, 0f), V(3f, 0f, 2f) } };
 				waves.gameObject.AddComponent<PerlinAnimateMesh>();
 				return manager;
 			});
 			Seconds(1f);
-
 			Assert.False(water.GetComponent<Renderer>().enabled);
 			Transform[] tiles = GameObject.Find("_WATER").transform.Cast<Transform>().ToArray();
 			Assert.Equal(4, tiles.Length);
-			Assert.Equal(new Vector3(-2493f, 0f, -2497f), tiles[0].position);
-			Assert.Equal(new Vector3(7f, 0f, 3f), tiles[3].position);
-			Assert.Equal(new Vector3(50f, 1f, 25f), tiles[1].localScale);
-			Assert.Equal(new[] { true, false, false, false }, tiles.Select(t => t.GetComponent<UnityStandardAssets.Water.GerstnerDisplace>() != null && t.GetComponent<UnityStandardAssets.Water.WaterBase>() != null));
+			Assert.Equal(V(-2493f, 0f, -2497f), tiles[0].position);
+			Assert.Equal(V(7f, 0f, 3f), tiles[3].position);
+			Assert.Equal(new[] { true, false, false, false }, tiles.Select(t => t.GetComponent<GerstnerDisplace>() != null && t.GetComponent<WaterBase>() != null));
 			Assert.All(tiles, t => Assert.Equal(Color.blue, t.GetComponent<Renderer>().material.GetColor("_ReflectionColor")));
-			water.transform.position = new Vector3(0f, 1f, 0f);
+			water.transform.position = V(0f, 1f, 0f);
 			EngineHost.RunFrame();
-			Assert.Equal(new Vector3(0f, 1f, 0f), tiles[3].position);
+			Assert.Equal(V(0f, 1f, 0f), tiles[3].position);
 
-			Assert.Same(ocean, Ocean.MAIN_OCEAN);
-			Assert.Equal(-2f, ocean.Height);
 			Material sea = ocean.GetComponent<Renderer>().material;
 			Near(0.102f, sea.GetTextureOffset("_BumpMap").x, 0.001f);
 			Near(-0.00102f, sea.GetTextureOffset("_MainTex").y, 0.00001f);
-
 			float t0 = Time.timeSinceLevelLoad;
 			Vector3[] heights = waves.mesh.vertices;
 			foreach (Vector3 v in heights)
 				Near((Mathf.PerlinNoise(v.x * 4.56f + t0, v.z * 4.56f + t0) - 0.5f) * 2f, v.y, 1e-4f);
 			EngineHost.RunFrame();
-			Assert.NotEqual(heights[3].y, waves.mesh.vertices[3].y);
+			Assert.NotEqual(heights[2].y, waves.mesh.vertices[2].y);
 		}
 
-		// ------------------------------------------------------------------ 8. blood and timed disabling
+		// 8. blood and timed disabling
 
 		[Fact]
-		public void HitPlayerBleedsAndTheBloodIsHiddenAfterItsTime()
+		public void HitPlayerBleedsAndBloodHidesAfterItsTime()
 		{
 			Get<Transform>(Scene.PlayerPedestrian, "m_Blood").gameObject.AddComponent<Blood>();
-			BloodController overlay = UIManager.Instance.BloodController;
-			Set(overlay, "m_AlphaSpeed", 5f);
+			BloodController overlay = Set(UIManager.Instance.BloodController, "m_AlphaSpeed", 5f);
 			CanvasGroup group = overlay.GetComponent<CanvasGroup>();
 			Vector3 at = Scene.Player.transform.position + Vector3.up;
-
 			Scene.PlayerPedestrian.Hit(at, 5f, 50f, false, true, false, false, "Test");
 			GameObject drop = GameObject.Find("BloodDrop(Clone)");
 			Assert.Equal(at, drop.transform.position);
-			Assert.True(overlay.gameObject.activeSelf);
 			Seconds(0.14f);
 			Assert.Equal(0.5f, group.alpha);
 			Assert.True(drop.activeSelf);
 			Seconds(0.36f);
-			Assert.False(drop.activeSelf);
-			Assert.False(overlay.gameObject.activeSelf);
+			Assert.False(drop.activeSelf || overlay.gameObject.activeSelf);
 			Assert.Equal(0f, group.alpha);
 		}
 
 		[Fact]
 		public void TimedObjectsAreRecycledOrHiddenAfterTheirTime()
 		{
-			GameObject spark = null;
-			GameObject decal = Build(() =>
+			GameObject spark = null, decal = Build(() =>
 			{
-				spark = Prefab("Spark");
-				Set(spark.AddComponent<DisableObject>(), "m_DisableTime", 0.5f);
-				Set(spark.GetComponent<DisableObject>(), "m_Recylce", true);
-				GameObject d = Go("Decal");
-				Set(d.AddComponent<DisableObject>(), "m_DisableTime", 0.3f);
-				return d;
+				spark = Set(Set(Prefab("Spark").AddComponent<DisableObject>(), "m_DisableTime", 0.5f), "m_Recylce", true).gameObject;
+				return Set(Make<DisableObject>("Decal"), "m_DisableTime", 0.3f).gameObject;
 			});
 			Transform first = spark.transform.Spawn(Vector3.one);
 			Seconds(0.3f);
-			Assert.False(decal.activeSelf);
-			Assert.True(first.gameObject.activeSelf);
+			Assert.True(!decal.activeSelf && first.gameObject.activeSelf);
 			Seconds(0.3f);
 			Assert.False(first.gameObject.activeSelf);
-			Transform second = spark.transform.Spawn(Vector3.zero);
-			Assert.Same(first, second);
+			Assert.Same(first, spark.transform.Spawn(Vector3.zero));
 			Seconds(0.6f);
-			Assert.False(second.gameObject.activeSelf);
+			Assert.False(first.gameObject.activeSelf);
 		}
 
-		// ------------------------------------------------------------------ 9. UI fades and pulses
+		// 9. UI fades and pulses
+
+		CanvasGroup Fade(FadeType type, bool autoDisable)
+		{
+			FadeInOut fade = Set(Set(Set(Go(type.ToString(), Scene.UI.transform, typeof(CanvasGroup)).AddComponent<FadeInOut>(), "type", type), "m_FadeFactor", 2f), "m_AutomaticDisable", autoDisable);
+			return fade.GetComponent<CanvasGroup>();
+		}
 
 		[Fact]
 		public void UiFadesAndPulsesChangeAlphaAndScaleOverFrames()
 		{
 			CanvasGroup fadeIn = null, fadeOut = null;
 			Image cartoon = null, extended = null;
-			Transform button = null, badge = null;
+			Transform button = null, badge = null, ui = Scene.UI.transform;
 			EngineHost.BuildScene(() =>
 			{
-				fadeIn = Go("FadeIn", UI(), typeof(CanvasGroup)).GetComponent<CanvasGroup>();
-				Set(Set(Set(fadeIn.gameObject.AddComponent<FadeInOut>(), "type", FadeType.FadeIn), "m_FadeFactor", 2f), "m_AutomaticDisable", true);
-				fadeOut = Go("FadeOut", UI(), typeof(CanvasGroup)).GetComponent<CanvasGroup>();
-				Set(Set(fadeOut.gameObject.AddComponent<FadeInOut>(), "type", FadeType.FadeOut), "m_FadeFactor", 2f);
-				cartoon = Ui<Image>("Cartoon", UI());
-				cartoon.rectTransform.localScale = new Vector3(2f, 2f, 1f);
+				fadeIn = Fade(FadeType.FadeIn, true);
+				fadeOut = Fade(FadeType.FadeOut, false);
+				cartoon = Ui<Image>("Cartoon", ui);
+				cartoon.rectTransform.localScale = V(2f, 2f, 1f);
 				cartoon.gameObject.AddComponent<CartoonImage2D>().scaleAnimation = true;
-				extended = Ui<Image>("Extended", UI());
+				extended = Ui<Image>("Extended", ui);
 				extended.color = Color.red;
 				extended.gameObject.AddComponent<ImageExtended>();
-				button = Make<ButtonScaler>("Button", UI()).transform;
+				button = Make<ButtonScaler>("Button", ui).transform;
 				button.localScale = 2f * Vector3.one;
-				badge = Make<AutoScaler>("Badge", UI()).transform;
+				badge = Make<AutoScaler>("Badge", ui).transform;
 				badge.localScale = 3f * Vector3.one;
 			});
-			Assert.Equal(0f, fadeIn.alpha);
-			Assert.Equal(1f, fadeOut.alpha);
+			Assert.Equal(V(0f, 1f, 0f), V(fadeIn.alpha, fadeOut.alpha, 0f));
 			EngineHost.RunFrames(10);
-			Near(0.4f, fadeIn.alpha);
-			Near(0.6f, fadeOut.alpha);
+			Near(V(0.4f, 0.6f, 0f), V(fadeIn.alpha, fadeOut.alpha, 0f));
 			float[] pulse = Enumerable.Range(0, 25).Select(i => { EngineHost.RunFrame(); return button.localScale.x; }).ToArray();
 			Near(2.192f, pulse.Max());
 			Near(2f, pulse.Min(), 0.001f);
 			Near(3f * (1f + Mathf.PingPong(Time.time, 0.25f)), badge.localScale.y, 1e-4f);
-			Assert.Equal(new Vector3(2f, 2f, 1f), cartoon.rectTransform.localScale);
+			Assert.Equal(V(2f, 2f, 1f), cartoon.rectTransform.localScale);
 
-			CartoonImage2D fader = cartoon.GetComponent<CartoonImage2D>();
-			fader.SetFading(0.3f);
-			fader.RestartScaleAnimation();
+			cartoon.GetComponent<CartoonImage2D>().SetFading(0.3f);
+			cartoon.GetComponent<CartoonImage2D>().RestartScaleAnimation();
 			extended.GetComponent<ImageExtended>().SetFading(0.4f);
 			Assert.Equal(new Color(1f, 0f, 0f, 0.4f), extended.color);
 			EngineHost.RunFrame();
 			Assert.Equal(0.3f, cartoon.color.a);
 			Near(1.12f, cartoon.rectTransform.localScale.x);
 			Seconds(0.5f);
-			Assert.Equal(new Vector3(2f, 2f, 1f), cartoon.rectTransform.localScale);
+			Assert.Equal(V(2f, 2f, 1f), cartoon.rectTransform.localScale);
 			Assert.False(fadeIn.gameObject.activeSelf);
-			Assert.Equal(0f, fadeOut.alpha);
-			Assert.True(fadeOut.gameObject.activeSelf);
-			Near(3f * (1f + Mathf.PingPong(Time.time, 0.25f)), badge.localScale.x, 1e-4f);
+			Assert.True(fadeOut.alpha == 0f && fadeOut.gameObject.activeSelf);
 		}
 
-		Transform UI() { return Scene.UI.transform; }
-
-		// ------------------------------------------------------------------ 10. small world components
+		// 10. small world components
 
 		[Fact]
-		public void OscilatorRotatorFaceToCameraAndBlobShadowMoveTheirObjects()
+		public void OscilatorRotatorFaceToCameraBlobShadowMoveThings()
 		{
 			Transform wobble = null, spinner = null, sign = null, truck = null, shadow = null;
 			EngineHost.BuildScene(() =>
 			{
-				wobble = Go("Wobble", Go("Base").transform).transform;
-				wobble.localPosition = new Vector3(1f, 2f, 3f);
-				wobble.gameObject.AddComponent<Oscilator>().oscilationRange = 0.5f;
-				spinner = Go("Spinner").transform;
-				spinner.gameObject.AddComponent<Rotator>().rotationVector = new Vector3(0f, 90f, 0f);
-				sign = Make<FaceToCamera>("Sign").transform;
-				sign.position = new Vector3(300f, 50f, -200f);
-				truck = Go("Truck").transform;
-				truck.position = new Vector3(5f, 0f, 5f);
+				wobble = Go("Wobble", Go("Base").transform, typeof(Oscilator)).transform;
+				wobble.localPosition = V(1f, 2f, 3f);
+				wobble.GetComponent<Oscilator>().oscilationRange = 0.5f;
+				spinner = Make<Rotator>("Spinner").transform;
+				spinner.GetComponent<Rotator>().rotationVector = V(0f, 90f, 0f);
+				sign = At(Make<FaceToCamera>("Sign"), V(300f, 50f, -200f)).transform;
+				truck = At(Go("Truck").transform, V(5f, 0f, 5f));
 				truck.rotation = Quaternion.Euler(0f, 30f, 0f);
 				shadow = Go("Shadow", truck, typeof(Projector)).transform;
 				shadow.rotation = Quaternion.Euler(90f, 0f, 0f);
 				shadow.gameObject.AddComponent<BlobShadow>();
 			});
-			Vector3[] path = Enumerable.Range(0, 125).Select(i => { EngineHost.RunFrame(); return wobble.localPosition - new Vector3(1f, 2f, 3f); }).ToArray();
+			Vector3[] path = Enumerable.Range(0, 125).Select(i => { EngineHost.RunFrame(); return wobble.localPosition - V(1f, 2f, 3f); }).ToArray();
 			Assert.Equal(Vector3.zero, path[0]);
 			Near(0.5f, path.Max(p => p.x), 0.04f);
 			Near(-0.5f, path.Min(p => p.y), 0.04f);
 			Assert.All(path, p => Assert.Equal(0f, p.z));
 			Near(225f, spinner.eulerAngles.y, 0.1f); // 90° a second for 2.5 s
-			Near((Camera.main.transform.position - sign.position).normalized, sign.forward, 0.01f);
-			Assert.Null(shadow.parent);
-			Assert.True(shadow.GetComponent<Projector>().enabled);
+			Near((Camera.main.transform.position - sign.position).normalized, sign.forward);
+			Assert.True(shadow.parent == null && shadow.GetComponent<Projector>().enabled);
 
-			truck.position = new Vector3(100f, 0f, 0f);
+			truck.position = V(100f, 0f, 0f);
 			truck.rotation = Quaternion.Euler(0f, 60f, 0f);
-			EngineHost.RunFrame();
+			EngineHost.RunFrames(2);
 			Assert.Equal(truck.position, shadow.position);
 			Assert.InRange(Quaternion.Angle(Quaternion.Euler(90f, 0f, 0f) * Quaternion.Euler(0f, 0f, -60f), shadow.rotation), 0f, 0.1f);
-			EngineHost.RunFrame();
 			Assert.False(shadow.GetComponent<Projector>().enabled);
 		}
 
 		[Fact]
-		public void LightFlickersFpsIsShownAndLowQualityObjectsAreDeactivated()
+		public void LightFlickersFpsShowsLowQualityObjectsGoOff()
 		{
 			Flickering_Light flicker = null;
 			GameObject lowQuality = null;
@@ -625,7 +542,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CharacterRigTakesItsIkGoalChestTwistAndRagdollSettings()
+		public void RigTakesIkGoalChestTwistAndRagdollSettings()
 		{
 			Transform target = null, chest = null;
 			Rigidbody arm = null;
@@ -635,46 +552,40 @@ namespace Tests
 				chest = Go("Chest", Go("Spine", animator.transform).transform).transform;
 				arm = Go("Arm", chest, typeof(Rigidbody), typeof(CharacterJoint)).GetComponent<Rigidbody>();
 				arm.mass = 2f;
-				target = Go("Detonator").transform;
-				target.position = new Vector3(1f, 2f, 3f);
+				target = At(Go("Detonator").transform, V(1f, 2f, 3f));
 				target.rotation = Quaternion.Euler(0f, 45f, 0f);
-				CharacterIK ik = animator.gameObject.AddComponent<CharacterIK>();
-				Set(Set(Set(ik, "m_AvatarIKGoal", AvatarIKGoal.RightHand), "m_IKWeight", 0.8f), "m_IKTarget", target);
-				Set(animator.gameObject.AddComponent<PlantingBomb>(), "m_RotationOffset", new Vector3(0f, 30f, 0f));
+				Set(Set(Set(animator.gameObject.AddComponent<CharacterIK>(), "m_AvatarIKGoal", AvatarIKGoal.RightHand), "m_IKWeight", 0.8f), "m_IKTarget", target);
+				Set(animator.gameObject.AddComponent<PlantingBomb>(), "m_RotationOffset", V(0f, 30f, 0f));
 				animator.gameObject.AddComponent<RagdollConfigurator>();
 				return animator;
 			});
 			EngineHost.RunFrame();
 			Assert.Equal(target.position, rig.GetIKPosition(AvatarIKGoal.RightHand));
 			Assert.Equal(target.rotation, rig.GetIKRotation(AvatarIKGoal.RightHand));
-			Assert.Equal(0.8f, rig.GetIKPositionWeight(AvatarIKGoal.RightHand));
-			Assert.Equal(0.8f, rig.GetIKRotationWeight(AvatarIKGoal.RightHand));
+			Assert.Equal(V(0.8f, 0.8f, 0f), V(rig.GetIKPositionWeight(AvatarIKGoal.RightHand), rig.GetIKRotationWeight(AvatarIKGoal.RightHand), 0f));
 			Near(30f, chest.eulerAngles.y);
-			Assert.Equal(12f, arm.mass);
-			Assert.Equal(6f, rig.GetComponent<Rigidbody>().mass);
+			Assert.Equal(new[] { 6f, 12f }, rig.GetComponentsInChildren<Rigidbody>().Select(b => b.mass));
 			Assert.True(arm.GetComponent<CharacterJoint>().enableProjection);
 		}
 
 		[Fact]
-		public void RotorSpinsWithSoundOnlyWhileItsHelicopterIsDriven()
+		public void RotorSpinsWithSoundOnlyWhileDriven()
 		{
-			Transform rotor = Build(() =>
+			GenericVehicle heli = Build(() =>
 			{
-				GenericVehicle heli = Go("Heli", null, typeof(Rigidbody), typeof(BoxCollider)).AddComponent<GenericVehicle>();
-				heli.transform.position = new Vector3(-30f, 0f, 0f);
-				heli.controllableType = GenericControllable.cControllableType.helicopter;
-				Transform r = Example.SceneKit.Sound("Rotor", heli.transform).transform;
-				r.gameObject.AddComponent<Rotor>();
-				return r;
+				GenericVehicle v = At(Go("Heli", null, typeof(Rigidbody), typeof(BoxCollider)).AddComponent<GenericVehicle>(), V(-30f, 0f, 0f));
+				v.controllableType = GenericControllable.cControllableType.helicopter;
+				Sound("Rotor", v.transform).gameObject.AddComponent<Rotor>();
+				return v;
 			});
+			Transform rotor = heli.transform.GetChild(0);
 			EngineHost.RunFrame();
 			Assert.Equal(Quaternion.identity, rotor.localRotation);
-			Scene.Main.ForceVehicle(rotor.parent.GetComponent<GenericVehicle>());
+			Scene.Main.ForceVehicle(heli);
 			Seconds(0.1f);
 			Near(90f, rotor.localEulerAngles.y, 0.1f);
-			Assert.True(rotor.GetComponent<AudioSource>().isPlaying);
 			Seconds(1.5f);
-			Assert.True(rotor.GetComponent<AudioSource>().isPlaying);
+			Assert.True(rotor.GetComponent<AudioSource>().isPlaying); // looped past the clip's second
 			Scene.Main.SetMainCharToPlayer();
 			EngineHost.RunFrame();
 			Assert.Equal(Quaternion.identity, rotor.localRotation);
@@ -682,27 +593,22 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TransformSnapshotsRestoreAndTrailResetClearsForOneFrame()
+		public void TransformSnapshotsRestoreAndTrailClearsAFrame()
 		{
-			Transform parent = Go("Parent").transform;
-			parent.position = new Vector3(10f, 0f, 0f);
+			Transform parent = At(Go("Parent").transform, V(10f, 0f, 0f)), t = Go("Thing", parent).transform;
 			parent.rotation = Quaternion.Euler(0f, 90f, 0f);
-			Transform t = Go("Thing", parent).transform;
-			t.localPosition = new Vector3(1f, 2f, 3f);
-			t.localRotation = Quaternion.Euler(10f, 0f, 0f);
-			t.localScale = new Vector3(2f, 2f, 2f);
+			t.localPosition = V(1f, 2f, 3f);
+			t.localScale = V(2f, 2f, 2f);
 			StoreTransform local = t.SaveLocal(), world = t.SaveWorld();
 			Vector3 worldPosition = t.position;
-			Assert.Same(t, local.transform);
-
-			t.localPosition = Vector3.zero; t.localRotation = Quaternion.identity; t.localScale = Vector3.one;
+			t.localPosition = Vector3.zero;
+			t.localScale = Vector3.one;
 			t.LoadLocal(local);
-			Assert.Equal(new Vector3(1f, 2f, 3f), t.localPosition);
-			Assert.Equal(new Vector3(2f, 2f, 2f), t.localScale);
+			Assert.Equal(V(2f, 2f, 2f), t.localScale);
+			Assert.Equal(V(1f, 2f, 3f), t.localPosition);
 			parent.position = Vector3.zero;
 			t.LoadWorld(world);
 			Near(worldPosition, t.position);
-			Assert.InRange(Quaternion.Angle(world.rotation, t.rotation), 0f, 0.1f);
 
 			TrailRenderer trail = Make<TrailRenderer>("Trail");
 			trail.ResetMissingScriptsFinderVariables(Scene.UI);

@@ -42,6 +42,7 @@ namespace Example
 			EngineHost.Reset();
 			System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
 			ConfigSaver.CONFIG_SAVER = null;
+			SceneConnector.STORE_PAUSE = SceneConnector.SPECIAL_PAUSE = false;
 			GameScene scene = new GameScene();
 			EngineHost.BuildScene(scene.Create);
 			EngineHost.RunFrame();
@@ -209,8 +210,11 @@ namespace Example
 			Set(UI, "m_DanceBarEntry", danceEntry.gameObject);
 			PauseScreen pause = Ui<PauseScreen>("PauseScreen", canvas);
 			pause.gameObject.SetActive(false);
-			Set(pause, "m_SensitivitySlider", Ui<Slider>("Sensitivity", pause.transform));
-			Set(pause, "m_VibrationSlider", Ui<Slider>("Vibration", pause.transform));
+			Slider sensitivity = Ui<Slider>("Sensitivity", pause.transform), vibration = Ui<Slider>("Vibration", pause.transform);
+			sensitivity.onValueChanged.AddListener(v => pause.OnSensitivityChange());
+			vibration.onValueChanged.AddListener(v => pause.ToggleVibrationSetting());
+			Set(pause, "m_SensitivitySlider", sensitivity);
+			Set(pause, "m_VibrationSlider", vibration);
 		}
 
 		// ------------------------------------------------------------------ InputManager and the HUD
@@ -224,14 +228,16 @@ namespace Example
 				Panel(button, hud, true);
 			Ui<RawImage>("PadBG", hud);
 			Label("TotalCashText", hud);
-			Ui<Slider>("HealthSlider", hud);
+			Ui<Slider>("HealthSlider", hud).maxValue = 100f;
 
 			Transform pause = Panel("PauseBG", hud).transform;
 			for (int i = 1; i <= 3; i++) Panel("Locked", Panel("WeaponButton_" + i, pause, true).transform, true);
-			foreach (string n in new[] { "UnlockButton", "Weapon_selector" }) Panel(n, pause, true);
+			Panel("UnlockButton", pause, true);
+			Panel("Weapon_selector", pause, true).AddComponent<CartoonImage2D>();
 			foreach (string n in new[] { "SeletecWeaponNameText", "SeletecWeaponDescriptionText", "SeletecWeaponPrice", "PauseInformationText" }) Label(n, pause);
 
-			Transform store = Panel("StoreBG", hud).transform;
+			// Active: the store buttons cache their images in Start, before UpdateStoreMode fades them.
+			Transform store = Panel("StoreBG", hud, true).transform;
 			Transform properties = Panel("Properties", store, true).transform;
 			for (int i = 1; i <= 3; i++)
 			{
@@ -239,10 +245,12 @@ namespace Example
 				property.fullName = "Property " + i;
 				Set(property, "m_DescriptionText", "A place of your own");
 				property.price = 1000 * i;
+				property.gameObject.AddComponent<Image>();
 				Panel("Locked", property.transform, true);
 			}
-			foreach (string n in new[] { "CustomOutfitButton", "DatingButton", "PropertiesButton", "CarsButton" }) Ui<ImageExtended>(n, store);
-			foreach (string n in new[] { "StoreUnlockButton", "Store_selector" }) Panel(n, store, true);
+			foreach (string n in new[] { "CustomOutfitButton", "DatingButton", "PropertiesButton", "CarsButton" }) Ui<Image>(n, store).gameObject.AddComponent<ImageExtended>();
+			Panel("StoreUnlockButton", store, true);
+			Panel("Store_selector", store, true).AddComponent<CartoonImage2D>();
 			foreach (string n in new[] { "SeletecStoreNameText", "SeletecStoreDescriptionText", "SeletecStorePrice", "StoreInformationText", "SelectedOutfitText" }) Label(n, store);
 
 			InteractiveButton interactive = Ui<InteractiveButton>("InteractiveButton", hud);
@@ -265,6 +273,9 @@ namespace Example
 		void CreateManagers()
 		{
 			GameObject main = Go("MainManager");
+			// CrimeRate spawns police at the children of its object's first child.
+			Transform policeSpawns = Go("PoliceSpawnPoints", main.transform).transform;
+			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(120f * (i % 2 == 0 ? 1 : -1), 0f, 120f * (i < 2 ? 1 : -1));
 			Health = main.AddComponent<Health>();
 			Health.MealChartPanel = Panel("MealChartPanel", UI.transform);
 			Health.videoAdPanel = Panel("VideoAdPanel", UI.transform);
@@ -308,9 +319,11 @@ namespace Example
 			Set(SoundA, "CarHitAudioClip", Clips("CarHit", 2));
 
 			Crime = main.AddComponent<CrimeRate>();
-			Transform policeSpawns = Go("PoliceSpawnPoints").transform;
-			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(60f * (i % 2 == 0 ? 1 : -1), 0f, 60f * (i < 2 ? 1 : -1));
 			Set(Crime, "policeCarPrefab", PoliceCarPrefab());
+			Set(Crime, "maxCrime", 10000);
+			Set(Crime, "minCrime", 100);
+			Set(Crime, "crimeRatio", new[] { 100, 250, 500, 750, 1000 });
+			Set(Crime, "playerLostDistance", 300f);
 			Set(UI, "crimeRate", Crime);
 
 			Main = main.AddComponent<MainManager>();
@@ -455,8 +468,14 @@ namespace Example
 			GameObject officer = Go("Officer", car.transform, typeof(NavMeshAgent), typeof(Animator), typeof(Rigidbody), typeof(SphereCollider));
 			officer.tag = "PoliceAI";
 			Go("Hips", officer.transform);
-			officer.AddComponent<EnemyController>();
-			car.AddComponent<CarMotor>();
+			EnemyController police = officer.AddComponent<EnemyController>();
+			Set(police, "m_Animator", officer.GetComponent<Animator>());
+			Set(police, "carOutPosition", Go("CarOutPosition", car.transform).transform);
+			Set(police, "shootingPosition", Go("ShootingPosition", officer.transform).transform);
+			Set(police, "gunFireAudioSource", Sound("GunFire", officer.transform));
+			CarMotor motor = car.AddComponent<CarMotor>();
+			Set(motor, "carDoor", car.transform.Find("Door"));
+			foreach (string side in new[] { "leftLight", "rightLight" }) Get<LensFlareAnim>(motor, side).lensFlare = Go(side, car.transform, typeof(LensFlare)).GetComponent<LensFlare>();
 			return car;
 		}
 

@@ -403,7 +403,7 @@ specialStoreInformationTextCounter -= Time.fixedDeltaTime;
    Debug.Log("StoreWatchOneVideoButton");
 
    ConfigSaver.CONFIG_SAVER.parameters.leftVideosToSee += 2;
-   ConfigSaver.CONFIG_SAVER.parameters.cashToGiveForEveryVideo += 2500;   
+   ConfigSaver.CONFIG_SAVER.parameters.cashToGiveForEveryVideo = 2500;   
 
   ConfigSaver.CONFIG_SAVER.SaveConfig();
   }
@@ -572,6 +572,8 @@ public void Wasted()
 
 void Update () {
 
+if(SceneConnector.PAUSE_MODE){UpdatePauseMode();}
+if(SceneConnector.STORE_PAUSE){UpdateStoreMode();}
 
 if(MainManager.MAIN_MANAGER&&MainManager.MAIN_MANAGER.mainCharacter){
 

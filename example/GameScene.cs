@@ -43,6 +43,7 @@ namespace Example
 			EngineHost.Reset();
 			System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
 			ConfigSaver.CONFIG_SAVER = null;
+			SceneConnector.STORE_PAUSE = SceneConnector.SPECIAL_PAUSE = false;
 			GameScene scene = new GameScene();
 			EngineHost.BuildScene(() =>
 			{
@@ -219,8 +220,11 @@ namespace Example
 			Set(UI, "m_DanceBarEntry", danceEntry.gameObject);
 			PauseScreen pause = Ui<PauseScreen>("PauseScreen", canvas);
 			pause.gameObject.SetActive(false);
-			Set(pause, "m_SensitivitySlider", Ui<Slider>("Sensitivity", pause.transform));
-			Set(pause, "m_VibrationSlider", Ui<Slider>("Vibration", pause.transform));
+			Slider sensitivity = Ui<Slider>("Sensitivity", pause.transform), vibration = Ui<Slider>("Vibration", pause.transform);
+			sensitivity.onValueChanged.AddListener(v => pause.OnSensitivityChange());
+			vibration.onValueChanged.AddListener(v => pause.ToggleVibrationSetting());
+			Set(pause, "m_SensitivitySlider", sensitivity);
+			Set(pause, "m_VibrationSlider", vibration);
 		}
 
 		// ------------------------------------------------------------------ InputManager and the HUD
@@ -234,14 +238,16 @@ namespace Example
 				Panel(button, hud, true);
 			Ui<RawImage>("PadBG", hud);
 			Label("TotalCashText", hud);
-			Ui<Slider>("HealthSlider", hud);
+			Ui<Slider>("HealthSlider", hud).maxValue = 100f;
 
 			Transform pause = Panel("PauseBG", hud).transform;
 			for (int i = 1; i <= 3; i++) Panel("Locked", Panel("WeaponButton_" + i, pause, true).transform, true);
-			foreach (string n in new[] { "UnlockButton", "Weapon_selector" }) Panel(n, pause, true);
+			Panel("UnlockButton", pause, true);
+			Panel("Weapon_selector", pause, true).AddComponent<CartoonImage2D>();
 			foreach (string n in new[] { "SeletecWeaponNameText", "SeletecWeaponDescriptionText", "SeletecWeaponPrice", "PauseInformationText" }) Label(n, pause);
 
-			Transform store = Panel("StoreBG", hud).transform;
+			// Active: the store buttons cache their images in Start, before UpdateStoreMode fades them.
+			Transform store = Panel("StoreBG", hud, true).transform;
 			Transform properties = Panel("Properties", store, true).transform;
 			for (int i = 1; i <= 3; i++)
 			{
@@ -249,10 +255,12 @@ namespace Example
 				property.fullName = "Property " + i;
 				Set(property, "m_DescriptionText", "A place of your own");
 				property.price = 1000 * i;
+				property.gameObject.AddComponent<Image>();
 				Panel("Locked", property.transform, true);
 			}
-			foreach (string n in new[] { "CustomOutfitButton", "DatingButton", "PropertiesButton", "CarsButton" }) Ui<ImageExtended>(n, store);
-			foreach (string n in new[] { "StoreUnlockButton", "Store_selector" }) Panel(n, store, true);
+			foreach (string n in new[] { "CustomOutfitButton", "DatingButton", "PropertiesButton", "CarsButton" }) Ui<Image>(n, store).gameObject.AddComponent<ImageExtended>();
+			Panel("StoreUnlockButton", store, true);
+			Panel("Store_selector", store, true).AddComponent<CartoonImage2D>();
 			foreach (string n in new[] { "SeletecStoreNameText", "SeletecStoreDescriptionText", "SeletecStorePrice", "StoreInformationText", "SelectedOutfitText" }) Label(n, store);
 
 			InteractiveButton interactive = Ui<InteractiveButton>("InteractiveButton", hud);
@@ -493,6 +501,7 @@ namespace Example
 			EnemyController enemy = officer.AddComponent<EnemyController>();
 			Set(enemy, "m_Animator", animator);
 			Set(enemy, "carOutPosition", carOut);
+			Set(enemy, "shootingPosition", Go("ShootingPosition", officer.transform).transform);
 			Set(enemy, "gunFireAudioSource", Sound("GunFire", officer.transform));
 			CarMotor motor = car.AddComponent<CarMotor>();
 			Set(motor, "carDoor", door);

@@ -36,14 +36,19 @@ namespace Example
 		public GameObject Player { get { return GameObject.Find("MainPedestrian"); } }
 		public Pedestrian PlayerPedestrian { get { return Pedestrian.MAIN_PEDESTRIAN; } }
 
-		/// <summary>Builds the scene with fresh engine state and a save folder of its own, then runs its first frame.</summary>
-		public static GameScene Build(string saveFolder)
+		/// <summary>Builds the scene with fresh engine state and a save folder of its own, then runs its first frame.
+		/// extraBuild, if given, adds objects to the scene as part of the same load (before any Awake).</summary>
+		public static GameScene Build(string saveFolder, System.Action<GameScene> extraBuild = null)
 		{
 			EngineHost.Reset();
 			System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
 			ConfigSaver.CONFIG_SAVER = null;
 			GameScene scene = new GameScene();
-			EngineHost.BuildScene(scene.Create);
+			EngineHost.BuildScene(() =>
+			{
+				scene.Create();
+				if (extraBuild != null) extraBuild(scene);
+			});
 			EngineHost.RunFrame();
 			return scene;
 		}
@@ -111,6 +116,7 @@ namespace Example
 			UI.carhealth = Make<CarHealth>("CarHealth", canvas);
 			Set(UI.carhealth, "healthSlider", Ui<Slider>("CarHealthSlider", UI.carhealth.transform));
 			Set(UI.carhealth, "healthCanvas", UI.carhealth.gameObject);
+			Get<Slider>(UI.carhealth, "healthSlider").maxValue = 10f;
 			Set(UI, "staminaBar", Ui<Slider>("StaminaBar", gameUI.transform));
 			Transform crimeBar = Go("CrimeBar", gameUI.transform, typeof(RectTransform)).transform;
 			for (int i = 0; i < 5; i++) Panel("Star" + i, crimeBar);
@@ -265,6 +271,9 @@ namespace Example
 		void CreateManagers()
 		{
 			GameObject main = Go("MainManager");
+			// CrimeRate spawns police at the children of its object's first child, beyond minDistToSpawn (100) from the player.
+			Transform policeSpawns = Go("PoliceSpawnPoints", main.transform).transform;
+			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(80f * (i % 2 == 0 ? 1 : -1), 0f, 80f * (i < 2 ? 1 : -1));
 			Health = main.AddComponent<Health>();
 			Health.MealChartPanel = Panel("MealChartPanel", UI.transform);
 			Health.videoAdPanel = Panel("VideoAdPanel", UI.transform);
@@ -308,8 +317,11 @@ namespace Example
 			Set(SoundA, "CarHitAudioClip", Clips("CarHit", 2));
 
 			Crime = main.AddComponent<CrimeRate>();
-			Transform policeSpawns = Go("PoliceSpawnPoints").transform;
-			for (int i = 0; i < 4; i++) Go("PoliceSpawn_" + i, policeSpawns).transform.position = new Vector3(60f * (i % 2 == 0 ? 1 : -1), 0f, 60f * (i < 2 ? 1 : -1));
+			// Crime in parts per thousand of 10000: 1000 cash shows one star and calls one police car.
+			Set(Crime, "maxCrime", 10000);
+			Set(Crime, "minCrime", 100);
+			Set(Crime, "crimeRatio", new[] { 100, 250, 500, 750, 1000 });
+			Set(Crime, "playerLostDistance", 300f);
 			Set(Crime, "policeCarPrefab", PoliceCarPrefab());
 			Set(UI, "crimeRate", Crime);
 
@@ -361,7 +373,7 @@ namespace Example
 			Weapon("Bazooka", weapons.transform, WeaponType.Bazooka, 3000, 100f, 60f);
 			Weapons.weaponsPrefab = weapons;
 
-			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider));
+			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider), typeof(Rigidbody));
 			fist.GetComponent<Collider>().isTrigger = true;
 			fist.AddComponent<PedestrianKiller>();
 			Weapons.ManualWeaponPrefab = fist;
@@ -397,7 +409,7 @@ namespace Example
 		Pedestrian PedestrianPrefab(string name, bool ai)
 		{
 			string bone = ai ? "" : "mixamorig:";
-			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent));
+			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent), typeof(AudioSource));
 			root.tag = ai ? "Untagged" : "Player";
 			root.AddComponent<SmoothMouseLook>();
 			Transform pedBase = Go("PedBase", root.transform, typeof(Animator)).transform;
@@ -407,7 +419,7 @@ namespace Example
 			Transform spine2 = Go(bone + "Spine2", spine1).transform;
 			Go(bone + "LeftHand", spine2);
 			Go(bone + "RightHand", spine2);
-			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider));
+			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider), typeof(Rigidbody));
 			leg.GetComponent<Collider>().isTrigger = true;
 			leg.AddComponent<PedestrianKiller>().damage = ai ? 75f : 10f;
 			Go("Weapons", spine2);

@@ -205,7 +205,7 @@ namespace ZENVOVIK
 				actualGenericCar.SplineCounter += (vehiclesSpeed * Time.deltaTime);
 				if (actualGenericCar.SplineCounter > mainSplineFunction.TotalLength)
 				{
-					actualGenericCar.SplineCounter = mainSplineFunction.TotalLength - actualGenericCar.SplineCounter;
+					actualGenericCar.SplineCounter -= mainSplineFunction.TotalLength;
 				}
 				
 				if (MainManager.MAIN_MANAGER.mainCharacter.gameObject != actualGenericCar.gameObject)

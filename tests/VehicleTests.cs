@@ -264,11 +264,9 @@ namespace Tests
 
 		// ------------------------------------------------------------------ aircraft
 
-		[Fact]
-		public void AHelicopterClimbsFliesTurnsAndBanksWithItsRotorSpinningAndExplodesOnACrash()
+		static AirVehicle Helicopter()
 		{
 			AirVehicle heli = null;
-			Collider tower = null;
 			Add(() =>
 			{
 				GameObject pad = Go("Helipad", null, typeof(BoxCollider));
@@ -279,9 +277,16 @@ namespace Tests
 				Go("MainBody", heli.transform);
 				Make<Rotor>("Rotor", heli.transform).gameObject.AddComponent<AudioSource>().clip = Clip("Rotor");
 				Set(heli, "m_Explosion", Go("HeliExplosion").transform);
-				tower = Go("Tower", null, typeof(BoxCollider)).GetComponent<Collider>();
-				tower.transform.position = new Vector3(-50f, 0f, 50f);
 			});
+			return heli;
+		}
+
+		[Fact]
+		public void AHelicopterClimbsFliesTurnsAndBanksWithItsRotorSpinningAndExplodesOnACrash()
+		{
+			AirVehicle heli = Helicopter();
+			Collider tower = Go("Tower", null, typeof(BoxCollider)).GetComponent<Collider>();
+			tower.transform.position = new Vector3(-50f, 0f, 50f);
 			Rotor rotor = heli.GetComponentInChildren<Rotor>();
 			Slider up = Throttle("UpwardSlider", InputManager.INPUT_MANAGER.OnUpwardVelocityChange);
 			Slider forward = Throttle("ForwardSlider", InputManager.INPUT_MANAGER.OnForwardSpeedChange);
@@ -306,6 +311,25 @@ namespace Tests
 			Assert.False(heli.gameObject.activeSelf);
 			Assert.False(Pedestrian.MAIN_PEDESTRIAN.GetAlive());
 			Assert.NotNull(GameObject.Find("HeliExplosion(Clone)"));
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
+		public void AnEmptyAircraftOnTheGroundIsHeldStillWithItsRotorAtRestAndTheOceanBlowsItUp()
+		{
+			AirVehicle heli = Helicopter();
+			Rigidbody body = heli.GetComponent<Rigidbody>();
+			body.velocity = new Vector3(1f, 0f, 1f);
+			EngineHost.RunFrame();
+			Assert.Equal(Vector3.zero, body.velocity);
+			Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, heli.GetComponentInChildren<Rotor>().transform.localRotation));
+			Assert.False(heli.GetComponentInChildren<Rotor>().GetComponent<AudioSource>().isPlaying);
+
+			Collider ocean = Go("Ocean", null, typeof(BoxCollider)).GetComponent<Collider>();
+			ocean.tag = "Ocean";
+			Hit(heli, ocean);
+			Assert.False(heli.alive);
+			Assert.True(Pedestrian.MAIN_PEDESTRIAN.GetAlive());
 			Assert.Empty(Errors());
 		}
 
@@ -435,8 +459,7 @@ namespace Tests
 			Seconds(1.5f);
 			Assert.Equal(cash + 800, Cash);
 			Assert.True(building.transform.position.y < top - 1f);
-			// The pay raises the crime level, and the police it calls are no part of this job.
-			Assert.DoesNotContain(Errors(), e => !e.Contains("EnemyController.Update"));
+			Assert.Empty(Errors());
 		}
 	}
 }

@@ -117,6 +117,7 @@ namespace Example
 			UI.carhealth = Make<CarHealth>("CarHealth", canvas);
 			Set(UI.carhealth, "healthSlider", Ui<Slider>("CarHealthSlider", UI.carhealth.transform));
 			Set(UI.carhealth, "healthCanvas", UI.carhealth.gameObject);
+			Get<Slider>(UI.carhealth, "healthSlider").maxValue = 10f;
 			Set(UI, "staminaBar", Ui<Slider>("StaminaBar", gameUI.transform));
 			Get<Slider>(UI, "staminaBar").maxValue = 100f;
 			Transform crimeBar = Go("CrimeBar", gameUI.transform, typeof(RectTransform)).transform;

@@ -1,5 +1,5 @@
 // Stand-in for the IronSource ads SDK (IronSource.Agent). No ad network is reachable here:
-// init, load and show only record and log what was asked (Calls and the counters below, for the
+// init, load and show only record and log what was asked (Calls and the counter below, for the
 // host to read), and an ad is available only when the environment variable
 // IRONSOURCE_ADS_AVAILABLE is "1" or "true" (read at each call; off by default).
 using System;
@@ -20,10 +20,6 @@ public class IronSource
 
     /// <summary>Every call made, in order: "init:KEY", "loadInterstitial", "showInterstitial", "showRewardedVideo".</summary>
     public static readonly List<string> Calls = new List<string>();
-    public static string AppKey;
-    public static int InitCount;
-    public static int LoadInterstitialCount;
-    public static int ShowInterstitialCount;
     public static int ShowRewardedVideoCount;
 
     public static bool AdsAvailable
@@ -37,14 +33,11 @@ public class IronSource
 
     public void init(string appKey)
     {
-        AppKey = appKey;
-        InitCount++;
         Record("init:" + appKey);
     }
 
     public void loadInterstitial()
     {
-        LoadInterstitialCount++;
         Record("loadInterstitial");
     }
 
@@ -55,7 +48,6 @@ public class IronSource
 
     public void showInterstitial()
     {
-        ShowInterstitialCount++;
         Record("showInterstitial");
     }
 

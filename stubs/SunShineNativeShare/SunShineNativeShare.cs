@@ -1,17 +1,15 @@
 // Stand-in for the SunShine Native Share plugin (SunShineNativeShare). Nothing is shared here:
-// the call is logged and the last text and subject are kept for the host to read.
+// the call is logged and the last text is kept for the host to read.
 using UnityEngine;
 
 public static class SunShineNativeShare
 {
     public static string LastSharedText;
-    public static string LastSharedSubject;
     public static int ShareCount;
 
     public static void ShareText(string text, string subject)
     {
         LastSharedText = text;
-        LastSharedSubject = subject;
         ShareCount++;
         Debug.Log("SunShineNativeShare.ShareText: \"" + text + "\" / \"" + subject + "\"");
     }

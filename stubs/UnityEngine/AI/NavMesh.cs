@@ -4,18 +4,15 @@ namespace UnityEngine.AI
 	public sealed class NavMeshAgent : Behaviour
 	{
 		Vector3 m_Destination, m_Velocity;
-		bool m_HasPath, m_IsStopped;
+		bool m_HasPath;
 		float m_Speed = 3.5f, m_AngularSpeed = 120f, m_StoppingDistance, m_BaseOffset;
 
 		public float speed { get { return m_Speed; } set { m_Speed = value; } }
 		public float angularSpeed { get { return m_AngularSpeed; } set { m_AngularSpeed = value; } }
 		public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
 		public float baseOffset { get { return m_BaseOffset; } set { m_BaseOffset = value; } }
-		public bool isStopped { get { return m_IsStopped; } set { m_IsStopped = value; if (value) m_Velocity = Vector3.zero; } }
 		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 		public bool isOnNavMesh { get { return isActiveAndEnabled; } }
-		public bool hasPath { get { return m_HasPath; } }
-		public Vector3 destination { get { return m_HasPath ? m_Destination : transform.position; } set { SetDestination(value); } }
 		/// <summary>Straight-line distance to the destination; 0 without one.</summary>
 		public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
 
@@ -35,7 +32,7 @@ namespace UnityEngine.AI
 		void Update()
 		{
 			m_Velocity = Vector3.zero;
-			if (m_IsStopped || !m_HasPath) return;
+			if (!m_HasPath) return;
 			float dt = Time.deltaTime;
 			Vector3 pos = transform.position;
 			Vector3 to = m_Destination - pos;

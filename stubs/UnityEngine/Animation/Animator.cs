@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public enum HumanBodyBones { Hips = 0, Chest = 8 }
 
-	public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
+	public enum AvatarIKGoal { RightHand = 3 }
 
 	public struct AnimatorStateInfo
 	{
@@ -79,9 +79,7 @@ namespace UnityEngine
 		}
 		/// <summary>For a host: a transition of the animator controller, into the state once the integer parameter is set to the value.</summary>
 		public void AddTransition(string parameter, int value, string stateName) { m_IntTransitions[parameter + "=" + value] = stateName; }
-		public int GetInteger(string name) { return m_Ints.TryGetValue(name, out int v) ? v : 0; }
 		public void SetBool(string name, bool value) { m_Bools[name] = value; }
-		public bool GetBool(string name) { return m_Bools.TryGetValue(name, out bool v) && v; }
 
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { m_IKPositions[goal] = goalPosition; }
 		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { m_IKPositionWeights[goal] = value; }

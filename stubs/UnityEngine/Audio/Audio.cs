@@ -5,28 +5,21 @@ namespace UnityEngine
 	{
 		float m_Length = 1f;
 
-		/// <summary>For a host: a clip of the given length in seconds (default 1 s).</summary>
+		/// <summary>For a host: a clip of 1 s.</summary>
 		public AudioClip() { }
-		public AudioClip(string name, float length) { this.name = name; m_Length = length; }
 
 		public float length { get { return m_Length; } }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			return new AudioClip(name, frequency > 0 ? (float)lengthSamples / frequency : 0f);
-		}
 	}
 
 	/// <summary>Time runs unscaled here, as sound does not stop when Time.timeScale is 0.</summary>
 	public sealed class AudioSource : Behaviour
 	{
 		AudioClip m_Clip;
-		bool m_Loop, m_PlayOnAwake = true, m_Playing;
+		bool m_PlayOnAwake = true, m_Playing;
 		float m_Pitch = 1f, m_Volume = 1f, m_PlayEnd, m_OneShotEnd;
 		AudioClip m_LastOneShot;
 
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
-		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
@@ -38,7 +31,7 @@ namespace UnityEngine
 			get
 			{
 				float now = Time.unscaledTime;
-				if (m_Playing && m_Clip != null && (m_Loop || now < m_PlayEnd)) return true;
+				if (m_Playing && m_Clip != null && now < m_PlayEnd) return true;
 				return now < m_OneShotEnd;
 			}
 		}

@@ -18,17 +18,13 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return m_GameObject.CompareTag(t); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
-			bool found = false;
 			foreach (Component c in m_GameObject.m_Components.ToArray())
-				if (c is Behaviour && c.Runs) found |= EngineHost.Send(c, methodName, value, true);
-			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+				if (c is Behaviour && c.Runs) EngineHost.Send(c, methodName, value, true);
 		}
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
@@ -37,7 +33,7 @@ namespace UnityEngine
 		internal virtual bool Runs { get { return !m_Destroyed && m_GameObject != null && m_GameObject.activeInHierarchy; } }
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver = 1 }
 
 	public class Behaviour : Component
 	{
@@ -64,7 +60,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -1,10 +1,9 @@
-// Stand-in for the Unity engine: Debug, logging into EngineHost.LogLines (and the console when EngineHost.Echo is set).
+// Stand-in for the Unity engine: Debug, logging into EngineHost.LogLines.
 namespace UnityEngine
 {
 	public static class Debug
 	{
 		public static void Log(object message) { Write("", message); }
-		public static void LogWarning(object message) { Write("warning: ", message); }
 		public static void LogError(object message) { Write("error: ", message); }
 
 		static void Write(string kind, object message)
@@ -15,7 +14,6 @@ namespace UnityEngine
 				EngineHost.LogLines.Add(line);
 				if (EngineHost.LogLines.Count > 5000) EngineHost.LogLines.RemoveRange(0, 1000);
 			}
-			if (EngineHost.Echo) System.Console.WriteLine(line);
 		}
 	}
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
 	{
 		/// <summary>Length of one frame in seconds before Time.timeScale.</summary>
 		public static float FrameTime = 0.02f;
-		/// <summary>Whether Debug.Log also writes to the console.</summary>
-		public static bool Echo;
 		public static readonly List<string> LogLines = new List<string>();
 		public static readonly List<string> LoadedScenes = new List<string>();
 		public static readonly List<string> OpenedUrls = new List<string>();
@@ -213,7 +211,6 @@ namespace UnityEngine
 		static bool Ready(Coroutine co, bool endOfFrame)
 		{
 			object w = co.waitFor;
-			if (w is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame) return false;
 			if (co.stepFrame >= Time.frameCount) return false;
 			if (w == null) return true;

@@ -14,7 +14,6 @@ namespace UnityEngine
 		string m_Tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -73,8 +72,7 @@ namespace UnityEngine
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			if (activeInHierarchy) EngineHost.Activate(c);
 			return c;
 		}
@@ -110,7 +108,6 @@ namespace UnityEngine
 		{
 			return s_All.FirstOrDefault(g => !g.m_Destroyed && g.activeInHierarchy && g.name == name);
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			return s_All.FirstOrDefault(g => !g.m_Destroyed && g.activeInHierarchy && g.m_Tag == tag);

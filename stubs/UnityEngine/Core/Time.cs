@@ -3,13 +3,12 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static float s_DeltaTime, s_UnscaledDeltaTime, s_Time, s_UnscaledTime, s_SinceLevelLoad;
+		static float s_DeltaTime, s_Time, s_UnscaledTime, s_SinceLevelLoad;
 		internal static bool inFixedStep;
 
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : s_DeltaTime; } }
-		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
 		public static float time { get { return s_Time; } }
 		public static float unscaledTime { get { return s_UnscaledTime; } }
 		public static float timeSinceLevelLoad { get { return s_SinceLevelLoad; } }
@@ -18,7 +17,6 @@ namespace UnityEngine
 		internal static void BeginFrame(float frame)
 		{
 			frameCount++;
-			s_UnscaledDeltaTime = frame;
 			s_DeltaTime = frame * timeScale;
 			s_Time += s_DeltaTime;
 			s_UnscaledTime += frame;
@@ -27,7 +25,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_DeltaTime = s_UnscaledDeltaTime = s_Time = s_UnscaledTime = s_SinceLevelLoad = 0f;
+			s_DeltaTime = s_Time = s_UnscaledTime = s_SinceLevelLoad = 0f;
 			timeScale = 1f; fixedDeltaTime = 0.02f; inFixedStep = false;
 		}
 	}

@@ -25,9 +25,6 @@ namespace UnityEngine
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
 
-        public void Normalize() => this = Normalize(this);
-        public Quaternion normalized => Normalize(this);
-
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             float mag = axis.magnitude;
@@ -207,8 +204,6 @@ namespace UnityEngine
                 v.z + q.w * tz + (q.x * ty - q.y * tx));
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
         public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
         public override bool Equals(object? obj) => obj is Quaternion other && Equals(other);

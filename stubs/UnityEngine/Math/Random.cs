@@ -6,11 +6,6 @@ namespace UnityEngine
         private static readonly object gate = new object();
         private static System.Random rng = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            lock (gate) rng = new System.Random(seed);
-        }
-
         // Uniform in [0, 1], both ends included.
         public static float value
         {

@@ -1,38 +1,24 @@
-// Stand-in for the Unity engine: Input (axes a host sets), Screen, Handheld and SystemInfo as plain values.
+// Stand-in for the Unity engine: Input (no axis pressed), Screen, Handheld and SystemInfo as plain values.
 using System;
-using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 
 namespace UnityEngine
 {
-	/// <summary>Nothing is pressed unless a host sets an axis with SetAxis.</summary>
+	/// <summary>Nothing is pressed: every axis reads 0.</summary>
 	public static class Input
 	{
-		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
-
-		public static float GetAxis(string axisName)
-		{
-			lock (s_Axes) return axisName != null && s_Axes.TryGetValue(axisName, out float v) ? v : 0f;
-		}
-
-		/// <summary>For a host: the value GetAxis returns for this axis from now on (0 releases it).</summary>
-		public static void SetAxis(string axisName, float value)
-		{
-			lock (s_Axes) s_Axes[axisName] = value;
-		}
+		public static float GetAxis(string axisName) { return 0f; }
 	}
 
 	public static class Screen
 	{
-		public static int width = 1920;
 		public static int height = 1080;
-		public static bool fullScreen = true;
 		public static int sleepTimeout = -2;
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
-			Screen.width = width; Screen.height = height; fullScreen = fullscreen;
+			Screen.height = height;
 		}
 	}
 

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-		readonly string m_Url;
 		readonly object m_Lock = new object();
 		bool m_Done;
 		string m_Error;
@@ -18,7 +17,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			m_Url = url;
 			Uri uri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) { Finish(null, "Malformed URL: " + url); return; }
 			Task.Run(() => Fetch(uri));
@@ -50,7 +48,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { lock (m_Lock) return m_Done; } }
 		/// <summary>Null while running and after a success; the failure or the non-success status otherwise.</summary>
 		public string error { get { lock (m_Lock) return m_Error; } }

@@ -8,18 +8,17 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		Collider m_Collider;
-		Vector3 m_Point, m_Normal;
+		Vector3 m_Point;
 		float m_Distance;
 
-		internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+		internal RaycastHit(Collider collider, Vector3 point, float distance)
 		{
-			m_Collider = collider; m_Point = point; m_Normal = normal; m_Distance = distance;
+			m_Collider = collider; m_Point = point; m_Distance = distance;
 		}
 
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 	}
 
@@ -27,17 +26,14 @@ namespace UnityEngine
 	public class Collision
 	{
 		readonly Collider m_Collider;
-		readonly Vector3 m_RelativeVelocity;
 
-		public Collision(Collider other) : this(other, Vector3.zero) { }
-		public Collision(Collider other, Vector3 relativeVelocity) { m_Collider = other; m_RelativeVelocity = relativeVelocity; }
+		public Collision(Collider other) { m_Collider = other; }
 
 		public Collider collider { get { return m_Collider; } }
 		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
 		/// <summary>The body's object when the collider has a Rigidbody, else the collider's, as in the engine.</summary>
 		public GameObject gameObject { get { Rigidbody r = rigidbody; return r != null ? r.gameObject : m_Collider != null ? m_Collider.gameObject : null; } }
 		public Transform transform { get { GameObject g = gameObject; return g != null ? g.transform : null; } }
-		public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
 	}
 
 	public static class Physics
@@ -86,8 +82,8 @@ namespace UnityEngine
 			if (direction.sqrMagnitude < 1e-12f) return hits.ToArray();
 			Vector3 dir = direction.normalized;
 			foreach (Collider c in Candidates(layerMask, queryTriggerInteraction))
-				if (c.RaycastShape(origin, dir, maxDistance, out float distance, out Vector3 normal))
-					hits.Add(new RaycastHit(c, origin + dir * distance, normal, distance));
+				if (c.RaycastShape(origin, dir, maxDistance, out float distance))
+					hits.Add(new RaycastHit(c, origin + dir * distance, distance));
 			return hits.ToArray();
 		}
 

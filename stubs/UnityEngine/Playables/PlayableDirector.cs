@@ -11,7 +11,6 @@ namespace UnityEngine.Playables
 		public PlayState state { get { return m_State; } }
 		/// <summary>Length of the timeline in seconds (1 s unless a host sets it).</summary>
 		public double duration { get { return m_Duration; } set { m_Duration = value; } }
-		public double time { get { return m_Time; } set { m_Time = value; } }
 
 		public void Play() { m_Time = 0.0; m_State = PlayState.Playing; }
 		public void Stop() { m_Time = 0.0; m_State = PlayState.Paused; }

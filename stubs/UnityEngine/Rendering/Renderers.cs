@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Renderer and its kinds, MeshFilter and TextMesh, holding their values (material and mesh give each component its own copy on first use).
 namespace UnityEngine
 {
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+	public enum FontStyle { Normal = 0, Bold = 1 }
 
 	public class Renderer : Component
 	{
@@ -15,20 +15,10 @@ namespace UnityEngine
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
 			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
 		}
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_Materials.Clone(); }
-			set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-		}
 		public Material material
 		{
 			get { if (m_Materials.Length == 0) m_Materials = new Material[1]; return Own(0); }
 			set { sharedMaterial = value; }
-		}
-		public Material[] materials
-		{
-			get { Material[] own = new Material[m_Materials.Length]; for (int i = 0; i < own.Length; i++) own[i] = Own(i); return own; }
-			set { sharedMaterials = value; }
 		}
 
 		Material Own(int i)
@@ -67,9 +57,7 @@ namespace UnityEngine
 	public sealed class SpriteRenderer : Renderer
 	{
 		Color m_Color = Color.white;
-		Sprite m_Sprite;
 		public Color color { get { return m_Color; } set { m_Color = value; } }
-		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 	}
 
 	public sealed class TrailRenderer : Renderer

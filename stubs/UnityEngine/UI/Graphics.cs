@@ -19,11 +19,9 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		Sprite m_Sprite;
-		float m_FillAmount = 1f;
 		bool m_PreserveAspect;
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 		public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; } }
 		/// <summary>Sizes the rect to the sprite's pixel size, when the sprite has one.</summary>
 		public void SetNativeSize()

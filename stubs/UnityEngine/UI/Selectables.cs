@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Selectable, Button (onClick) and Slider (value kept within min and max, onValueChanged).
+// Stand-in for the Unity engine: Selectable, Button and Slider (value kept within min and max, onValueChanged).
 using System;
 using UnityEngine.Events;
 
@@ -7,14 +7,9 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public class Selectable : Behaviour { }
 
-	// The events are read-only fields: an Instantiate'd copy gets its own, empty event instead of sharing the listeners.
-	public class Button : Selectable
-	{
-		[Serializable] public class ButtonClickedEvent : UnityEvent { }
-		readonly ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-		public ButtonClickedEvent onClick { get { return m_OnClick; } }
-	}
+	public class Button : Selectable { }
 
+	// The event is a read-only field: an Instantiate'd copy gets its own, empty event instead of sharing the listeners.
 	public class Slider : Selectable
 	{
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
@@ -22,7 +17,6 @@ namespace UnityEngine.UI
 		float m_MinValue, m_MaxValue = 1f, m_Value;
 
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } }
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
 		/// <summary>Kept within [minValue, maxValue]; a change calls onValueChanged with the new value.</summary>
 		public float value { get { return m_Value; } set { Set(value); } }

@@ -33,5 +33,6 @@ namespace UnityEngine.SceneManagement
 	{
 		public static void LoadScene(string sceneName) { EngineHost.LoadedScenes.Add(sceneName); Debug.Log("LoadScene " + sceneName); }
 		public static void LoadScene(int sceneBuildIndex) { LoadScene("#" + sceneBuildIndex); }
+		public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new AsyncOperation(); }
 	}
 }

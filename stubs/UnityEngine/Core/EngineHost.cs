@@ -211,6 +211,7 @@ namespace UnityEngine
 		static bool Ready(Coroutine co, bool endOfFrame)
 		{
 			object w = co.waitFor;
+			if (w is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame) return false;
 			if (co.stepFrame >= Time.frameCount) return false;
 			if (w == null) return true;

@@ -22,6 +22,8 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }

@@ -1,14 +1,17 @@
-// Stand-in for the Unity engine: Input (no axis pressed), Screen, Handheld and SystemInfo as plain values.
+// Stand-in for the Unity engine: Input (axes a host sets), Screen, Handheld and SystemInfo as plain values.
 using System;
 using System.Security.Cryptography;
 using System.Text;
 
 namespace UnityEngine
 {
-	/// <summary>Nothing is pressed: every axis reads 0.</summary>
+	/// <summary>Nothing is pressed unless a host sets an axis with SetAxis.</summary>
 	public static class Input
 	{
-		public static float GetAxis(string axisName) { return 0f; }
+		static readonly System.Collections.Generic.Dictionary<string, float> s_Axes = new System.Collections.Generic.Dictionary<string, float>();
+		public static float GetAxis(string axisName) { return s_Axes.TryGetValue(axisName, out float v) ? v : 0f; }
+		/// <summary>For a host: the value GetAxis returns for this axis from now on (0 releases it).</summary>
+		public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
 	}
 
 	public static class Screen

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Selectable, Button and Slider (value kept within min and max, onValueChanged).
+// Stand-in for the Unity engine: Selectable, Button (onClick) and Slider (value kept within min and max, onValueChanged).
 using System;
 using UnityEngine.Events;
 
@@ -7,9 +7,14 @@ namespace UnityEngine.UI
 	[RequireComponent(typeof(RectTransform))]
 	public class Selectable : Behaviour { }
 
-	public class Button : Selectable { }
+	// The events are read-only fields: an Instantiate'd copy gets its own, empty event instead of sharing the listeners.
+	public class Button : Selectable
+	{
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
+		readonly ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get { return m_OnClick; } }
+	}
 
-	// The event is a read-only field: an Instantiate'd copy gets its own, empty event instead of sharing the listeners.
 	public class Slider : Selectable
 	{
 		[Serializable] public class SliderEvent : UnityEvent<float> { }

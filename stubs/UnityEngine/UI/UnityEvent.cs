@@ -1,9 +1,17 @@
-// Stand-in for the Unity engine: UnityEvent<T> (runtime listeners only).
+// Stand-in for the Unity engine: UnityEvent and UnityEvent<T> (runtime listeners only).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
+	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
+
+	public class UnityEvent
+	{
+		readonly List<UnityAction> m_Calls = new List<UnityAction>();
+		public void AddListener(UnityAction call) { if (call != null) m_Calls.Add(call); }
+		public void Invoke() { foreach (UnityAction call in m_Calls.ToArray()) call(); }
+	}
 
 	public abstract class UnityEvent<T0>
 	{

@@ -88,7 +88,7 @@ namespace Tests
 		static void GetOut() { Press("EnterOrExitVehicle"); }
 
 		/// <summary>No script errors but the police officer's, whose car a kill's crime brings (the police are not built for it here).</summary>
-		static void NoErrors() { Assert.Empty(Errors().Where(e => !e.StartsWith("error: Exception in EnemyController.Update")).Select(e => e.Substring(0, Math.Min(300, e.Length)))); }
+		static void NoErrors() { Assert.Empty(Errors()); }
 
 		static bool Logged(string text) { return EngineHost.LogLines.Any(l => l.Contains(text)); }
 

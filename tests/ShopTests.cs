@@ -97,12 +97,6 @@ namespace Tests
 			return choice;
 		}
 
-		// The police prefab of this scene is incomplete (another area): its errors are left out.
-		protected static string[] ShopErrors()
-		{
-			return Errors().Where(e => !e.Contains(" on Officer") && !e.Contains(" on PoliceCar")).ToArray();
-		}
-
 		protected MedPack MedPackPanel { get { return Get<GameObject>(Scene.UI, "m_MedPack").GetComponent<MedPack>(); } }
 
 		protected void KillPlayer()
@@ -340,7 +334,7 @@ namespace Tests
 			Assert.Equal(Pedestrian.cPedState.energy, Scene.PlayerPedestrian.pedState);
 			Assert.Equal(0f, Scene.Health.currentLife);
 			Assert.All(police, p => Assert.False(p.GetComponent<EnemyController>().alive));
-			Assert.Empty(ShopErrors());
+			Assert.Empty(Errors());
 		}
 
 		[Fact]
@@ -369,7 +363,7 @@ namespace Tests
 			Seconds(2.5f);
 			Assert.Equal(Pedestrian.cPedState.idle, Scene.PlayerPedestrian.pedState);
 			Assert.True(Scene.Health.currentLife < 80f);
-			Assert.Empty(ShopErrors());
+			Assert.Empty(Errors());
 		}
 
 		[Fact]

@@ -79,7 +79,7 @@ namespace Tests
 			Assert.False(building.alive);
 			Assert.Equal("50 % CITY DESTROYED", status.text);
 			Assert.Equal(cash + 300, Cash);
-			Assert.Empty(Errors().Where(e => !e.Contains("EnemyController"))); // the payouts' police are issue 10's
+			Assert.Empty(Errors());
 		}
 
 		[Fact]

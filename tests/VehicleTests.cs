@@ -352,6 +352,7 @@ namespace Tests
 				boat.gameObject.AddComponent<AudioSource>().clip = Clip("BoatEngine");
 				foreach (string part in new[] { "PedBase", "MainBody", "WaterSplashBig" }) Go(part, boat.transform);
 				boat.floatHeight = 1f;
+				boat.SpecialIndex = 1;
 				boat.bounceDamp = 1f;
 			});
 			Throttle("ForwardSlider", InputManager.INPUT_MANAGER.OnForwardSpeedChange).value = 10f;

@@ -26,12 +26,6 @@ namespace ZENVOVIK
 		/// </summary>
 		private const float OCEAN_TIME = 0.5f;
 
-		/// <summary>
-		/// SpecialIndex handed to vehicles left at 0, counting up from here so that every vehicle
-		/// gets its own.
-		/// </summary>
-		private static int SPECIAL_INDEX_COUNTER = 1000;
-
 		#region Traffic
 		/// <summary>
 		/// True for traffic impostors, the light stand-ins swapped for a real vehicle when the
@@ -183,12 +177,6 @@ namespace ZENVOVIK
 		{
 			GetBasics();
 
-			if (SpecialIndex == 0)
-			{
-				SPECIAL_INDEX_COUNTER++;
-				SpecialIndex = SPECIAL_INDEX_COUNTER;
-			}
-
 			if (!VehicleManager.VehicleList.Contains(this))
 			{
 				VehicleManager.AddCar(this);
@@ -262,12 +250,6 @@ namespace ZENVOVIK
 		/// </summary>
 		public void GetBasics()
 		{
-			// A vehicle is never the pedestrian; one left at that default is a car.
-			if (controllableType == cControllableType.pedestrian)
-			{
-				controllableType = cControllableType.car;
-			}
-
 			if (basicsLoaded)
 			{
 				return;

@@ -137,7 +137,7 @@ namespace Tests
 			Assert.Equal(2000, Save.cashToGiveForEveryVideo);
 			Press("StoreWatchTwoVideosButton");
 			Press("StoreWatchTwoVideosButton");
-			Assert.Equal(5, Save.leftVideosToSee);
+			Assert.Equal(2, Save.leftVideosToSee); // 1 + 2 + 2, less the one the HUD spends each frame
 			Assert.Equal(2500, Save.cashToGiveForEveryVideo);
 
 			Vector3 start = Scene.Player.transform.position;
@@ -148,6 +148,25 @@ namespace Tests
 			Assert.False(SceneConnector.STORE_PAUSE);
 			Seconds(1f);
 			Assert.NotEqual(start, Scene.Player.transform.position);
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
+		public void StoreVideoCreditsAreSpentThroughTheAdsManagerAndTheHudAnswersAgain()
+		{
+			Press("Store");
+			Press("StoreWatchTwoVideosButton");
+			Press("StoreContinueButton");
+			Seconds(0.1f);
+			Assert.Equal(0, Save.leftVideosToSee);
+			Assert.Equal("Video\ndisabled!", Text("PauseInformationText"));
+			Save.actualTotalCash = 300;
+			Press("Store");
+			Assert.True(SceneConnector.STORE_PAUSE);
+			Assert.Equal("$ 300", Text("TotalCashText"));
+			Press("StoreContinueButton");
+			Press("Pause");
+			Assert.True(SceneConnector.PAUSE_MODE);
 			Assert.Empty(Errors());
 		}
 

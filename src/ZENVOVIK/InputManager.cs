@@ -579,6 +579,8 @@ if(MainManager.MAIN_MANAGER&&MainManager.MAIN_MANAGER.mainCharacter){
 
 
   if(ConfigSaver.CONFIG_SAVER.parameters.leftVideosToSee>0){
+      AdsManager.LoadIfNotExists();
+      AdsManager.ADS_MANAGER.ShowVideo(true, "InputManager:Update");
       return;
   }
 

@@ -488,5 +488,31 @@ namespace Tests
 			Assert.True(Done(m));
 			NoErrors();
 		}
+
+		[Fact]
+		public void TimeBombFailedByADeadBystanderKeepsTheBombHiddenAndARetryBringsEveryoneBack()
+		{
+			GenericControllable bomb = null;
+			Pedestrian enemy = null, bystander = null;
+			GenericTimeBombBlastMission m = With<GenericTimeBombBlastMission>((s, mi) =>
+			{
+				Set(mi, "m_BlastObj", bomb = Make<GenericControllable>("BombCar"));
+				mi.enemyList.Add(enemy = Ped(s, new Vector3(40f, 0f, 40f)));
+				mi.crowdList.Add(bystander = Ped(s, new Vector3(40f, 0f, -40f)));
+			});
+			Seconds(2.5f);
+			Begin(m);
+			EngineHost.RunFrame();
+			bystander.DisableOnDamage();
+			Seconds(1f);
+			Assert.True(Logged("MISSION FAILED!"));
+			Assert.False(Working(m) || bomb.gameObject.activeSelf || enemy.gameObject.activeSelf);
+
+			Begin(m);
+			EngineHost.RunFrame();
+			Assert.True(bomb.gameObject.activeSelf && enemy.gameObject.activeSelf && enemy.GetAlive() && bystander.GetAlive());
+			Assert.Equal("1 ENEMY STILL ALIVE!", Banner);
+			NoErrors();
+		}
 	}
 }

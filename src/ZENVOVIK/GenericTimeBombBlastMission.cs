@@ -41,8 +41,9 @@ namespace ZENVOVIK
         protected override void DoWorkingThings()
         {
             // Runs before the bomb switch on every tick, so bystander deaths can still fail the
-            // mission during the post-blast wait.
+            // mission during the post-blast wait; a failed mission stops its tick there.
             EnemyUpdate();
+            if (!GetActualMissionWorking()) return;
 
             switch (m_MissionState)
             {
@@ -110,7 +111,7 @@ namespace ZENVOVIK
                     for (int i = 0; i < crowdList.Count; ++i)
                     {
                         // Any dead bystander fails the mission.
-                        if (!crowdList[i].GetAlive()) Fail();
+                        if (!crowdList[i].GetAlive()) { Fail(); return; }
                     }
 
                     for (int i = 0; i < enemyList.Count; ++i)

@@ -134,6 +134,7 @@ namespace Example
 			Set(UI, "m_CashRecieved", cashPopUp);
 			Set(UI, "m_CashRecievedAmount", Label("CashRecievedAmount", cashPopUp));
 			Set(UI, "m_CashRecievedTween", cashPopUp.gameObject.AddComponent<EasyTween>());
+			Get<EasyTween>(UI, "m_CashRecievedTween").animationParts.IntroEvents.AddListener(UI.CashSuccesfullyRecieved);
 
 			CreateMissionUI(canvas);
 			CreateGunStore(canvas);

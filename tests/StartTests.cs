@@ -82,6 +82,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TwoPayoutsSecondsApartEachShowTheirAmountThenCloseWithTheMoneySound()
+		{
+			Seconds(2.5f);
+			GameObject popUp = Get<RectTransform>(Scene.UI, "m_CashRecieved").gameObject;
+			AudioSource money = Child<AudioSource>(Scene.Missions, "GetMoneySound");
+			foreach (int amount in new[] { 300, 400 })
+			{
+				Scene.UI.RecieveCash(amount);
+				Assert.True(popUp.activeSelf && !money.isPlaying);
+				Assert.Equal("$\t" + amount, Get<Text>(Scene.UI, "m_CashRecievedAmount").text);
+				Seconds(1.2f);
+				Assert.True(!popUp.activeSelf && money.isPlaying);
+				Seconds(1f);
+			}
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
 		public void TheRateUsPanelOpensOncePastTenThousand()
 		{
 			Seconds(2.5f);

@@ -1,13 +1,19 @@
 // Stand-in for the EasyTween UI tween asset (EasyTween and UITween.AnimationParts,
 // UITween.PositionPropetiesAnim). Nothing is animated: OpenCloseObjectAnimation switches the
 // object at once between open (this gameObject active) and closed (inactive) and flips
-// animationParts.ObjectState. A new tween starts CLOSE, so the first call opens.
+// animationParts.ObjectState. A new tween starts CLOSE, so the first call opens. Once opened, when
+// the open animation's time (1 s) has passed, it raises animationParts.IntroEvents once: the
+// end-of-open-animation event a scene wires.
 using UnityEngine;
+using UnityEngine.Events;
 using UITween;
 
 public class EasyTween : MonoBehaviour
 {
+    const float OpenAnimationTime = 1f;
+
     public AnimationParts animationParts = new AnimationParts();
+    float m_OpenTimeLeft;
 
     public void OpenCloseObjectAnimation()
     {
@@ -18,6 +24,14 @@ public class EasyTween : MonoBehaviour
         bool opening = animationParts.ObjectState == AnimationParts.State.CLOSE;
         animationParts.ObjectState = opening ? AnimationParts.State.OPEN : AnimationParts.State.CLOSE;
         gameObject.SetActive(opening);
+        m_OpenTimeLeft = opening ? OpenAnimationTime : 0f;
+    }
+
+    void Update()
+    {
+        if (m_OpenTimeLeft <= 0f) return;
+        m_OpenTimeLeft -= Time.deltaTime;
+        if (m_OpenTimeLeft <= 0f) animationParts.IntroEvents.Invoke();
     }
 }
 
@@ -33,6 +47,7 @@ namespace UITween
         }
 
         public State ObjectState = State.CLOSE;
+        public UnityEvent IntroEvents = new UnityEvent();
         public PositionPropetiesAnim PositionPropetiesAnim = new PositionPropetiesAnim();
     }
 

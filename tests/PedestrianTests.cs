@@ -58,6 +58,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AWalkingPedestrianThatNoticesThePlayerBehindStopsAndFacesHim()
+		{
+			Seconds(3f);
+			Pedestrian ai = Pooled();
+			var agent = ai.GetComponent<UnityEngine.AI.NavMeshAgent>();
+			for (int i = 0; i < 900 && ai.pedState == Pedestrian.cPedState.walkingForward; i++) EngineHost.RunFrame();
+			for (int i = 0; i < 900 && agent.velocity == Vector3.zero; i++) EngineHost.RunFrame();
+			Scene.Player.transform.position = ai.transform.position - 3f * agent.velocity.normalized;
+			ai.isPlayerNearBy = true; // as the player's interaction ray sets it
+			Seconds(1f);
+			Vector3 toPlayer = Scene.Player.transform.position - ai.transform.position;
+			Assert.InRange(Vector3.Angle(ai.transform.forward, new Vector3(toPlayer.x, 0f, toPlayer.z)), 0f, 5f);
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
 		public void InKillingStateAPedestrianRunsAtThePlayerAndFightsAndAnArmedOneShoots()
 		{
 			Pedestrian armed = null;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: NavMeshAgent walking straight to its destination (no navigation mesh) and NavMeshObstacle.
+// Stand-in for the Unity engine: NavMeshAgent walking straight to its destination (no navigation mesh; at speed 0 it neither moves nor turns) and NavMeshObstacle.
 namespace UnityEngine.AI
 {
 	public sealed class NavMeshAgent : Behaviour
@@ -37,7 +37,7 @@ namespace UnityEngine.AI
 			Vector3 pos = transform.position;
 			Vector3 to = m_Destination - pos;
 			float dist = to.magnitude;
-			if (dist <= m_StoppingDistance || dist < 1e-4f || dt <= 0f) return;
+			if (dist <= m_StoppingDistance || dist < 1e-4f || dt <= 0f || m_Speed <= 0f) return;
 			float step = Mathf.Min(m_Speed * dt, dist - m_StoppingDistance);
 			Vector3 dir = to / dist;
 			transform.position = pos + dir * step;

@@ -17,7 +17,8 @@ namespace UnityEngine
 		}
 
 		public Collider collider { get { return m_Collider; } }
-		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
+		/// <summary>The transform of the collider's Rigidbody where it has one, else the collider's, as in the engine.</summary>
+		public Transform transform { get { return m_Collider == null ? null : m_Collider.attachedRigidbody != null ? m_Collider.attachedRigidbody.transform : m_Collider.transform; } }
 		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
 	}

@@ -1,10 +1,12 @@
-// The game scene, built in code as the engine would load it: the managers, the HUD and screens, the
-// player and pedestrian prefabs with the children their scripts look up, a mission, a car, and the
-// prefabs the managers instantiate. The example and the tests build their scenes through Build().
+// The game scene, built in code as the engine would load it: the ground, the managers, the HUD and
+// screens, the player and pedestrian prefabs with the children their scripts look up, a mission, a car,
+// the dance bar, and the prefabs the managers instantiate. The example and the tests build their scenes
+// through Build().
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
 using UnityStandardAssets.ImageEffects;
 using ZENVOVIK;
 using static Example.SceneKit;
@@ -32,7 +34,9 @@ namespace Example
 		public MissionUI MissionUI;
 		public GenericMission Mission;
 		public GenericVehicle Car;
+		public Building DanceBar;
 		public Transform PlayerSpawn, Hospital;
+		Transform explosion;
 		public GameObject Player { get { return GameObject.Find("MainPedestrian"); } }
 		public Pedestrian PlayerPedestrian { get { return Pedestrian.MAIN_PEDESTRIAN; } }
 
@@ -63,7 +67,10 @@ namespace Example
 			PlayerSpawn = Go("PlayerSpawnPoint").transform;
 			Hospital = Go("HospitalSpawnPoint").transform;
 			Hospital.position = new Vector3(10f, 0f, 10f);
-			Go("Ground").tag = "Ground";
+			GameObject ground = Go("Ground", null, typeof(BoxCollider));
+			ground.tag = "Ground";
+			ground.GetComponent<BoxCollider>().size = new Vector3(4000f, 1f, 4000f);
+			ground.transform.position = new Vector3(0f, -0.5f, 0f);
 
 			CreateCamera();
 			CreateUI();
@@ -71,6 +78,7 @@ namespace Example
 			CreateManagers();
 			CreateMissions();
 			CreateVehicles();
+			CreateDanceBar();
 		}
 
 		// ------------------------------------------------------------------ camera
@@ -107,7 +115,13 @@ namespace Example
 			UI = canvas.gameObject.AddComponent<UIManager>();
 			GameObject gameUI = Panel("GameUI", canvas, true);
 			Set(UI, "m_GameUI", gameUI);
-			Set(UI, "m_FadeBG", Panel("FadeBG", canvas));
+			GameObject fade = Panel("FadeBG", canvas);
+			fade.AddComponent<CanvasGroup>();
+			FadeInOut fadeOut = fade.AddComponent<FadeInOut>();
+			Set(fadeOut, "type", FadeType.FadeOut);
+			Set(fadeOut, "m_FadeFactor", 2f);
+			Set(fadeOut, "m_AutomaticDisable", true);
+			Set(UI, "m_FadeBG", fade);
 			Set(UI, "m_WastedBG", Panel("WastedBG", canvas));
 			Set(UI, "m_MiniMap", Panel("MiniMap", canvas, true));
 			Set(UI, "m_RateUs", Panel("RateUs", canvas));
@@ -209,6 +223,7 @@ namespace Example
 			PurchaseSuccess success = Ui<PurchaseSuccess>("PurchaseSuccess", canvas);
 			success.gameObject.SetActive(false);
 			Set(success, "m_CashGodsRay", Panel("GodsRay", success.transform, true).transform);
+			Set(success, "m_GodsRaySpeed", 30f);
 			Set(success, "m_OldCashText", Label("OldCash", success.transform));
 			Set(success, "m_NewCashText", Label("NewCash", success.transform));
 			Set(success, "m_TotalCashText", Label("TotalCash", success.transform));
@@ -238,6 +253,16 @@ namespace Example
 				Panel(group, hud, true);
 			foreach (string button in new[] { "Joystick", "Crosshair", "ShootButton", "ChangeWeapon", "LightSirenButton" })
 				Panel(button, hud, true);
+			// The touch area under "Joystick": it places the pad where the finger lands and fades it in and out.
+			GameObject joystick = hud.Find("Joystick").gameObject;
+			CanvasGroup joystickGroup = joystick.AddComponent<CanvasGroup>();
+			RectTransform pad = Ui<RectTransform>("JoystickBG", joystick.transform);
+			pad.position = new Vector3(150f, 150f, 0f);
+			JoystickArea area = joystick.AddComponent<JoystickArea>();
+			Set(area, "m_JoystickCanvas", joystickGroup);
+			Set(area, "m_JoystickBG", pad);
+			Set(area, "m_MobileJoystick", Ui<Joystick>("JoystickHandle", pad));
+			Set(area, "m_AlphaSpeed", 4f);
 			Ui<RawImage>("PadBG", hud);
 			Label("TotalCashText", hud);
 			Ui<Slider>("HealthSlider", hud).maxValue = 100f;
@@ -264,6 +289,9 @@ namespace Example
 			Panel("StoreUnlockButton", store, true);
 			Panel("Store_selector", store, true).AddComponent<CartoonImage2D>();
 			foreach (string n in new[] { "SeletecStoreNameText", "SeletecStoreDescriptionText", "SeletecStorePrice", "StoreInformationText", "SelectedOutfitText" }) Label(n, store);
+			OutfitManager outfits = Make<OutfitManager>("OutfitManager");
+			outfits.outfitMaterialList = new List<Material>();
+			foreach (string n in new[] { "Generic", "Yakuza", "Drake", "Commando" }) outfits.outfitMaterialList.Add(new Material { name = n });
 
 			InteractiveButton interactive = Ui<InteractiveButton>("InteractiveButton", hud);
 			Set(interactive, "m_ButtonRotate", Panel("ButtonRotate", interactive.transform, true).transform);
@@ -291,6 +319,8 @@ namespace Example
 			Health = main.AddComponent<Health>();
 			Health.MealChartPanel = Panel("MealChartPanel", UI.transform);
 			Health.videoAdPanel = Panel("VideoAdPanel", UI.transform);
+			Set(Health.videoAdPanel.AddComponent<VideoAd>(), "m_Cash", Label("VideoCash", Health.videoAdPanel.transform));
+			Health.alive = true;
 			Set(Health, "closeButton", Panel("CloseButton", Health.MealChartPanel.transform, true));
 			Set(Health, "FinalDealOnMeal", Panel("FinalDealOnMeal", Health.MealChartPanel.transform));
 			Set(Health, "RateUsPanel", Panel("MealRateUs", UI.transform));
@@ -381,12 +411,25 @@ namespace Example
 			Weapons.gunImage = Ui<Image>("GunImage", UI.transform);
 			Weapons.handSprite = Sprite("Hand");
 
+			// The blast that the missile, the grenade and the time bomb spawn, recycled when it has played.
+			DisableObject blast = Make<DisableObject>("Explosion", Prefabs);
+			Set(blast, "m_DisableTime", 2f);
+			Set(blast, "m_Recylce", true);
+			explosion = blast.transform;
+
 			GameObject weapons = Go("Weapons", Prefabs);
-			GenericWeapon rifle = Weapon("Rifle", weapons.transform, WeaponType.Rifle, 0, 40f, 70f);
+			GenericWeapon rifle = Weapon<GenericWeapon>("Rifle", weapons.transform, WeaponType.Rifle, 0, 40f, 70f);
 			rifle.timeBetweenShoots = 8f;
 			rifle.numberOfBullesPerShoot = 1;
-			Weapon("Grenade", weapons.transform, WeaponType.Grenade, 1500, 90f, 40f);
-			Weapon("Bazooka", weapons.transform, WeaponType.Bazooka, 3000, 100f, 60f);
+			// Thrown explosive: the copy flies off the launch zone and blows up when its fuse runs out or it hits something.
+			HeavyWeapon grenade = Weapon<HeavyWeapon>("Grenade", weapons.transform, WeaponType.Grenade, 1500, 90f, 40f);
+			grenade.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+			grenade.gameObject.AddComponent<SphereCollider>().enabled = false;
+			grenade.gameObject.AddComponent<TrailRenderer>().enabled = false;
+			Set(grenade, "m_Explosion", explosion);
+			Set(grenade, "m_DestroyTime", 3f);
+			Set(grenade, "m_ExplosionRadius", 5f);
+			Weapon<GenericWeapon>("Bazooka", weapons.transform, WeaponType.Bazooka, 3000, 100f, 60f);
 			Weapons.weaponsPrefab = weapons;
 
 			GameObject fist = Go("ManualWeapon", Prefabs, typeof(SphereCollider), typeof(Rigidbody));
@@ -401,14 +444,14 @@ namespace Example
 
 			GameObject missile = Go("BazookaMissile", Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(TrailRenderer));
 			Weapons.bazookaMissile = missile.AddComponent<BazookaMissile>();
-			Set(Weapons.bazookaMissile, "m_Explosion", Go("Explosion", Prefabs).transform);
+			Set(Weapons.bazookaMissile, "m_Explosion", explosion);
 			Set(Weapons.bazookaMissile, "m_DestroyTime", 3f);
 			Set(Weapons.bazookaMissile, "m_ExplosionRadius", 5f);
 		}
 
-		GenericWeapon Weapon(string name, Transform parent, WeaponType type, int price, float damage, float accuracy)
+		T Weapon<T>(string name, Transform parent, WeaponType type, int price, float damage, float accuracy) where T : GenericWeapon
 		{
-			GenericWeapon weapon = Make<GenericWeapon>(name, parent);
+			T weapon = Make<T>(name, parent);
 			weapon.type = type;
 			weapon.gunName = name;
 			weapon.price = price;
@@ -428,18 +471,25 @@ namespace Example
 		{
 			string bone = ai ? "" : "mixamorig:";
 			GameObject root = Go(name, Prefabs, typeof(Rigidbody), typeof(SphereCollider), typeof(NavMeshAgent), typeof(AudioSource));
-			root.tag = ai ? "Untagged" : "Player";
+			root.tag = ai ? "HumanArea" : "Player";
+			root.GetComponent<SphereCollider>().center = new Vector3(0f, 1f, 0f); // the body, where the player's interaction ray meets it
 			root.AddComponent<SmoothMouseLook>();
 			Transform pedBase = Go("PedBase", root.transform, typeof(Animator)).transform;
 			pedBase.gameObject.AddComponent<PedestrianAnimator>();
 			Transform hips = Go(bone + "Hips", pedBase, typeof(Rigidbody)).transform;
+			// The player's hips, and the hitboxes under them, around the start of his ground and interaction rays, which so meet only the world.
+			if (!ai) hips.localPosition = new Vector3(0f, 1f, 0f);
 			Transform spine1 = Go(bone + "Spine1", hips).transform;
 			Transform spine2 = Go(bone + "Spine2", spine1).transform;
 			Go(bone + "LeftHand", spine2);
-			Go(bone + "RightHand", spine2);
+			Transform rightHand = Go(bone + "RightHand", spine2).transform;
 			GameObject leg = Go(bone + "RightLeg", hips, typeof(SphereCollider), typeof(Rigidbody));
 			leg.GetComponent<Collider>().isTrigger = true;
-			leg.AddComponent<PedestrianKiller>().damage = ai ? 75f : 10f;
+			PedestrianKiller kick = leg.AddComponent<PedestrianKiller>();
+			kick.damage = ai ? 75f : 10f; // as GetBasics sets up the hitboxes it makes
+			kick.damageRandomSplitter = 3f;
+			kick.speed = 2f;
+			kick.weAreAI = ai;
 			Go("Weapons", spine2);
 			Go("WaterSplash", root.transform);
 			Transform ray = Go("InteractionRaycast", root.transform).transform;
@@ -453,6 +503,8 @@ namespace Example
 			Set(sound, "m_TriggerEnter", Clip("TriggerEnter"));
 			Set(sound, "m_TriggerExit", Clip("TriggerExit"));
 			Set(sound, "m_RandomAudioTime", 20f);
+			Set(sound, "m_WalkStepInterval", 1f);
+			Set(sound, "m_RunStepInterval", 2f);
 
 			Pedestrian pedestrian = root.AddComponent<Pedestrian>();
 			pedestrian.weAreAI = ai;
@@ -469,7 +521,7 @@ namespace Example
 			Set(pedestrian, "m_InteractionRaycast", ray);
 			Set(pedestrian, "m_InteractionRaycastDistance", 3f);
 			Set(pedestrian, "m_LookRotationSpeed", 5f);
-			Set(pedestrian, "m_Blood", Go("BloodDrop", Prefabs).transform);
+			Set(pedestrian, "m_Blood", Go("BloodDrop", Prefabs, typeof(Blood)).transform);
 			GameObject bat = Go("BaseBallBat", spine2, typeof(BoxCollider));
 			bat.GetComponent<Collider>().isTrigger = true;
 			PedestrianKiller batKiller = bat.AddComponent<PedestrianKiller>();
@@ -477,7 +529,42 @@ namespace Example
 			batKiller.speed = 2f;
 			Set(pedestrian, "m_BaseBallBat", bat);
 			pedestrian.visualType = Pedestrian.cVisualType.male;
+			if (!ai)
+			{
+				CameraMounts(pedestrian, 1.6f, 0.3f);
+				PlayerTimerBomb(pedBase.GetComponent<PedestrianAnimator>(), rightHand);
+			}
 			return pedestrian;
+		}
+
+		/// <summary>The mounts RaceCamera parents the camera to in its attached modes (frontal, interior, wheel, inverse frontal).</summary>
+		static void CameraMounts(GenericControllable owner, float height, float front)
+		{
+			owner.FrontalCameraTransform = Go("FrontalCamera", owner.transform).transform;
+			owner.FrontalCameraTransform.localPosition = new Vector3(0f, height, front);
+			owner.InteriorCameraTransform = Go("InteriorCamera", owner.transform).transform;
+			owner.InteriorCameraTransform.localPosition = new Vector3(0f, height, 0f);
+			owner.WheelCameraTransform = Go("WheelCamera", owner.transform).transform;
+			owner.WheelCameraTransform.localPosition = new Vector3(1f, 0.5f, front);
+			owner.InverseFrontalCameraTransform = Go("InverseFrontalCamera", owner.transform).transform;
+			owner.InverseFrontalCameraTransform.localPosition = new Vector3(0f, height, front + 3f);
+			owner.InverseFrontalCameraTransform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+		}
+
+		/// <summary>The time bomb in the player's right hand, off until the plant animation shows it; its ray looks ahead at car height.</summary>
+		void PlayerTimerBomb(PedestrianAnimator events, Transform hand)
+		{
+			TimerBomb bomb = Go("TimerBomb", hand, typeof(AudioSource)).AddComponent<TimerBomb>();
+			Transform ray = Go("BombRay", events.transform.parent).transform;
+			ray.localPosition = new Vector3(0f, 0.5f, 0.3f);
+			Set(bomb, "m_RayTransform", new[] { ray });
+			Set(bomb, "m_Explosion", explosion);
+			Set(bomb, "m_BombTriggerTime", 5f);
+			Set(bomb, "m_ExplosionRadius", 3f);
+			Set(bomb, "m_FixingTimeBombAudioClip", Clip("Fixing"));
+			Set(bomb, "m_TimeBombTimerAudioClip", Clip("Countdown"));
+			bomb.gameObject.SetActive(false);
+			Set(events, "m_TimerBomb", bomb);
 		}
 
 		/// <summary>A police car with what CarMotor and CrimeRate look up: the parked obstacle on child 0, the door,
@@ -545,11 +632,64 @@ namespace Example
 		void CreateVehicles()
 		{
 			Vehicles = Make<VehicleManager>("VehicleManager");
-			GameObject car = Go("Car", null, typeof(Rigidbody), typeof(BoxCollider), typeof(AIDriver));
-			car.tag = "Vehicle";
+			// The parked car: the root's box is the "VehicleArea" trigger the player stands in to use it (and the tag
+			// police read on the car he drives); the child "Body" is the solid collider tagged "Vehicle".
+			GameObject car = Go("Car", null, typeof(Rigidbody), typeof(BoxCollider), typeof(AIDriver), typeof(ObjectKiller));
+			car.tag = "VehicleArea";
 			car.transform.position = new Vector3(3f, 0f, 0f);
+			BoxCollider area = car.GetComponent<BoxCollider>();
+			area.isTrigger = true;
+			area.size = new Vector3(5f, 4f, 7f);
+			GameObject body = Go("Body", car.transform, typeof(BoxCollider));
+			body.tag = "Vehicle";
+			body.transform.localPosition = new Vector3(0f, 0.75f, 0f);
+			body.GetComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+			foreach (string part in new[] { "Door", "OpenDoorPosition", "SitPosition", "LeavePosition" }) Go(part, car.transform);
+			car.transform.Find("Door").localPosition = new Vector3(-1f, 0.75f, 0.5f);
+			car.transform.Find("OpenDoorPosition").localPosition = new Vector3(-1.5f, 0f, 0.5f);
+			car.transform.Find("SitPosition").localPosition = new Vector3(-0.4f, 0.5f, 0f);
+			car.transform.Find("LeavePosition").localPosition = new Vector3(-2.5f, 0f, 0f);
 			Car = car.AddComponent<GenericVehicle>();
 			Car.controllableType = GenericControllable.cControllableType.car;
+			CameraMounts(Car, 1.5f, 2.5f);
+		}
+
+		// ------------------------------------------------------------------ the dance bar
+
+		/// <summary>The dance bar the HUD's GoToDanceBar button leads to: a Building tagged "DanceBar" with its door and exit
+		/// triggers and its enter and exit points, and the interior, off until entered, where the DanceBar's dancers are.</summary>
+		void CreateDanceBar()
+		{
+			GameObject root = Go("DanceBarBuilding");
+			root.tag = "DanceBar";
+			root.transform.position = new Vector3(0f, 0f, -30f);
+			DanceBar = root.AddComponent<Building>();
+			Set(DanceBar, "m_BuildingType", InteractionButtonType.DanceBar);
+			GameObject interior = Go("Interior", root.transform);
+			interior.transform.position = new Vector3(40f, 0f, 40f);
+			Pedestrian[] dancers = { PedestrianPrefab("Dancer_female", true), PedestrianPrefab("Dancer_male", true) };
+			for (int i = 0; i < dancers.Length; i++)
+			{
+				dancers[i].visualType = i == 0 ? Pedestrian.cVisualType.danceBarFemale : Pedestrian.cVisualType.danceBarMale;
+				dancers[i].transform.SetParent(interior.transform, false);
+				dancers[i].transform.localPosition = new Vector3(4f * i - 2f, 0f, 6f);
+				dancers[i].transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+			}
+			Set(interior.AddComponent<DanceBar>(), "m_PartyPedestrian", dancers);
+			interior.SetActive(false);
+			Set(DanceBar, "m_BuildingModel", interior);
+			Transform enter = Go("EnterPoint", root.transform).transform, exit = Go("ExitPoint", root.transform).transform;
+			enter.position = interior.transform.position;
+			exit.localPosition = new Vector3(0f, 0f, 4f);
+			Set(DanceBar, "m_EnterSpawnPoint", enter);
+			Set(DanceBar, "m_ExitSpawnPoint", exit);
+			foreach (string trigger in new[] { "EnterBuilding", "ExitBuilding" })
+			{
+				Collider door = Go(trigger == "EnterBuilding" ? "Door" : "Exit", root.transform, typeof(BoxCollider)).GetComponent<Collider>();
+				door.isTrigger = true;
+				door.tag = trigger;
+				door.transform.position = trigger == "EnterBuilding" ? root.transform.position + new Vector3(0f, 0f, 2f) : enter.position - new Vector3(0f, 0f, 3f);
+			}
 		}
 	}
 }

@@ -103,12 +103,6 @@ namespace Tests
 		[Fact]
 		public void TheStoreSellsPropertiesOutfitsAndVideoCreditsThenLetsThePlayerGo()
 		{
-			OutfitManager outfits = null;
-			EngineHost.BuildScene(() =>
-			{
-				outfits = Make<OutfitManager>("OutfitManager");
-				outfits.outfitMaterialList = Enumerable.Range(0, 4).Select(i => new Material { name = "Outfit" + i }).ToList();
-			});
 			Save.actualTotalCash = 2500;
 			Press("Store");
 			Press("PropertiesButton");

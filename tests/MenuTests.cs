@@ -46,12 +46,7 @@ namespace Tests
 		/// <summary>The in-game video panel: the VideoAd on the panel Health and WeaponM open.</summary>
 		protected VideoAd BuildVideoPanel()
 		{
-			VideoAd panel = null;
-			EngineHost.BuildScene(() =>
-			{
-				panel = Scene.Health.videoAdPanel.AddComponent<VideoAd>();
-				Set(panel, "m_Cash", Label("VideoCash", panel.transform));
-			});
+			VideoAd panel = Scene.Health.videoAdPanel.GetComponent<VideoAd>();
 			panel.gameObject.SetActive(true);
 			return panel;
 		}

@@ -79,13 +79,19 @@ namespace Tests
 			EngineHost.RunFrame();
 		}
 
+		/// <summary>Gets in or out, through the door's animation on a car that has one.</summary>
 		void GetIn(GenericVehicle v)
 		{
 			EngineHost.Send(v.gameObject, "OnTriggerStay", PlayerCollider);
 			Press("EnterOrExitVehicle");
+			for (int i = 0; i < 250 && MainManager.MAIN_MANAGER.mainCharacter != v; i++) EngineHost.RunFrame();
 		}
 
-		static void GetOut() { Press("EnterOrExitVehicle"); }
+		static void GetOut()
+		{
+			Press("EnterOrExitVehicle");
+			for (int i = 0; i < 250 && MainManager.MAIN_MANAGER.mainCharacter != Pedestrian.MAIN_PEDESTRIAN; i++) EngineHost.RunFrame();
+		}
 
 		/// <summary>No script errors but the police officer's, whose car a kill's crime brings (the police are not built for it here).</summary>
 		static void NoErrors() { Assert.Empty(Errors()); }
@@ -246,7 +252,7 @@ namespace Tests
 			Seconds(0.1f);
 			Assert.True(Working(m));
 
-			GetIn(scene.Car);
+			GetIn(car2);
 			Seconds(1.5f);
 			GetOut();
 			Seconds(0.1f);
@@ -254,7 +260,7 @@ namespace Tests
 			Assert.False(Working(m));
 
 			Begin(m);
-			GetIn(car2);
+			GetIn(scene.Car);
 			Seconds(2.5f);
 			Assert.True(Done(m));
 			NoErrors();

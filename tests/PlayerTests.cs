@@ -40,17 +40,14 @@ namespace Tests
 			for (int i = 0; i < presses; i++) { Press("ChangeWeapon"); Seconds(1.1f); }
 		}
 
-		/// <summary>An AI pedestrian from the scene's prefab, in front of the player, tagged for the interaction ray
-		/// and with its body collider at chest height, where the ray meets it.</summary>
+		/// <summary>An AI pedestrian from the scene's prefab, in front of the player.</summary>
 		Pedestrian AddPedestrian(Pedestrian.cVisualType type, Vector3 position)
 		{
 			Pedestrian ai = null;
 			EngineHost.BuildScene(() =>
 			{
 				ai = Object.Instantiate(Scene.Prefabs.Find("Pedestrian_male").GetComponent<Pedestrian>(), position, Quaternion.identity);
-				ai.tag = "HumanArea";
 				ai.visualType = type;
-				ai.GetComponent<SphereCollider>().center = new Vector3(0f, 1f, 0f);
 			});
 			EngineHost.RunFrame();
 			return ai;
@@ -105,16 +102,7 @@ namespace Tests
 		[Fact]
 		public void AFallFromAHeightOntoTheGroundKillsThePlayer()
 		{
-			BoxCollider ground = null;
-			EngineHost.BuildScene(() =>
-			{
-				ground = Active("Ground").AddComponent<BoxCollider>();
-				ground.size = new Vector3(1000f, 1f, 1000f);
-				ground.transform.position = new Vector3(0f, -0.5f, 0f);
-			});
-			// The body's colliders around the hips, as a character's, so that the ray down meets the ground only.
-			Player.GetComponent<SphereCollider>().center = new Vector3(0f, 1f, 0f);
-			Child(Player, "mixamorig:Hips").localPosition = new Vector3(0f, 1f, 0f);
+			Collider ground = Active("Ground").GetComponent<Collider>();
 			EngineHost.RunFrames(3);
 			Assert.Equal(Pedestrian.cPedState.idle, Player.pedState);
 
@@ -194,10 +182,15 @@ namespace Tests
 			Assert.Equal(0, Scene.Ammo.grenade);
 			Assert.Equal(0, PlayerPrefs.GetInt("grenade"));
 			Assert.Equal("0", Get<UnityEngine.UI.Text>(Scene.UI, "m_WeaponCount").text);
-			Assert.NotNull(Active("Grenade(Clone)"));
+			GameObject thrown = Active("Grenade(Clone)");
+			Vector3 from = thrown.transform.position;
 			Assert.False(Scene.Ammo.grenadeCartPanel.activeSelf);
 
-			Seconds(10.1f);
+			Seconds(1f);
+			Assert.True(Vector3.Distance(from, thrown.transform.position) > 10f);
+			Seconds(2.1f);
+			Assert.NotNull(Active("Explosion(Clone)"));
+			Assert.Null(Active("Grenade(Clone)"));
 			Assert.False(Player.CurrentWeapon.inUse, Player.weaponState + " " + Player.actualAnimationName);
 			Press("Attack1Button");
 			Assert.True(Player.CurrentWeapon.inUse, Player.weaponState + " " + Player.actualAnimationName);
@@ -278,7 +271,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AMiddleFingerMakesTheDancerInFrontFightTwoSecondsLater()
+		public void AMiddleFingerMakesTheDancerInFrontFightTwoSecondsLaterAndHerKickHurts()
 		{
 			Pedestrian dancer = AddPedestrian(Pedestrian.cVisualType.danceBarMale, new Vector3(0f, 0f, 1.5f));
 			StandBy(dancer);
@@ -288,6 +281,8 @@ namespace Tests
 			Assert.Equal(Pedestrian.cAIState.peace, dancer.AIState);
 			Seconds(0.6f);
 			Assert.Equal(Pedestrian.cAIState.killing, dancer.AIState);
+			EngineHost.Send(Child(dancer, "RightLeg").gameObject, "OnTriggerEnter", Player.GetComponent<Collider>());
+			Assert.True(Player.life < 100f);
 			Assert.Empty(Errors());
 		}
 
@@ -310,23 +305,13 @@ namespace Tests
 		public void ATimeBombPlantedOnACarCountsDownAndBlowsItUp()
 		{
 			Transform hand = Child(Player, "mixamorig:RightHand");
-			TimerBomb bomb = null;
-			EngineHost.BuildScene(() =>
-			{
-				bomb = Go("TimerBomb", hand, typeof(AudioSource)).AddComponent<TimerBomb>();
-				Transform ray = Go("BombRay", Player.transform).transform;
-				ray.localPosition = new Vector3(0f, 0.2f, 0.3f);
-				Set(bomb, "m_RayTransform", new[] { ray });
-				Set(bomb, "m_Explosion", Go("BombExplosion", Scene.Prefabs).transform);
-				Set(bomb, "m_BombTriggerTime", 5f);
-				Set(bomb, "m_ExplosionRadius", 0.4f);
-				Set(bomb, "m_FixingTimeBombAudioClip", Clip("Fixing"));
-				Set(bomb, "m_TimeBombTimerAudioClip", Clip("Countdown"));
-				bomb.gameObject.SetActive(false);
-				Set(Events, "m_TimerBomb", bomb);
-			});
-			Player.transform.position = Scene.Car.transform.position - new Vector3(0f, 0f, 1.5f);
+			TimerBomb bomb = Child(hand, "TimerBomb").GetComponent<TimerBomb>();
+			// In the car's area, facing its back: the context button offers the bomb.
+			Player.transform.position = Scene.Car.transform.position - new Vector3(0f, 0f, 3f);
+			EngineHost.Send(Player.gameObject, "OnTriggerStay", Scene.Car.GetComponent<Collider>());
 			EngineHost.RunFrame();
+			Assert.True(ContextButton.gameObject.activeSelf);
+			Assert.True(Get<GameObject>(ContextButton, "m_VehicleTimeBomb").activeSelf);
 
 			Press("TimerBomb");
 			Assert.True(Plays(PlayerAnimator, "PlantBombWIthGun"));
@@ -335,6 +320,7 @@ namespace Tests
 			Events.PerformAction((int)ActionType.PlantTimerBomb);
 			EngineHost.RunFrame();
 			Assert.Equal(Scene.Car.transform, bomb.transform.parent);
+			Player.transform.position = Scene.Car.transform.position - new Vector3(0f, 0f, 10f);
 			Seconds(2.1f);
 			Assert.Equal("Countdown", bomb.GetComponent<AudioSource>().clip.name);
 			Assert.True(Scene.Car.gameObject.activeSelf);
@@ -342,7 +328,7 @@ namespace Tests
 			Seconds(5f);
 			Assert.False(Scene.Car.GetAlive());
 			Assert.False(Scene.Car.gameObject.activeSelf);
-			Assert.NotNull(Active("BombExplosion(Clone)"));
+			Assert.NotNull(Active("Explosion(Clone)"));
 			Assert.False(bomb.gameObject.activeSelf);
 			Assert.Equal(hand, bomb.transform.parent);
 			Assert.True(Player.GetAlive());
@@ -455,20 +441,8 @@ namespace Tests
 		[Fact]
 		public void TheTouchJoystickFollowsTheFingerFadesAndReturnsToItsOwnStart()
 		{
-			JoystickArea area = null;
-			RectTransform pad = null;
-			EngineHost.BuildScene(() =>
-			{
-				GameObject zone = Go("JoystickArea", Scene.Input.transform, typeof(RectTransform), typeof(CanvasGroup));
-				zone.transform.position = new Vector3(480f, 270f, 0f);
-				pad = (RectTransform)Go("JoystickBG", zone.transform, typeof(RectTransform)).transform;
-				pad.position = new Vector3(150f, 150f, 0f);
-				area = zone.AddComponent<JoystickArea>();
-				Set(area, "m_JoystickCanvas", zone.GetComponent<CanvasGroup>());
-				Set(area, "m_JoystickBG", pad);
-				Set(area, "m_MobileJoystick", Make<Joystick>("Handle", pad));
-				Set(area, "m_AlphaSpeed", 4f);
-			});
+			JoystickArea area = Scene.Input.transform.Find("Joystick").GetComponent<JoystickArea>();
+			RectTransform pad = (RectTransform)area.transform.Find("JoystickBG");
 			CanvasGroup group = area.GetComponent<CanvasGroup>();
 			Seconds(0.5f);
 			Assert.Equal(0f, group.alpha);

@@ -87,6 +87,10 @@ namespace Tests
 			Scene.UI.RecieveCash(1000);
 			Seconds(2f);
 			CarMotor car = Cars()[0];
+			Scene.Car.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 8f);
+			EngineHost.RunFrame();
+			Assert.Equal(8f, car.policeCarData.carSpeed, 3);
+			Scene.Car.GetComponent<Rigidbody>().velocity = Vector3.zero;
 			EngineHost.Send(car.gameObject, "OnCollisionEnter", new Collision(Scene.Car.GetComponent<Collider>()));
 			Assert.Equal(1, Scene.Car.bulletHitCount);
 			Assert.Same(Scene.Car.transform, Scene.UI.carhealth.transform.parent);

@@ -41,28 +41,8 @@ namespace Tests
 			return npc;
 		}
 
-		/// <summary>The dance bar: a building tagged "DanceBar" with its interior and its door trigger.</summary>
-		protected Collider DanceBarDoor()
-		{
-			Collider door = null;
-			EngineHost.BuildScene(() =>
-			{
-				GameObject root = Go("DanceBarBuilding");
-				root.tag = "DanceBar";
-				root.transform.position = new Vector3(0f, 0f, -30f);
-				Building bar = root.AddComponent<Building>();
-				Set(bar, "m_BuildingType", InteractionButtonType.DanceBar);
-				Set(bar, "m_BuildingModel", Panel("Interior", root.transform));
-				Transform enter = Go("EnterPoint", root.transform).transform;
-				enter.position = new Vector3(40f, 0f, 40f);
-				Set(bar, "m_EnterSpawnPoint", enter);
-				Set(bar, "m_ExitSpawnPoint", Go("ExitPoint", root.transform).transform);
-				door = Go("Door", root.transform, typeof(BoxCollider)).GetComponent<Collider>();
-				door.isTrigger = true;
-				door.tag = "EnterBuilding";
-			});
-			return door;
-		}
+		/// <summary>The scene's dance bar door.</summary>
+		protected Collider DanceBarDoor() { return Scene.DanceBar.transform.Find("Door").GetComponent<Collider>(); }
 
 		/// <summary>The player at the door presses the enter button.</summary>
 		protected void UseDoor(Collider door)
@@ -319,15 +299,12 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ExhaustionOnceHealthIsAliveOpensTheMealPanelAndFreezesThePolice()
+		public void ExhaustionOpensTheMealPanelAndFreezesThePolice()
 		{
 			List<GameObject> police = Police();
 			Assert.NotEmpty(police);
 			Scene.Health.currentLife = 0.01f;
 			EngineHost.RunFrames(2);
-			Assert.False(Scene.Health.MealChartPanel.activeSelf);
-			Scene.Health.alive = true;
-			EngineHost.RunFrame();
 
 			Assert.True(Scene.Health.MealChartPanel.activeSelf);
 			Assert.False(Active(Scene.Health, "closeButton"));
@@ -346,7 +323,6 @@ namespace Tests
 			Assert.Equal("8000", burger.meal1.mealCalorie.text);
 
 			List<GameObject> police = Police();
-			Scene.Health.alive = true;
 			Scene.Health.currentLife = 0.01f;
 			EngineHost.RunFrames(2);
 			Save.actualTotalCash = 1500;
@@ -445,11 +421,14 @@ namespace Tests
 			Assert.False(entry.activeSelf);
 			Assert.Equal(BarInside, Scene.Player.transform.position);
 			Assert.True(door.transform.parent.Find("Interior").gameObject.activeSelf);
+			GameObject fade = Get<GameObject>(Scene.UI, "m_FadeBG");
+			Assert.True(fade.activeSelf);
 			Assert.False(Active(Scene.UI, "m_MiniMap"));
 			Assert.Equal(1, PlayerPrefs.GetInt("EnteredDanceBar"));
 			Assert.Contains(UnityEngine.Analytics.Analytics.SentEvents, e => e.Name == "Dacen Bar Entered");
 
 			Seconds(4f);
+			Assert.False(fade.activeSelf);
 			Assert.Equal(Pedestrian.cPedState.idle, Scene.PlayerPedestrian.pedState);
 			Seconds(1.5f);
 			Assert.Equal(Pedestrian.cPedState.dancing, Scene.PlayerPedestrian.pedState);
@@ -473,15 +452,10 @@ namespace Tests
 		[Fact]
 		public void DancersDanceAloneStopForThePlayerAndReturnWhenTheBarCloses()
 		{
-			Pedestrian dancer = Npc(new Vector3(0f, 0f, 1.5f), Pedestrian.cVisualType.danceBarFemale);
-			DanceBar bar = null;
-			EngineHost.BuildScene(() =>
-			{
-				dancer.tag = "HumanArea";
-				((SphereCollider)dancer.GetComponent<Collider>()).center = new Vector3(0f, 1f, 0f);
-				bar = Make<DanceBar>("DanceFloor");
-				Set(bar, "m_PartyPedestrian", new[] { dancer });
-			});
+			Scene.DanceBar.ToggleBuilding(true);
+			DanceBar bar = Scene.DanceBar.GetComponentInChildren<DanceBar>();
+			Pedestrian dancer = bar.GetComponentInChildren<Pedestrian>();
+			Scene.Player.transform.position = dancer.transform.position - new Vector3(0f, 0f, 1.5f);
 			EngineHost.RunFrames(3);
 			Assert.Equal(Pedestrian.cPedState.dancing, dancer.pedState);
 			Assert.Equal("Dancing", dancer.actualAnimationName);
@@ -501,7 +475,6 @@ namespace Tests
 		[Fact]
 		public void DanceBarVideoLetsThePlayerInWhenItEnds()
 		{
-			DanceBarDoor();
 			Scene.Input.GoToDanceBar();
 			Seconds(1.5f);
 			Assert.NotEqual(BarInside, Scene.Player.transform.position);
@@ -568,7 +541,6 @@ namespace Tests
 		[Fact]
 		public void DanceBarIronSourceVideoLetsThePlayerIn()
 		{
-			DanceBarDoor();
 			StreamVideo.Instance.adType = AdType.IronSource;
 			int shown = IronSource.ShowRewardedVideoCount;
 			Scene.Input.GoToDanceBar();

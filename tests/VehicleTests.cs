@@ -158,11 +158,11 @@ namespace Tests
 		[Fact]
 		public void ADoorlessCarIsTakenAtOnceAndCountedAndTheSeaThrowsThePlayerOutEvenThroughADoor()
 		{
-			GenericVehicle car = Scene.Car, seaCar = null;
+			GenericVehicle car = null, seaCar = Scene.Car;
 			Collider ocean = null;
 			Add(() =>
 			{
-				seaCar = DoorCar("SeaCar", new Vector3(-5f, 0f, 0f));
+				car = Vehicle<GenericVehicle>("DoorlessCar", new Vector3(-5f, 0f, 0f), Type.car);
 				ocean = Go("Ocean", null, typeof(BoxCollider)).GetComponent<Collider>();
 				ocean.isTrigger = true;
 				ocean.transform.position = new Vector3(0f, -100f, 0f);
@@ -258,7 +258,7 @@ namespace Tests
 
 			GenericVehicle rammer = GameObject.Find("Car").GetComponent<GenericVehicle>();
 			rammer.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 5f);
-			Hit(car, rammer);
+			Hit(car, rammer.transform.Find("Body"));
 			Assert.StartsWith("Angry", car.GetComponent<AudioSource>().lastOneShotClip.name);
 		}
 
@@ -421,13 +421,11 @@ namespace Tests
 		[Fact]
 		public void RammingPaysForPoliceFellsBuildingsAndBreaksRoadPropsButABumpPaysNothing()
 		{
-			Rigidbody car = null;
+			Rigidbody car = Scene.Car.GetComponent<Rigidbody>();
 			Collider police = null, prop = null;
 			Shake building = null;
 			Add(() =>
 			{
-				car = Vehicle<GenericVehicle>("RamCar", new Vector3(-3f, 0f, 0f), Type.car).GetComponent<Rigidbody>();
-				car.gameObject.AddComponent<ObjectKiller>();
 				police = Go("PoliceCar", null, typeof(BoxCollider)).GetComponent<Collider>();
 				police.tag = "PoliceCar";
 				police.transform.position = new Vector3(0f, 0f, -50f);

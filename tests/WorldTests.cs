@@ -25,8 +25,7 @@ namespace Tests
 		/// <summary>Payouts raise crime, and CrimeRate measures from the player only 2 s after the start.</summary>
 		static void PastTheStart() { Seconds(2.1f); }
 		GameObject Prefab(string name, params Type[] components) { return Go(name, Scene.Prefabs, components); }
-		/// <summary>A car that wrecks what it rams, and the collision the engine reports.</summary>
-		static GameObject RamCar() { return Build(() => Go("RamCar", null, typeof(Rigidbody), typeof(BoxCollider), typeof(ObjectKiller))); }
+		/// <summary>The collision the engine reports.</summary>
 		static void Ram(GameObject car, Component target) { EngineHost.Send(car, "OnCollisionEnter", new Collision(target.GetComponent<Collider>())); }
 
 		// 1. buildings
@@ -51,7 +50,7 @@ namespace Tests
 				return Building("Building_1", 50f);
 			});
 			Call(Scene.UI, "Start"); // the count UIManager takes of the scene's buildings
-			GameObject car = RamCar();
+			GameObject car = Scene.Car.gameObject;
 			PastTheStart();
 			int cash = Cash, vibrations = Handheld.VibrateCount;
 			Text status = Get<Text>(Scene.UI, "m_CityDistructionPer");
@@ -113,7 +112,7 @@ namespace Tests
 		public void CarHitDestroysARoadPropPaysAndRemovesIt()
 		{
 			DestroyRoadProps prop = RoadProp();
-			GameObject car = RamCar();
+			GameObject car = Scene.Car.gameObject;
 			PastTheStart();
 			int cash = Cash;
 			Ram(car, prop);
@@ -396,7 +395,6 @@ namespace Tests
 		[Fact]
 		public void HitPlayerBleedsAndBloodHidesAfterItsTime()
 		{
-			Get<Transform>(Scene.PlayerPedestrian, "m_Blood").gameObject.AddComponent<Blood>();
 			BloodController overlay = Set(UIManager.Instance.BloodController, "m_AlphaSpeed", 5f);
 			CanvasGroup group = overlay.GetComponent<CanvasGroup>();
 			Vector3 at = Scene.Player.transform.position + Vector3.up;

@@ -683,13 +683,16 @@ namespace Example
 			exit.localPosition = new Vector3(0f, 0f, 4f);
 			Set(DanceBar, "m_EnterSpawnPoint", enter);
 			Set(DanceBar, "m_ExitSpawnPoint", exit);
-			foreach (string trigger in new[] { "EnterBuilding", "ExitBuilding" })
-			{
-				Collider door = Go(trigger == "EnterBuilding" ? "Door" : "Exit", root.transform, typeof(BoxCollider)).GetComponent<Collider>();
-				door.isTrigger = true;
-				door.tag = trigger;
-				door.transform.position = trigger == "EnterBuilding" ? root.transform.position + new Vector3(0f, 0f, 2f) : enter.position - new Vector3(0f, 0f, 3f);
-			}
+			Trigger("Door", root.transform, "EnterBuilding", root.transform.position + new Vector3(0f, 0f, 2f));
+			Trigger("Exit", root.transform, "ExitBuilding", enter.position - new Vector3(0f, 0f, 3f));
+		}
+
+		static void Trigger(string name, Transform parent, string tag, Vector3 position)
+		{
+			Collider trigger = Go(name, parent, typeof(BoxCollider)).GetComponent<Collider>();
+			trigger.isTrigger = true;
+			trigger.tag = tag;
+			trigger.transform.position = position;
 		}
 	}
 }

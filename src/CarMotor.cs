@@ -155,6 +155,7 @@ public class CarMotor : MonoBehaviour
                 {
                     crimeRate.ReSpawnCar(gameObject);
                 }                
+                distanceCover = 0;
             }
         }
 

@@ -122,6 +122,7 @@ public class CrimeRate : MonoBehaviour
                     Destroy(tempPolice);
                     Destroy(tempCar);
                     currentPoliceNum--;
+                    i--;
                 }
             }
             // After removals, LoadPolice spawns replacements up to the number the current slot
@@ -179,9 +180,13 @@ public class CrimeRate : MonoBehaviour
                         // cars do not share a position.
                         for (int i = policeAi.Count; i < PoliceNeeded[currentCrimeSlot]; i++)
                         {
-                            currentPoliceNum++;
                             // Spawn points are the children of this object's first child.
                             Transform closestEnemy = GetClosestEnemy(transform.GetChild(0));
+                            if (closestEnemy == null)
+                            {
+                                break;
+                            }
+                            currentPoliceNum++;
                             GameObject tempPoliceCar = Instantiate(policeCarPrefab, closestEnemy.position + (closestEnemy.right * i), Quaternion.identity) as GameObject;
                             policeCar.Add(tempPoliceCar);
                             // The officer is the car prefab's third child; both the car and the
@@ -329,11 +334,16 @@ public class CrimeRate : MonoBehaviour
         {
             if (policeCar[i] == police)
             {
+                GameObject tempPolice = policeAi[i];
                 GameObject tempCar = policeCar[i];
                 policeCar.RemoveAt(i);
+                policeAi.RemoveAt(i);
                 gotNear.RemoveAt(i);
                 policeInsideCar.RemoveAt(i);
+                aiDistance.RemoveAt(i);
+                Destroy(tempPolice);
                 Destroy(tempCar);
+                currentPoliceNum--;
             }
         }
     }

@@ -57,6 +57,40 @@ namespace Tests
 		}
 
 		[Fact]
+		public void APoliceCarStuckAfterDrivingAWhileIsReplacedAtTheNextCheck()
+		{
+			Seconds(3f);
+			Scene.UI.RecieveCash(1000);
+			CarMotor car = Assert.Single(Cars());
+			Seconds(6.2f);
+			Assert.True(car.policeCarData.canMove);
+			car.agent.speed = 0f;
+			Seconds(5f);
+			Assert.True(car == null);
+			Assert.Single(Cars());
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
+		public void ADestroyedPoliceCarIsReplacedAndTheOtherOfficerCanStillBeKilled()
+		{
+			Seconds(3f);
+			Scene.UI.RecieveCash(3000);
+			var cars = Get<System.Collections.Generic.List<GameObject>>(Scene.Crime, "policeCar");
+			GameObject destroyed = cars[0], other = cars[1];
+			Scene.Crime.DestroyCar(destroyed);
+			Seconds(2.5f);
+			Assert.True(destroyed == null);
+			Assert.Equal(2, Cars().Length);
+			Bat(other.GetComponentInChildren<EnemyController>());
+			Seconds(3.5f);
+			Assert.True(other == null);
+			Assert.Single(Cars());
+			Assert.Equal(3, Stars());
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
 		public void ThePoliceCarChasesStopsNearTheSlowPlayerAndLetsTheOfficerOut()
 		{
 			Seconds(3f);

@@ -44,7 +44,7 @@ public class IAPScreen : MonoBehaviour
             if (IronSource.Agent.isRewardedVideoAvailable())
             {
                 IronSource.Agent.showRewardedVideo();
-                OnVideoAdFinished(1000, RewardedVideoType.CashPurchase);
+                StreamVideo.RewardWhenIronSourceVideoWatched(1000, RewardedVideoType.CashPurchase);
             }
         }
     }

@@ -21,10 +21,12 @@ public class MedPack : MonoBehaviour
     private void OnEnable()
     {
         m_Cash.text = "$\t" + ZENVOVIK.ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash;
+        StreamVideo.OnVideoFinished += OnVideoAdFinished;
     }
 
     private void OnDisable()
     {
+        StreamVideo.OnVideoFinished -= OnVideoAdFinished;
     }
 
     /// <summary>
@@ -50,12 +52,7 @@ public class MedPack : MonoBehaviour
         if (IronSource.Agent.isRewardedVideoAvailable())
         {
             IronSource.Agent.showRewardedVideo();
-            UIManager.Instance.ToggleScreen(ScreenType.FadeBG, true);
-            // The panel is hidden and the player respawned in the same call that starts the ad.
-            gameObject.SetActive(false);
-            ZENVOVIK.Pedestrian.MAIN_PEDESTRIAN.Respawn();
-            UIManager.Instance.ToggleScreen(ScreenType.GameUI, true);
-
+            StreamVideo.RewardWhenIronSourceVideoWatched(0, RewardedVideoType.MedPack);
         }
     }
 
@@ -66,6 +63,7 @@ public class MedPack : MonoBehaviour
     {
         if (rewardedVideoType == RewardedVideoType.MedPack)
         {
+            UIManager.Instance.ToggleScreen(ScreenType.FadeBG, true);
             gameObject.SetActive(false);
             ZENVOVIK.Pedestrian.MAIN_PEDESTRIAN.Respawn();
             UIManager.Instance.ToggleScreen(ScreenType.GameUI, true);

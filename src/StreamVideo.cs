@@ -5,7 +5,9 @@
  * PlayVideo(cash, type) plays a video for videoLength seconds of game time. It then raises the
  * static OnVideoFinished(cash, type) once, so each subscribed screen hands out its own reward.
  * A call while a video is playing is ignored. A video cut short by disabling this object never
- * finishes.
+ * finishes. A screen that shows a video through the IronSource agent names its reward with
+ * RewardWhenIronSourceVideoWatched: OnVideoFinished raises it once IronSource reports the video
+ * watched, and a video closed early pays nothing.
  */
 using System.Collections;
 using UnityEngine;
@@ -21,6 +23,9 @@ public class StreamVideo : MonoBehaviour
 	public float videoLength = 2;
 
 	private bool m_IsPlaying = false;
+
+	private static int s_IronSourceCash;
+	private static RewardedVideoType s_IronSourceType;
 
 	void Awake()
 	{
@@ -51,6 +56,24 @@ public class StreamVideo : MonoBehaviour
 		if (handler != null)
 		{
 			handler(cash, rewardedVideoType);
+		}
+	}
+
+	public static void RewardWhenIronSourceVideoWatched(int cash, RewardedVideoType rewardedVideoType)
+	{
+		s_IronSourceCash = cash;
+		s_IronSourceType = rewardedVideoType;
+		IronSourceEvents.onRewardedVideoAdRewardedEvent -= OnIronSourceVideoRewarded;
+		IronSourceEvents.onRewardedVideoAdRewardedEvent += OnIronSourceVideoRewarded;
+	}
+
+	private static void OnIronSourceVideoRewarded(IronSourcePlacement placement)
+	{
+		IronSourceEvents.onRewardedVideoAdRewardedEvent -= OnIronSourceVideoRewarded;
+		VideoFinishedHandler handler = OnVideoFinished;
+		if (handler != null)
+		{
+			handler(s_IronSourceCash, s_IronSourceType);
 		}
 	}
 }

@@ -1,6 +1,6 @@
 /*
- * Rewarded video panel: when ironSource reports a rewarded video ready, the click shows it,
- * credits 2000 cash and hides the panel.
+ * Rewarded video panel: when ironSource reports a rewarded video ready, the click shows it; once
+ * the video has been watched, it credits 2000 cash and hides the panel.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,10 +12,12 @@ public class VideoAd : MonoBehaviour
 
 	private void OnEnable()
 	{       
+		StreamVideo.OnVideoFinished += OnVideoAdFinished;
 	}
 
 	private void OnDisable()
 	{
+		StreamVideo.OnVideoFinished -= OnVideoAdFinished;
 	}
 
 	public void OnMoneyPackClick()
@@ -31,9 +33,7 @@ public class VideoAd : MonoBehaviour
 	{
 		if (IronSource.Agent.isRewardedVideoAvailable ()) {
 			IronSource.Agent.showRewardedVideo ();
-			// The reward is granted in the same call that starts the ad, without waiting for the
-			// ad to end.
-			OnVideoAdFinished(2000, RewardedVideoType.Money);
+			StreamVideo.RewardWhenIronSourceVideoWatched(2000, RewardedVideoType.Money);
 		}
 	}
 

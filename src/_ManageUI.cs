@@ -49,7 +49,7 @@ public class _ManageUI : MonoBehaviour
         if (IronSource.Agent.isRewardedVideoAvailable())
         {
             IronSource.Agent.showRewardedVideo();
-            GiveReward(1000, RewardedVideoType.CashPurchase);
+            StreamVideo.RewardWhenIronSourceVideoWatched(1000, RewardedVideoType.CashPurchase);
         }
     }
     public void OnWatchVideox2()
@@ -57,7 +57,7 @@ public class _ManageUI : MonoBehaviour
         if (IronSource.Agent.isRewardedVideoAvailable())
         {
             IronSource.Agent.showRewardedVideo();
-            GiveReward(1000, RewardedVideoType.CashPurchase);
+            StreamVideo.RewardWhenIronSourceVideoWatched(1000, RewardedVideoType.CashPurchase);
         }
     }
     public void OnClickFloat1()

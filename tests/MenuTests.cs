@@ -339,11 +339,14 @@ namespace Tests
 		public MenuAdTests() : base(true) { }
 
 		[Fact]
-		public void MainMenuVideosPayAThousandEachSaveAndShowThePopUp()
+		public void MainMenuVideosPayAThousandEachOnceWatchedSaveAndShowThePopUp()
 		{
 			_ManageUI menu = BuildMenu();
 			int cash = Cash;
 			menu.OnWatchVideo();
+			Assert.Equal(cash, Cash);
+			menu.OnWatchVideo();
+			IronSource.WatchRewardedVideoToTheEnd();
 			Assert.Equal(cash + 1000, SavedCash());
 			Assert.Equal("$ " + (cash + 1000), Text(menu, "m_CashText"));
 			Assert.True(Get<GameObject>(menu, "m_CongratsPopUp").activeSelf);
@@ -351,8 +354,10 @@ namespace Tests
 			Assert.True(Get<AudioSource>(menu, "m_CashAudio").isPlaying);
 
 			menu.OnWatchVideox2();
+			Assert.Equal(cash + 1000, Cash);
+			IronSource.WatchRewardedVideoToTheEnd();
 			Assert.Equal(cash + 2000, SavedCash());
-			Assert.Equal(new[] { "showRewardedVideo", "showRewardedVideo" }, IronSource.Calls);
+			Assert.Equal(Enumerable.Repeat("showRewardedVideo", 3), IronSource.Calls);
 			Assert.Empty(Errors());
 		}
 
@@ -373,12 +378,15 @@ namespace Tests
 		}
 
 		[Fact]
-		public void VideoPanelPaysTwoThousandThroughTheCashPopUpAndHides()
+		public void VideoPanelPaysTwoThousandOnceWatchedThroughTheCashPopUpAndHides()
 		{
 			Seconds(2.1f);
 			VideoAd panel = BuildVideoPanel();
 			int cash = Cash;
 			panel.OnWatchVidoClick();
+			Assert.True(panel.gameObject.activeSelf);
+			Assert.Equal(cash, Cash);
+			IronSource.WatchRewardedVideoToTheEnd();
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.Equal(cash + 2000, SavedCash());
 			Assert.Equal("$\t2000", Text(Scene.UI, "m_CashRecievedAmount"));
@@ -387,13 +395,15 @@ namespace Tests
 		}
 
 		[Fact]
-		public void InAppIronSourceVideoShowsAndPaysAThousandAtOnce()
+		public void InAppIronSourceVideoShowsAndPaysAThousandOnceWatched()
 		{
 			StreamVideo.Instance.adType = AdType.IronSource;
 			Cash = 500;
 			UIManager.Instance.ToggleScreen(ScreenType.InApp, true);
 			InApp.OnWatchVideoClick();
 			PurchaseSuccess success = Get<PurchaseSuccess>(InApp, "m_PurchaseSuccess");
+			Assert.False(success.gameObject.activeSelf);
+			IronSource.WatchRewardedVideoToTheEnd();
 			Assert.True(success.gameObject.activeSelf);
 			Assert.Equal("$ 1500", Text(success, "m_TotalCashText"));
 			Assert.Equal(1500, SavedCash());

@@ -528,6 +528,8 @@ namespace Tests
 			int shown = IronSource.ShowRewardedVideoCount;
 			medPack.OnWatchVidoClick();
 			Assert.Equal(shown + 1, IronSource.ShowRewardedVideoCount);
+			Assert.False(Scene.PlayerPedestrian.alive);
+			IronSource.WatchRewardedVideoToTheEnd();
 			Assert.False(medPack.gameObject.activeSelf);
 			Assert.True(Scene.PlayerPedestrian.alive);
 			Assert.Equal(Scene.Hospital.position, Scene.Player.transform.position);
@@ -545,6 +547,8 @@ namespace Tests
 			int shown = IronSource.ShowRewardedVideoCount;
 			Scene.Input.GoToDanceBar();
 			Assert.Equal(shown + 1, IronSource.ShowRewardedVideoCount);
+			Assert.True(Scene.Input.goToDanceBarButton.activeSelf);
+			IronSource.WatchRewardedVideoToTheEnd();
 			Assert.Equal(BarInside, Scene.Player.transform.position);
 			Assert.False(Scene.Input.goToDanceBarButton.activeSelf);
 			Assert.Equal(1, PlayerPrefs.GetInt("EnteredDanceBar"));

@@ -672,7 +672,7 @@ public void GoToDanceBar()
         if (IronSource.Agent.isRewardedVideoAvailable())
         {
             IronSource.Agent.showRewardedVideo();
-            OnVideoAdFinished(0, RewardedVideoType.DanceBar);
+            StreamVideo.RewardWhenIronSourceVideoWatched(0, RewardedVideoType.DanceBar);
         }
     }
 }

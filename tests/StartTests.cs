@@ -46,7 +46,7 @@ namespace Tests
 			Save.leftVideosToSee = 2;
 			MainManager.MAIN_MANAGER.AddNewCash(1234);
 
-			GameScene.Build(SaveFolder);
+			GameScene.Build(SaveFolder.TrimEnd(Path.DirectorySeparatorChar));
 			Assert.Equal(1234, Save.actualTotalCash);
 			Assert.Equal(1, Save.listOfUnlockedWeapons[2]);
 			Assert.Equal(1, Save.listOfDoneMissions[1]);

@@ -148,7 +148,7 @@ namespace ZENVOVIK
 			string folderPath = Application.dataPath + "/GarteVia/"+baseName+"/Config/";
 			
 			string filePath = folderPath + configFileName;
-			filePath = Application.persistentDataPath + configFileName;
+			filePath = Application.persistentDataPath + "/" + configFileName;
 			
 			//Create file if not exists.
 			CreateFileIfNotExists(filePath);

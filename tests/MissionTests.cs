@@ -148,6 +148,19 @@ namespace Tests
 			Assert.Empty(Errors());
 		}
 
+		[Fact]
+		public void AFinishedMissionLeavesTheManagerToTheLinkedMissionItStarts()
+		{
+			GenericSimpleStoryMission linked = null;
+			scene = GameScene.Build(SaveFolder, s => s.Mission.linkedMission = linked = NewMission<GenericSimpleStoryMission>(2));
+			Begin(scene.Mission);
+			Seconds(0.1f);
+			Assert.True(Done(scene.Mission));
+			Assert.Same(linked, scene.Missions.actualEnabledMission);
+			Assert.True(linked.GetWeAreInsideAMission());
+			NoErrors();
+		}
+
 		// ------------------------------------------------------------------ the mission types
 
 		[Fact]
@@ -216,6 +229,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void BlastCarFailedByTheBlastersDeathShowsEveryCarAgainOnRetry()
+		{
+			GenericControllable c1 = null, c2 = null;
+			GenericBlastCar m = With<GenericBlastCar>((s, mi) =>
+			{
+				c1 = Make<GenericControllable>("Target1");
+				c2 = Make<GenericControllable>("Target2");
+				Set(mi, "m_BlastObjList", new List<GenericControllable> { c1, c2 });
+			});
+			Begin(m);
+			c1.DisableOnDamage();
+			c2.DisableOnDamage();
+			scene.PlayerPedestrian.Hit(scene.Player.transform.position, 5f, 1000f, false, false, false, false, "Heavy Weapon");
+			Seconds(0.1f);
+			Assert.False(Working(m) || Done(m));
+			scene.PlayerPedestrian.Respawn();
+			Begin(m);
+			Assert.True(c1.gameObject.activeSelf && c2.gameObject.activeSelf);
+			Assert.Equal("2 Car Remaining", Banner);
+			Seconds(0.1f);
+			Assert.False(Done(m));
+			NoErrors();
+		}
+
+		[Fact]
 		public void BuyWeaponFinishesOnThePurchaseSuccessOnlyWhileItIsTheActiveMission()
 		{
 			GenericBuyWeapon m = With<GenericBuyWeapon>((s, mi) => Set(mi, "m_MissionType", MissionType.PurchaseWeapon));
@@ -261,7 +299,7 @@ namespace Tests
 
 			Begin(m);
 			GetIn(scene.Car);
-			Seconds(2.5f);
+			Seconds(6.6f);
 			Assert.True(Done(m));
 			NoErrors();
 		}

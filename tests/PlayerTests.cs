@@ -201,6 +201,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AGrenadeLandingOnTwoThingsAtOnceExplodesOnce()
+		{
+			Unlock(1);
+			Scene.Ammo.grenade = 1;
+			Arm(1);
+			Press("Attack1Button");
+			Events.PerformAction((int)ActionType.ThrowGrenade);
+			GameObject thrown = Active("Grenade(Clone)");
+			Seconds(0.5f);
+			EngineHost.Send(thrown, "OnCollisionEnter", new Collision(Active("Ground").GetComponent<Collider>()));
+			EngineHost.Send(thrown, "OnCollisionEnter", new Collision(Scene.Car.GetComponent<Collider>()));
+			Assert.Single(Object.FindObjectsOfType<DisableObject>());
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
 		public void TheBazookaLaunchesItsMissileSpendingOneAndOpensTheCartWhenNoneIsLeft()
 		{
 			Unlock(2);
@@ -283,6 +299,20 @@ namespace Tests
 			Assert.Equal(Pedestrian.cAIState.killing, dancer.AIState);
 			EngineHost.Send(Child(dancer, "RightLeg").gameObject, "OnTriggerEnter", Player.GetComponent<Collider>());
 			Assert.True(Player.life < 100f);
+			Assert.Empty(Errors());
+		}
+
+		[Fact]
+		public void WalkingAwayFromTheDancerWithinTwoSecondsOfTheFingerLeavesHerInPeace()
+		{
+			Pedestrian dancer = AddPedestrian(Pedestrian.cVisualType.danceBarMale, new Vector3(0f, 0f, 1.5f));
+			StandBy(dancer);
+			Press("MiddleFinger");
+			Seconds(1f);
+			Player.transform.position = new Vector3(0f, 0f, -20f);
+			EngineHost.Send(Player.gameObject, "OnTriggerExit", dancer.GetComponent<Collider>());
+			Seconds(1.1f);
+			Assert.Equal(Pedestrian.cAIState.peace, dancer.AIState);
 			Assert.Empty(Errors());
 		}
 

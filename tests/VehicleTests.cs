@@ -184,6 +184,32 @@ namespace Tests
 			Assert.Empty(Errors());
 		}
 
+		[Fact]
+		public void TheFirstPersonCameraComesOutOfADoorlessCarWithThePlayer()
+		{
+			GenericVehicle car = null;
+			Add(() =>
+			{
+				car = Vehicle<GenericVehicle>("DoorlessCar", new Vector3(-5f, 0f, 0f), Type.car);
+				car.FrontalCameraTransform = Go("FrontalCamera", car.transform).transform;
+			});
+			MainDefines.FPS_CAMERA = true;
+			try
+			{
+				GetInOrOut(car);
+				Press("ChangeCamera");
+				Seconds(0.1f);
+				Assert.Same(car.FrontalCameraTransform, Scene.Camera.transform.parent);
+				Press(EnterOrExit);
+				Seconds(0.1f);
+				Assert.False(car.gameObject.activeSelf);
+				Assert.True(Scene.Camera.gameObject.activeInHierarchy);
+				Assert.Same(Scene.PlayerPedestrian.InteriorCameraTransform, Scene.Camera.transform.parent);
+			}
+			finally { MainDefines.FPS_CAMERA = false; }
+			Assert.Empty(Errors());
+		}
+
 		// ------------------------------------------------------------------ bicycle
 
 		[Fact]

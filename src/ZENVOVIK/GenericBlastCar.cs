@@ -41,16 +41,17 @@ namespace ZENVOVIK
 				m_MissionState = MissionState.OnMission;
 				break;
 			case MissionState.OnMission:
+				int remaining = 0;
 				for (int i = 0; i < m_BlastObjList.Count; i++) {
-					if (!m_BlastObjList [i].gameObject.activeSelf) {
-						m_BlastObjList.Remove (m_BlastObjList [i]);
+					if (m_BlastObjList [i].gameObject.activeSelf) {
+						remaining++;
 					}
 				}
 
-				if (m_BlastObjList.Count <= 0) {
+				if (remaining <= 0) {
 					m_MissionState = MissionState.Finish;
 				} else {
-					UIManager.Instance.Mission.ShowMissionInformation (m_BlastObjList.Count + m_InfoText);
+					UIManager.Instance.Mission.ShowMissionInformation (remaining + m_InfoText);
 				}
 				break;
 			case MissionState.Finish:

@@ -25,7 +25,7 @@ namespace ZENVOVIK
 
 		public override void Reset ()
 		{
-			counterBeforeRealFinish = 0;
+			counterBeforeRealFinish = 4.0f;
 			counterDriving = 0;
 			ownState = cOwnState.driving;
 		}

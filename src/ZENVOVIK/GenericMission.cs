@@ -273,7 +273,9 @@ namespace ZENVOVIK
                     missionState = MissionState.done;
                     break;
                 case MissionState.done:
-                    MissionManager.MISSION_MANAGER.actualEnabledMission = null;
+                    if (MissionManager.MISSION_MANAGER.actualEnabledMission == this) {
+                        MissionManager.MISSION_MANAGER.actualEnabledMission = null;
+                    }
                     break;
             }
         }

@@ -2,7 +2,8 @@
  * Fires a projectile that explodes on contact and also when m_DestroyTime runs out. Awake caches
  * the body and trail, and Shoot schedules the timed blast and the delayed collider. Both the
  * collision and the timer go through DisableWeapon, which spawns m_Explosion and calls
- * DisableOnDamage on every GenericControllable within m_ExplosionRadius.
+ * DisableOnDamage on every GenericControllable within m_ExplosionRadius. The first collision
+ * cancels the timed blast, and later collisions do nothing.
  */
 using UnityEngine;
 
@@ -41,6 +42,11 @@ namespace ZENVOVIK
 		
 		protected void OnCollisionEnter (Collision collision)
 		{
+			if (m_IsDisabled)
+			{
+				return;
+			}
+			CancelInvoke("DisableWeapon");
 			DisableWeapon();
 			m_IsDisabled = true;
 		}

@@ -29,11 +29,11 @@ namespace ZENVOVIK
 				if (!genericVehicleParent.TrafficContainer.GetStopped ()) {
 					if (updateCounter <= 0) {
 						updateCounter = 0.1f;
-						// Each step adds speed × direction × this frame's delta only; e.g. at 60
-						// fps with direction (1,0,0) the angle grows about 0.67 degrees per step.
-						actualRotation.x += speed * rotationDirection.x * Time.deltaTime;
-						actualRotation.y += speed * rotationDirection.y * Time.deltaTime;
-						actualRotation.z += speed * rotationDirection.z * Time.deltaTime;
+						// Each step adds speed × direction × the 0.1 s step; e.g. with direction
+						// (1,0,0) the angle grows 4 degrees per step.
+						actualRotation.x += speed * rotationDirection.x * updateCounter;
+						actualRotation.y += speed * rotationDirection.y * updateCounter;
+						actualRotation.z += speed * rotationDirection.z * updateCounter;
 						transform.localRotation = Quaternion.Euler (actualRotation);
 					}
 				}

@@ -149,6 +149,7 @@ namespace ZENVOVIK
                             lastRealVehicle.isPlayerSitting = false;
                             MainPedestrian.transform.SetParent(null);
                             mainCharacter = MainPedestrian;
+                            RaceCamera.transform.parent = null;
                             lastRealVehicle.gameObject.SetActive(false);
                         }
 

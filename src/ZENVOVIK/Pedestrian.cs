@@ -2686,6 +2686,10 @@ namespace ZENVOVIK
 
         private void ChangeAIState()
         {
+            if (m_AIPedestrian == null)
+            {
+                return;
+            }
             switch (m_AIPedestrian.visualType)
             {
                 case cVisualType.danceBarFemale:
@@ -2734,7 +2738,7 @@ namespace ZENVOVIK
                 {
                     m_AIPedestrian.actualAnimationName = "Dancing";
                     m_IsInteracting = false;
-                    interactionType = InteractionType.None;
+                    this.interactionType = InteractionType.None;
                 }
                 
             }

@@ -111,7 +111,7 @@ namespace ZENVOVIK
 					PedBase.gameObject.SetActive(MainManager.MAIN_MANAGER.mainCharacter.SpecialIndex == this.SpecialIndex);
 				}
 				
-				driveAllowed                                = (MainManager.MAIN_MANAGER.mainCharacter.gameObject == this.gameObject && Pedestrian.MAIN_PEDESTRIAN.GetAlive());
+				driveAllowed                                = (MainManager.MAIN_MANAGER.mainCharacter && MainManager.MAIN_MANAGER.mainCharacter.gameObject == this.gameObject && Pedestrian.MAIN_PEDESTRIAN.GetAlive());
 				
 				// buoyancy
 				float waveLevel = waterLevel + Mathf.PingPong(0.5f*Time.time,0.2f);

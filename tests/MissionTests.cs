@@ -204,7 +204,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void BlastCarCountsTheCarsLeftAndFinishesWhenAllAreBlasted()
+		public void BlastCarCountsTheCarsLeftShowsThemAllAgainAfterAFailAndFinishesWhenAllAreBlasted()
 		{
 			GenericControllable c1 = null, c2 = null;
 			GenericBlastCar m = With<GenericBlastCar>((s, mi) =>
@@ -219,26 +219,8 @@ namespace Tests
 			Begin(m);
 			Assert.True(c1.gameObject.activeSelf && c2.gameObject.activeSelf);
 			Assert.Equal("2 Car Remaining", Banner);
-			c1.DisableOnDamage();
-			EngineHost.RunFrame();
-			Assert.Equal("1 Car Remaining", Banner);
-			c2.DisableOnDamage();
-			Seconds(0.1f);
-			Assert.True(Done(m));
-			NoErrors();
-		}
 
-		[Fact]
-		public void BlastCarFailedByTheBlastersDeathShowsEveryCarAgainOnRetry()
-		{
-			GenericControllable c1 = null, c2 = null;
-			GenericBlastCar m = With<GenericBlastCar>((s, mi) =>
-			{
-				c1 = Make<GenericControllable>("Target1");
-				c2 = Make<GenericControllable>("Target2");
-				Set(mi, "m_BlastObjList", new List<GenericControllable> { c1, c2 });
-			});
-			Begin(m);
+			// The blaster dies with the last car: the mission fails, and the retry shows every car again.
 			c1.DisableOnDamage();
 			c2.DisableOnDamage();
 			scene.PlayerPedestrian.Hit(scene.Player.transform.position, 5f, 1000f, false, false, false, false, "Heavy Weapon");
@@ -248,8 +230,13 @@ namespace Tests
 			Begin(m);
 			Assert.True(c1.gameObject.activeSelf && c2.gameObject.activeSelf);
 			Assert.Equal("2 Car Remaining", Banner);
+
+			c1.DisableOnDamage();
+			EngineHost.RunFrame();
+			Assert.Equal("1 Car Remaining", Banner);
+			c2.DisableOnDamage();
 			Seconds(0.1f);
-			Assert.False(Done(m));
+			Assert.True(Done(m));
 			NoErrors();
 		}
 

@@ -287,9 +287,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AMiddleFingerMakesTheDancerInFrontFightTwoSecondsLaterAndHerKickHurts()
+		public void AMiddleFingerMakesTheDancerInFrontFightTwoSecondsLaterUnlessThePlayerWalksAwayAndHerKickHurts()
 		{
 			Pedestrian dancer = AddPedestrian(Pedestrian.cVisualType.danceBarMale, new Vector3(0f, 0f, 1.5f));
+			// Walking out of her area within the two seconds leaves her in peace.
+			StandBy(dancer);
+			Press("MiddleFinger");
+			Seconds(1f);
+			EngineHost.Send(Player.gameObject, "OnTriggerExit", dancer.GetComponent<Collider>());
+			Seconds(1.1f);
+			Assert.Equal(Pedestrian.cAIState.peace, dancer.AIState);
+			Assert.Empty(Errors());
+
 			StandBy(dancer);
 			Press("MiddleFinger");
 			Assert.True(Plays(PlayerAnimator, "FingerWithGun"));
@@ -299,20 +308,6 @@ namespace Tests
 			Assert.Equal(Pedestrian.cAIState.killing, dancer.AIState);
 			EngineHost.Send(Child(dancer, "RightLeg").gameObject, "OnTriggerEnter", Player.GetComponent<Collider>());
 			Assert.True(Player.life < 100f);
-			Assert.Empty(Errors());
-		}
-
-		[Fact]
-		public void WalkingAwayFromTheDancerWithinTwoSecondsOfTheFingerLeavesHerInPeace()
-		{
-			Pedestrian dancer = AddPedestrian(Pedestrian.cVisualType.danceBarMale, new Vector3(0f, 0f, 1.5f));
-			StandBy(dancer);
-			Press("MiddleFinger");
-			Seconds(1f);
-			Player.transform.position = new Vector3(0f, 0f, -20f);
-			EngineHost.Send(Player.gameObject, "OnTriggerExit", dancer.GetComponent<Collider>());
-			Seconds(1.1f);
-			Assert.Equal(Pedestrian.cAIState.peace, dancer.AIState);
 			Assert.Empty(Errors());
 		}
 

@@ -34,7 +34,7 @@ public class CarHealth : MonoBehaviour
     /// </summary>
     public void SetPlayerHealth(int healthStatus)
     {
-        currentHealth = 10 - healthStatus;
+        currentHealth = Constant.MAX_VEHICLE_DAMAGE - healthStatus;
         healthSlider.value = currentHealth;
         if (currentHealth <= 0)
         {
@@ -44,8 +44,8 @@ public class CarHealth : MonoBehaviour
 
     public void ResetHealthSlider()
     {
-        currentHealth = 10;
-        healthSlider.value = 10;
+        currentHealth = Constant.MAX_VEHICLE_DAMAGE;
+        healthSlider.value = Constant.MAX_VEHICLE_DAMAGE;
     }
 
     public void DisableCanvas()

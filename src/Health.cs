@@ -118,19 +118,19 @@ public class Health : MonoBehaviour
                     // 20 of the 100.
                     if(Pedestrian.MAIN_PEDESTRIAN.actionRun && (Pedestrian.MAIN_PEDESTRIAN.actionForward || Pedestrian.MAIN_PEDESTRIAN.actionBackward || Pedestrian.MAIN_PEDESTRIAN.actionLeft || Pedestrian.MAIN_PEDESTRIAN.actionRight))
                     {
-                        HealthDownRate = 2f;
+                        HealthDownRate = Meal.RunRate;
                     }
                     else if (Pedestrian.MAIN_PEDESTRIAN.actionForward || Pedestrian.MAIN_PEDESTRIAN.actionBackward || Pedestrian.MAIN_PEDESTRIAN.actionLeft || Pedestrian.MAIN_PEDESTRIAN.actionRight)
                     {
-                        HealthDownRate = 1f;
+                        HealthDownRate = Meal.WalkRate;
                     }
                     else if (MainManager.MAIN_MANAGER.lastRealVehicle != null)
                     {
-                        HealthDownRate = 0.5f;
+                        HealthDownRate = Meal.CarRate;
                     }
                     else
                     {
-                        HealthDownRate = 0.4f;
+                        HealthDownRate = Meal.IdealRate;
                     }                    
                 }
                 currentLife -= (Time.deltaTime * HealthDownRate) + this.damage;
@@ -220,34 +220,34 @@ public class Health : MonoBehaviour
         // buttons. An unknown name sets energy to 0 but leaves mealPrice from the previous pick.
         switch (mealType)
         {
-            case "FRENCH FRIES":
-                mealPrice = 100;
-                energy = 20;
+            case Meal.FRENCH_FRIES:
+                mealPrice = Meal.FRENCH_FRIES_MRP;
+                energy = Meal.FRENCH_FRIES_ENERGY;
                 mealIndex = 0;
                 break;
-            case "SANDWICH":
-                mealPrice = 250;
-                energy = 40;
+            case Meal.SANDWICH:
+                mealPrice = Meal.SANDWICH_MRP;
+                energy = Meal.SANDWICH_ENERGY;
                 mealIndex = 1;
                 break;
-            case "TOCO":
-                mealPrice = 500;
-                energy = 50;
+            case Meal.TOCO:
+                mealPrice = Meal.TOCO_MRP;
+                energy = Meal.TOCO_ENERGY;
                 mealIndex = 2;
                 break;
-            case "HOT DOG":
-                mealPrice = 750;
-                energy = 70;
+            case Meal.HOT_DOG:
+                mealPrice = Meal.HOT_DOG_MRP;
+                energy = Meal.HOT_DOG_ENERGY;
                 mealIndex = 3;
                 break;
-            case "BURGER":
-                mealPrice = 1000;
-                energy = 80;
+            case Meal.BURGER:
+                mealPrice = Meal.BURGER_MRP;
+                energy = Meal.BURGER_ENERGY;
                 mealIndex = 4;
                 break;
-            case "PIZZA":
-                mealPrice = 1500;
-                energy = 100;
+            case Meal.PIZZA:
+                mealPrice = Meal.PIZZA_MRP;
+                energy = Meal.PIZZA_ENERGY;
                 mealIndex = 5;
                 break;
             default:

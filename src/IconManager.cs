@@ -39,7 +39,7 @@ public class IconManager : MonoBehaviour {
 					// distance count.
 					Vector3 t_Vect = new Vector3 (m_MainChar.position.x, m_OriginalPosition [i].y, m_MainChar.position.z);
 					float t_Distance = Vector3.Distance (m_OriginalPosition [i], t_Vect);
-					if (t_Distance < 170) {
+					if (t_Distance < Constant.ICON_DISTANCE) {
 
 						if (i >= m_MissionIconStartIndex) {
 							m_Icons[i].localPosition = new Vector3 (0, m_Icons[i].localPosition.y, 0);
@@ -52,7 +52,7 @@ public class IconManager : MonoBehaviour {
 						Vector3 dir = (m_OriginalPosition [i] - t_Vect).normalized;
 						// An icon 300 units away is drawn 170 units from the player, in the
 						// direction of its real position.
-						Vector3 finalPos = m_MainChar.position + 170 * dir;
+						Vector3 finalPos = m_MainChar.position + Constant.ICON_DISTANCE * dir;
 						// The icon keeps its current height.
 						finalPos.y = m_Icons [i].position.y;
 						m_Icons [i].position = finalPos;

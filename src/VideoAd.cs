@@ -33,7 +33,7 @@ public class VideoAd : MonoBehaviour
 	{
 		if (IronSource.Agent.isRewardedVideoAvailable ()) {
 			IronSource.Agent.showRewardedVideo ();
-			StreamVideo.RewardWhenIronSourceVideoWatched(2000, RewardedVideoType.Money);
+			StreamVideo.RewardWhenIronSourceVideoWatched(VideoAdReward.video_Ad_Reward, RewardedVideoType.Money);
 		}
 	}
 

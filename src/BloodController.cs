@@ -15,7 +15,7 @@ public class BloodController : MonoBehaviour
     private void Awake()
     {
         m_CanvasGroup = GetComponent<CanvasGroup>();
-        m_Player = GameObject.FindGameObjectWithTag("Player").GetComponent<Pedestrian>();
+        m_Player = GameObject.FindGameObjectWithTag(Tag.PLAYER).GetComponent<Pedestrian>();
     }
 
     private void OnEnable()

@@ -117,7 +117,7 @@ public class CarMotor : MonoBehaviour
         }
         policeCarData.distanceToPlayer = Vector3.Distance(mainPlayer.position, transform.position);
 
-        if (MainManager.MAIN_MANAGER.mainCharacter.tag == "VehicleArea")
+        if (MainManager.MAIN_MANAGER.mainCharacter.tag == Tag.VEHICLE_AREA)
         {
             policeCarData.carSpeed = MainManager.MAIN_MANAGER.mainCharacter.GetComponent<Rigidbody>().velocity.magnitude;
         }
@@ -192,7 +192,7 @@ public class CarMotor : MonoBehaviour
 
     void OnCollisionEnter(Collision col)
     {
-        if (col.gameObject.tag == "Vehicle" || col.gameObject.tag== "VehicleArea")
+        if (col.gameObject.tag == Tag.VEHICLE || col.gameObject.tag== Tag.VEHICLE_AREA)
         {
             if (Time.time > nextDelay)
             {

@@ -55,7 +55,7 @@ public class DestroyRoadProps : MonoBehaviour
 
         // Any accepted hit clears the tag, so ObjectKiller's RoadProps check no longer matches
         // this prop.
-        gameObject.tag = "Untagged";
+        gameObject.tag = Tag.UNTAGGED;
     }
 
     #region Coroutine

@@ -157,7 +157,7 @@ public class EnemyController : MonoBehaviour {
 
     IEnumerator WaitAndDeactiveGameObject(float waitTime=1.0f)
     {
-        transform.tag = "Untagged";
+        transform.tag = Tag.UNTAGGED;
         alive = false;
         BasicFunctions.ActivateChildsRigidBody(transform);
         yield return new WaitForSeconds(waitTime);

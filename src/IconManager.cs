@@ -19,7 +19,7 @@ public class IconManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// A Player-tagged object must exist when Start runs.
-		m_MainChar = GameObject.FindGameObjectWithTag("Player").transform;
+		m_MainChar = GameObject.FindGameObjectWithTag(Tag.PLAYER).transform;
 		m_OriginalPosition = new Vector3[m_Icons.Length];
 		for (int i = 0; i < m_Icons.Length; i++) {
 			if (m_Icons [i] != null) {

@@ -9,6 +9,6 @@ public class Loading : MonoBehaviour {
 	
 
 	public void OnContinueClick() {
-		SceneManager.LoadScene ("_GBA");
+		SceneManager.LoadScene (Constant.GAME_SCENE);
 	}
 }

@@ -24,17 +24,17 @@ public class ObjectKiller : MonoBehaviour
         // also has Die called with this transform.
         if (transform.GetComponent<Rigidbody>().velocity.magnitude > 2f)
         {
-            if (col.collider.tag == "PoliceAI" || col.collider.tag == "PoliceCar")
+            if (col.collider.tag == Tag.POLICE_AI || col.collider.tag == Tag.POLICE_AI_CAR)
             {
                 UIManager.Instance.RecieveCash(500);
-                if (col.collider.tag == "PoliceAI")
+                if (col.collider.tag == Tag.POLICE_AI)
                 {
                     col.collider.GetComponent<EnemyController>().Die(transform);
                 }
             }
         }
 
-        if (col.collider.tag == "BuildingDestroy")
+        if (col.collider.tag == Tag.BUILDING_DESTROY)
         {
             Shake tempshake = null;
             if (col.collider.GetComponent<Shake>() == null)
@@ -46,7 +46,7 @@ public class ObjectKiller : MonoBehaviour
                 tempshake = col.collider.GetComponent<Shake>();
             }
 
-            if (col.collider.tag == "BuildingDestroy")
+            if (col.collider.tag == Tag.BUILDING_DESTROY)
             {
                 takeCollision = false;
                 StartCoroutine(waitForNextCollison(2f));
@@ -60,7 +60,7 @@ public class ObjectKiller : MonoBehaviour
             }
         }
 
-        if (col.collider.tag == "RoadProps")
+        if (col.collider.tag == Tag.ROAD_PROPS)
         {
             DestroyRoadProps tempRoad = null;
 

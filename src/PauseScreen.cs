@@ -47,7 +47,7 @@ public class PauseScreen : MonoBehaviour
     /// </summary>
     public void OnMainMenuClick()
     {
-        Application.LoadLevel("MainMenu");
+        Application.LoadLevel(Constant.MENU_SCENE);
     }
 
     public void OnRateUsClick()

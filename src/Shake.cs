@@ -48,7 +48,7 @@ public class Shake : MonoBehaviour
 		takeCollision = true;
 		currentStage = 0;
 		buildingCurrentHealth = (int)buildingHealth;
-		if (gameObject.tag == "BuildingDestroy") {
+		if (gameObject.tag == Tag.BUILDING_DESTROY) {
 			if (  transform.GetComponent<Renderer> ()!= null) {
 				buildingHeight = transform.GetComponent<Renderer> ().bounds.size.y;
 
@@ -93,7 +93,7 @@ public class Shake : MonoBehaviour
 	void Update()
 	{
 
-		if (startMovingDown && stage!=0 && gameObject.tag == "BuildingDestroy") {
+		if (startMovingDown && stage!=0 && gameObject.tag == Tag.BUILDING_DESTROY) {
 			// A fixed factor of 0.04 covers 4% of the remaining gap each frame, so the motion
 			// eases out and depends on frame rate. Arrival is declared within 0.1 units.
 			transform.position = Vector3.Lerp (transform.position, targetPos, fallspeed);

@@ -53,7 +53,7 @@ public class TimerBomb : MonoBehaviour
             // frame.
             if (placeBomb && (Physics.Raycast(m_RayTransform[i].position, m_RayTransform[i].forward, out hit)))
             {
-                if (hit.collider.CompareTag("Vehicle") || hit.collider.CompareTag("BlastObj"))
+                if (hit.collider.CompareTag(Tag.VEHICLE) || hit.collider.CompareTag(Tag.BLAST_OBJ))
                 {
                     m_CurrentTime = 0;
 					transform.position = hit.point;

@@ -64,7 +64,7 @@ public class UIManager : MonoBehaviour
     void Start()
     {
 
-        gos = GameObject.FindGameObjectsWithTag("BuildingDestroy");
+        gos = GameObject.FindGameObjectsWithTag(Tag.BUILDING_DESTROY);
         totalBuilding = 0;
 
         for (int i = 0; i < gos.Length; i++)

@@ -76,7 +76,7 @@ public class WeaponM : MonoBehaviour {
         if (bazooka <= 0)
         {
             ret = false;
-			showWeaponUI ("Bazooka");
+			showWeaponUI (WeaponWareHouse.BAZOOKA);
         }
         else
         {
@@ -95,7 +95,7 @@ public class WeaponM : MonoBehaviour {
         if (grenade <= 0)
         {
             ret = false;
-			showWeaponUI ("Grenade");
+			showWeaponUI (WeaponWareHouse.GRENADE);
         }
         else
         {
@@ -149,11 +149,11 @@ public class WeaponM : MonoBehaviour {
 	}
 
 	public void showWeaponUI(string weaponName){
-		if (weaponName == "Bazooka") {
+		if (weaponName == WeaponWareHouse.BAZOOKA) {
 			bazookaCartPanel.SetActive (true);
-		} else if (weaponName == "Grenade") {
+		} else if (weaponName == WeaponWareHouse.GRENADE) {
 			grenadeCartPanel.SetActive (true);
-		} else if (weaponName == "TimeBomb") {
+		} else if (weaponName == WeaponWareHouse.TIMEBOMB) {
 		
 		}
 	}
@@ -161,7 +161,7 @@ public class WeaponM : MonoBehaviour {
 	public void AmmoBuy()
 	{
 		// A null weaponType matches neither branch, so only the sound plays and the panels close.
-		if (weaponType == "Grenade") {
+		if (weaponType == WeaponWareHouse.GRENADE) {
 			// The balance is not checked again here, because the Get…Ammo call that opened the
 			// confirmation already did. For example, 1200 cash and a 500 pack of 5 leave 700 cash
 			// and add 5 grenades.
@@ -171,7 +171,7 @@ public class WeaponM : MonoBehaviour {
 			UIManager.Instance.UpdateCash ();
 			PlayerPrefs.SetInt ("grenade", grenade);
 			UIManager.Instance.updateWeaponCount (2);
-		} else if (weaponType == "Bazooka") {
+		} else if (weaponType == WeaponWareHouse.BAZOOKA) {
 			ZENVOVIK.ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash -= bazookaCartBttn [weaponIndex].m_CartPropertise.WeaponPrice;
 			bazooka += bazookaCartBttn [weaponIndex].m_CartPropertise.AmmoCount;
 			ZENVOVIK.ConfigSaver.CONFIG_SAVER.SaveConfig ();
@@ -197,7 +197,7 @@ public class WeaponM : MonoBehaviour {
 		// index must fall within grenadeCartBttn.
 		if (ZENVOVIK.ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash >= grenadeCartBttn [index].m_CartPropertise.WeaponPrice) {
 			weaponBuyConfermationPanel.SetActive (true);
-			weaponType = "Grenade";
+			weaponType = WeaponWareHouse.GRENADE;
 			weaponIndex = index;
 		} else if (IronSource.Agent.isRewardedVideoAvailable ()) {
 			videoAdPanel.SetActive (true);
@@ -212,7 +212,7 @@ public class WeaponM : MonoBehaviour {
 		ZENVOVIK.MainManager.MAIN_MANAGER.soundManager.clickSound ();
 		if (ZENVOVIK.ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash >= bazookaCartBttn [index].m_CartPropertise.WeaponPrice) {
 			weaponBuyConfermationPanel.SetActive (true);
-			weaponType = "Bazooka";
+			weaponType = WeaponWareHouse.BAZOOKA;
 			weaponIndex = index;
 		} else if (IronSource.Agent.isRewardedVideoAvailable ()) {
 			videoAdPanel.SetActive (true);

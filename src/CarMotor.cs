@@ -68,7 +68,7 @@ public class CarMotor : MonoBehaviour
     GameObject police;
 
     public NavMeshAgent agent;
-    float i;
+    float doorAngle;
     public PoliceCarData policeCarData = new PoliceCarData();
     [SerializeField] Transform carDoor;
     [SerializeField]
@@ -163,8 +163,8 @@ public class CarMotor : MonoBehaviour
         {
             if (carDoor.localEulerAngles.y < 90)
             {
-                i += 50.0f * Time.deltaTime;
-                carDoor.localEulerAngles = new Vector3(carDoor.localEulerAngles.x, i, carDoor.localEulerAngles.z);
+                doorAngle += 50.0f * Time.deltaTime;
+                carDoor.localEulerAngles = new Vector3(carDoor.localEulerAngles.x, doorAngle, carDoor.localEulerAngles.z);
             } if (carDoor.localEulerAngles.y > 90)
             {
                 openGate = false;

@@ -181,13 +181,13 @@ public class CrimeRate : MonoBehaviour
                         for (int i = policeAi.Count; i < PoliceNeeded[currentCrimeSlot]; i++)
                         {
                             // Spawn points are the children of this object's first child.
-                            Transform closestEnemy = GetClosestEnemy(transform.GetChild(0));
-                            if (closestEnemy == null)
+                            Transform closestSpawnPoint = GetClosestSpawnPoint(transform.GetChild(0));
+                            if (closestSpawnPoint == null)
                             {
                                 break;
                             }
                             currentPoliceNum++;
-                            GameObject tempPoliceCar = Instantiate(policeCarPrefab, closestEnemy.position + (closestEnemy.right * i), Quaternion.identity) as GameObject;
+                            GameObject tempPoliceCar = Instantiate(policeCarPrefab, closestSpawnPoint.position + (closestSpawnPoint.right * i), Quaternion.identity);
                             policeCar.Add(tempPoliceCar);
                             // The officer is the car prefab's third child; both the car and the
                             // officer get this CrimeRate to report back to.
@@ -211,19 +211,19 @@ public class CrimeRate : MonoBehaviour
     /// minDistToSpawn; comparisons use plain distances, and the result is null when no child is far
     /// enough.
     /// </summary>
-    private Transform GetClosestEnemy(Transform enemies)
+    private Transform GetClosestSpawnPoint(Transform spawnPoints)
     {
         Transform bestTarget = null;
-        float closestDistanceSqr = Mathf.Infinity;
+        float closestDistance = Mathf.Infinity;
         
-        foreach (Transform potentialTarget in enemies)
+        foreach (Transform potentialTarget in spawnPoints)
         {
-            float sqrDistanceToCenter = GetDistance(mainPlayer, potentialTarget);
-            if (sqrDistanceToCenter < closestDistanceSqr)
+            float distance = GetDistance(mainPlayer, potentialTarget);
+            if (distance < closestDistance)
             {
-                if (minDistToSpawn < sqrDistanceToCenter)
+                if (minDistToSpawn < distance)
                 {
-                    closestDistanceSqr = sqrDistanceToCenter;
+                    closestDistance = distance;
                     bestTarget = potentialTarget;
                 }
             }

@@ -10,7 +10,7 @@ public class DestroyRoadProps : MonoBehaviour
 {
     [SerializeField]
     private bool alive;
-    private int buildingCurrentHealth = 100;
+    private int currentHealth = 100;
     private bool takeCollision = true;
 
     void Start()
@@ -41,8 +41,8 @@ public class DestroyRoadProps : MonoBehaviour
         }
         // Damage 30 leaves 70 and pays 20 when freeCashGivers is set; reaching 0 pays 200, removes
         // the rigidbody and collider after 3 seconds and destroys the object 3 seconds later.
-        buildingCurrentHealth -= (int)damage;
-        if (buildingCurrentHealth <= 0)
+        currentHealth -= (int)damage;
+        if (currentHealth <= 0)
         {
             alive = false;
             StartCoroutine(destroyObject(3f));

@@ -46,33 +46,33 @@ public class MoveObject : WaypointProgressTracker
         if (Mathf.Clamp(progressNum, 0, circuit.Length) == targetWaypoint)
         {
             canMove = false;
-            police = Instantiate(policePrefab, transform.position + transform.right * 2, Quaternion.identity) as GameObject;
+            police = Instantiate(policePrefab, transform.position + transform.right * 2, Quaternion.identity);
             Debug.Log("Shooting Mode Is Ready");
         }
     }
 
     public void GetNearestWayPoint()
     {
-        GetClosestEnemy(circuit.Waypoints);
+        GetClosestWaypoint(circuit.Waypoints);
     }
 
-    Transform GetClosestEnemy(Transform[] enemies)
+    Transform GetClosestWaypoint(Transform[] waypoints)
     {
-        Transform tMin = null;
+        Transform closestWaypoint = null;
         float minDist = Mathf.Infinity;
         Vector3 currentPos = mainPlayer.position;
-        foreach (Transform t in enemies)
+        foreach (Transform waypoint in waypoints)
         {
-            float dist = Vector3.SqrMagnitude(t.position - currentPos);
+            float dist = Vector3.SqrMagnitude(waypoint.position - currentPos);
             if (dist < minDist)
             {
                 minDist = dist;
-                tMin = t;
+                closestWaypoint = waypoint;
             }
         }
-        targetWaypoint = tMin.GetSiblingIndex();
+        targetWaypoint = closestWaypoint.GetSiblingIndex();
         Debug.Log(targetWaypoint);
-        return tMin;
+        return closestWaypoint;
     }
 
 }

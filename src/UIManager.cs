@@ -15,7 +15,7 @@ public class UIManager : MonoBehaviour
     private Text m_WeaponCount, m_CityDistructionPer;
 
    public GameObject hintButton;
-    private float remainingBuilding = 0, totalBuilding = 100;
+    private float destroyedBuilding = 0, totalBuilding = 100;
 
 
     [SerializeField]
@@ -89,8 +89,8 @@ public class UIManager : MonoBehaviour
 
     public void BuildingDistructionStatus()
     {
-        remainingBuilding++;
-        m_CityDistructionPer.text = (int)((remainingBuilding / totalBuilding) * 100) + " % CITY DESTROYED";
+        destroyedBuilding++;
+        m_CityDistructionPer.text = (int)((destroyedBuilding / totalBuilding) * 100) + " % CITY DESTROYED";
     }
 
     public void ShowStamina(float currentStamina = 0)

@@ -226,7 +226,7 @@ public class CarMotor : MonoBehaviour
     public void BlastOff()
     {
         Debug.Log("Blast");
-        Transform destroyedCar = Instantiate<Transform>(m_DamagedVehicle, transform.position, transform.rotation);
+        Instantiate<Transform>(m_DamagedVehicle, transform.position, transform.rotation);
         Instantiate<Transform>(m_Explosion, transform.position, transform.rotation, this.transform);
         transform.GetChild(0).gameObject.SetActive(false);
 

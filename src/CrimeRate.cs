@@ -233,8 +233,7 @@ public class CrimeRate : MonoBehaviour
 
     private float GetDistance(Transform a, Transform b)
     {
-        float distToPlayer = Vector3.Distance(a.position, b.position);
-        return distToPlayer;
+        return Vector3.Distance(a.position, b.position);
     }
 
     /// <summary>

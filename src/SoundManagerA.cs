@@ -30,7 +30,7 @@ public class SoundManagerA: MonoBehaviour {
 		}
 		CarSource.clip = CarHitAudioClip [0];
 		// Integer Random.Range excludes its maximum, so pitch is 1 or 2 and volume is 0.5 to 0.9.
-		CarSource.pitch = (float)Random.Range (1, 3);
+		CarSource.pitch = Random.Range (1, 3);
 		CarSource.volume = (float)Random.Range (5,10)/10;
 		CarSource.Play ();
 	}

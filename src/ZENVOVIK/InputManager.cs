@@ -395,7 +395,7 @@ specialStoreInformationTextCounter -= Time.fixedDeltaTime;
    Debug.Log("StoreWatchOneVideoButton");
 
    ConfigSaver.CONFIG_SAVER.parameters.leftVideosToSee += 1;
-   ConfigSaver.CONFIG_SAVER.parameters.cashToGiveForEveryVideo = 2000;
+   ConfigSaver.CONFIG_SAVER.parameters.cashToGiveForEveryVideo = VideoAdReward.video_Ad_Reward;
 
   ConfigSaver.CONFIG_SAVER.SaveConfig();
 

@@ -113,9 +113,9 @@ namespace ZENVOVIK
                         }
                         if (forcedToOut)
                         {
-                            if (specialObjectIndicatorList[i].transform.position != 99999 * Vector3.one)
+                            if (specialObjectIndicatorList[i].transform.position != BasicDefines.TOO_FAR_POSITION)
                             {
-                                specialObjectIndicatorList[i].transform.position = 99999 * Vector3.one;
+                                specialObjectIndicatorList[i].transform.position = BasicDefines.TOO_FAR_POSITION;
                             }
                         }
                         else

@@ -268,7 +268,7 @@ namespace ZENVOVIK
 
         private void OnCollisionEnter(Collision col)
         {
-            if (col.gameObject.tag == "RoadProps")
+            if (col.gameObject.tag == Tag.ROAD_PROPS)
             {
                 MainManager.MAIN_MANAGER.soundManager.CarHit();
             }
@@ -281,7 +281,7 @@ namespace ZENVOVIK
             {
                 swimmingCounter = 0.1f;
             }
-            if (col.collider.CompareTag("Ground") && !weAreAI && m_IsSuicide && alive)
+            if (col.collider.CompareTag(Tag.GROUND) && !weAreAI && m_IsSuicide && alive)
             {
                 pedState = cPedState.idle;
                 if (Hit(transform.position, 5.0f, 1000, true, true, false, false, "Suicide"))
@@ -2347,7 +2347,7 @@ namespace ZENVOVIK
                 {
                     switch (hit.transform.tag)
                     {
-                        case "HumanArea":
+                        case Tag.HUMAN_AREA:
                             Pedestrian hitObject = hit.transform.GetComponent<Pedestrian>();
                             switch (hitObject.visualType)
                             {
@@ -2379,8 +2379,8 @@ namespace ZENVOVIK
                             }
                             m_IsInteractingWithHuman = true;
                             break;
-                        case "Vehicle":
-                        case "VehicleArea":
+                        case Tag.VEHICLE:
+                        case Tag.VEHICLE_AREA:
                             GenericVehicle vehicle = hit.transform.GetComponent<GenericVehicle>();
                             if (vehicle != null)
                             {
@@ -2409,7 +2409,7 @@ namespace ZENVOVIK
                             }
                             m_IsInteractingWithHuman = false;
                             break;
-                        case "BlastTrigger":
+                        case Tag.BLAST_TRIGGER:
                             InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.Blast, true);
                             if (m_AIPedestrian != null)
                             {
@@ -2418,7 +2418,7 @@ namespace ZENVOVIK
                             }
                             m_IsInteractingWithHuman = false;
                             break;
-                        case "Untagged":
+                        case Tag.UNTAGGED:
                             InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.None, false);
                             if (m_AIPedestrian != null)
                             {
@@ -2427,7 +2427,7 @@ namespace ZENVOVIK
                             }
                             m_IsInteractingWithHuman = false;
                             break;
-                        case "PoliceAI":
+                        case Tag.POLICE_AI:
                             InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.People, true);
                             InputManager.INPUT_MANAGER.ToggleSubInteractionButton(InteractionType.Dance, false);
                             break;
@@ -2454,13 +2454,13 @@ namespace ZENVOVIK
             {
                 switch (collider.tag)
                 {
-                    case "Purchase":
+                    case Tag.PURCHASE:
                         purchasingGun = true;
                         UIManager.Instance.ToggleScreen(ScreenType.GunStore, true);
                         UIManager.Instance.ToggleScreen(ScreenType.GameUI, false);
                         break;
-                    case "EnterBuilding":
-                    case "ExitBuilding":
+                    case Tag.ENTER_BUILDING:
+                    case Tag.EXIT_BUILDING:
                         PlayAudio(AudioType.TriggerEnter);
                         break;
                 }
@@ -2473,18 +2473,18 @@ namespace ZENVOVIK
             {
                 switch (collider.tag)
                 {
-                    case "HumanArea":
+                    case Tag.HUMAN_AREA:
                         m_InteractionRaycastDistance = 2.5f;
                         if (!m_IsInisdeInteractingArea)
                         {
                             m_IsInisdeInteractingArea = true;
                         }
                         break;
-                    case "VehicleArea":
+                    case Tag.VEHICLE_AREA:
                         m_InteractionRaycastDistance = 1.5f;
                         m_IsInisdeInteractingArea = true;
                         break;
-                    case "EnterBuilding":
+                    case Tag.ENTER_BUILDING:
                         if (m_EnterExitBuilding)
                         {
                             Building enterBuilding = collider.transform.parent.GetComponent<Building>();
@@ -2512,14 +2512,14 @@ namespace ZENVOVIK
                         }
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(collider.transform.parent.GetComponent<Building>().Type, true);
                         break;
-                    case "PoliceAI":
+                    case Tag.POLICE_AI:
                         m_InteractionRaycastDistance = 2.5f;
                         if (!m_IsInisdeInteractingArea)
                         {
                             m_IsInisdeInteractingArea = true;
                         }
                         break;
-                    case "ExitBuilding":
+                    case Tag.EXIT_BUILDING:
                         if (m_EnterExitBuilding)
                         {
                             UIManager.Instance.ToggleScreen(ScreenType.FadeBG, true);
@@ -2544,11 +2544,11 @@ namespace ZENVOVIK
                         }
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(collider.transform.parent.GetComponent<Building>().Type, true);
                         break;
-                    case "BlastTrigger":
+                    case Tag.BLAST_TRIGGER:
                         m_InteractionRaycastDistance = 1.5f;
                         m_IsInisdeInteractingArea = true;
                         break;
-                    case "Untagged":
+                    case Tag.UNTAGGED:
                         m_IsInisdeInteractingArea = false;
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.Vehicle, false);
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.People, false);
@@ -2568,7 +2568,7 @@ namespace ZENVOVIK
                 m_IsInisdeInteractingArea = false;
                 switch (collider.tag)
                 {
-                    case "HumanArea":
+                    case Tag.HUMAN_AREA:
                         if (m_AIPedestrian != null)
                         {
                             m_AIPedestrian.isPlayerNearBy = false;
@@ -2576,19 +2576,19 @@ namespace ZENVOVIK
                         }
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.People, false);
                         break;
-                    case "Vehicle":
-                    case "VehicleArea":
+                    case Tag.VEHICLE:
+                    case Tag.VEHICLE_AREA:
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.Vehicle, false);
                         break;
-                    case "EnterBuilding":
-                    case "ExitBuilding":
+                    case Tag.ENTER_BUILDING:
+                    case Tag.EXIT_BUILDING:
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.Building, false);
                         PlayAudio(AudioType.TriggerExit);
                         break;
-                    case "BlastTrigger":
+                    case Tag.BLAST_TRIGGER:
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.Blast, false);
                         break;
-                    case "Untagged":
+                    case Tag.UNTAGGED:
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.Vehicle, false);
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.People, false);
                         InputManager.INPUT_MANAGER.ToggleInteractionButton(InteractionButtonType.Building, false);
@@ -2617,7 +2617,7 @@ namespace ZENVOVIK
         {
             if (m_DanceBar == null)
             {
-                m_DanceBar = GameObject.FindGameObjectWithTag("DanceBar").GetComponent<Building>();
+                m_DanceBar = GameObject.FindGameObjectWithTag(Tag.DANCE_BAR).GetComponent<Building>();
             }
             EnterDanceBar();
         }
@@ -2760,7 +2760,7 @@ namespace ZENVOVIK
                 }
                 else if (Physics.Raycast(m_InteractionRaycast.position, -transform.up, out hit, 100f))
                 {
-                    if(! hit.collider.CompareTag("Ocean"))
+                    if(! hit.collider.CompareTag(Tag.OCEAN))
                     {
                         pedState = cPedState.falling;
                         m_IsGrounded = false;

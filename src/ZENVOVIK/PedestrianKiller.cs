@@ -117,7 +117,7 @@ public class PedestrianKiller : MonoBehaviour
 					// Police AI colliders get Die whether or not they also carry a Pedestrian.
 					if (handWeapon)
 					{
-						if (col.CompareTag("PoliceAI"))
+						if (col.CompareTag(Tag.POLICE_AI))
 						{
 							col.GetComponent<EnemyController>().Die(transform);
 						}

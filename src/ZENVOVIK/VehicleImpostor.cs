@@ -101,7 +101,7 @@ namespace ZENVOVIK
 		{
 			DoOnCollision(col);	
 			
-			if(col.collider.CompareTag("Vehicle"))
+			if(col.collider.CompareTag(Tag.VEHICLE))
 			{
 				// Sound shit
 				if(col.gameObject.GetComponent<Rigidbody>().velocity.sqrMagnitude > 5.0f)

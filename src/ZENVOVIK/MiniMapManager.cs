@@ -32,15 +32,15 @@ namespace ZENVOVIK
 
             indicatorsContainer = BasicFunctions.CreateContainerIfNotExists("_INDICATORS");
             MiniMapCamera = BasicFunctions.GetTransformInChildsByName(transform, "MiniMapCamera");
-            MiniMapFog = (GameObject)Instantiate(MiniMapFogPrefab);
+            MiniMapFog = Instantiate(MiniMapFogPrefab);
             MiniMapFog.transform.parent = indicatorsContainer.transform;
-            playerIndicator = (GameObject)Instantiate(MiniMapArrowPrefab);
+            playerIndicator = Instantiate(MiniMapArrowPrefab);
             playerIndicator.transform.parent = indicatorsContainer.transform;
         }
 
         public void AddSpecialCarIndicator(GenericObject carParent)
         {
-            GameObject miniMapSpecialCarIndicator = (GameObject)Instantiate(MiniMapCarPrefab);
+            GameObject miniMapSpecialCarIndicator = Instantiate(MiniMapCarPrefab);
             miniMapSpecialCarIndicator.transform.parent = indicatorsContainer.transform;
             miniMapSpecialCarIndicator.GetComponent<Renderer>().material.color = carParent.indicatorColor;
 
@@ -50,7 +50,7 @@ namespace ZENVOVIK
 
         public void AddSpecialPlayerIndicator(GenericObject playerParent)
         {
-            GameObject miniMapSpecialPlayerIndicator = (GameObject)Instantiate(MiniMapPlayerPrefab);
+            GameObject miniMapSpecialPlayerIndicator = Instantiate(MiniMapPlayerPrefab);
             miniMapSpecialPlayerIndicator.transform.parent = indicatorsContainer.transform;
             miniMapSpecialPlayerIndicator.GetComponent<Renderer>().material.color = playerParent.indicatorColor;
 
@@ -60,7 +60,7 @@ namespace ZENVOVIK
 
         public void AddSpecialPlaceIndicator(GenericObject placeParent)
         {
-            GameObject miniMapPlaceIndicator = (GameObject)Instantiate(MiniMapPlacePrefab);
+            GameObject miniMapPlaceIndicator = Instantiate(MiniMapPlacePrefab);
             miniMapPlaceIndicator.transform.parent = indicatorsContainer.transform;
             miniMapPlaceIndicator.GetComponent<Renderer>().material.color = placeParent.indicatorColor;
 
@@ -70,7 +70,7 @@ namespace ZENVOVIK
 
         public void AddSpecialBoughtIndicator(GenericObject boughtParent)
         {
-            GameObject miniMapBoughtIndicator = (GameObject)Instantiate(MiniMapBoughtPrefab);
+            GameObject miniMapBoughtIndicator = Instantiate(MiniMapBoughtPrefab);
             miniMapBoughtIndicator.transform.parent = indicatorsContainer.transform;
             miniMapBoughtIndicator.GetComponent<Renderer>().material.color = boughtParent.indicatorColor;
 

@@ -2113,7 +2113,7 @@ namespace ZENVOVIK
                         }
                         if (weAreAI)
                         {
-                            if ((bool)ManualWeaponMain)
+                            if (ManualWeaponMain)
                             {
                                 ManualWeaponMain.gameObject.SetActive(weaponState == cWeaponState.notArmed);
                                 if (attack && actualInteractiveAnimation == 0)
@@ -2134,7 +2134,7 @@ namespace ZENVOVIK
                                 ManualWeaponMain.gameObject.GetComponent<Collider>().enabled = attack;
                             }
 
-                            if ((bool)ManualWeaponSecondary)
+                            if (ManualWeaponSecondary)
                             {
                                 ManualWeaponSecondary.gameObject.SetActive(weaponState == cWeaponState.notArmed);
                                 if (attack && actualInteractiveAnimation == 1)
@@ -2155,7 +2155,7 @@ namespace ZENVOVIK
                                 ManualWeaponSecondary.gameObject.GetComponent<Collider>().enabled = attack;
                             }
 
-                            if ((bool)m_ManualRightLeg)
+                            if (m_ManualRightLeg)
                             {
                                 m_ManualRightLeg.gameObject.SetActive(weaponState == cWeaponState.notArmed);
                                 if (attack && actualInteractiveAnimation == 2)
@@ -2175,7 +2175,7 @@ namespace ZENVOVIK
 
                                 m_ManualRightLeg.gameObject.GetComponent<Collider>().enabled = attack;
                             }
-                        } else if ((bool)m_BaseBallBat)
+                        } else if (m_BaseBallBat)
                         {
                             if (attack && actualInteractiveAnimation == 0)
                             {
@@ -2243,7 +2243,6 @@ namespace ZENVOVIK
         {
             if(MainDefines.FPS_CAMERA && !weAreAI)
             {
-                AnimatorStateInfo stateInfo = mainAnimator.GetCurrentAnimatorStateInfo(0);
                 mainAnimator.speed = 0.1f;
                 if (Swimming)
                 {

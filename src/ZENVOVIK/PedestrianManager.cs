@@ -50,7 +50,7 @@ namespace ZENVOVIK
 			GameObject pedestrianContainer = BasicFunctions.CreateContainerIfNotExists ("_PEDESTRIANS");
 
 			for (int p = 0; p < pedestrianPrefabList.Count; p++) {
-				GameObject tempGO = Instantiate (pedestrianPrefabList [p].gameObject) as GameObject;
+				GameObject tempGO = Instantiate (pedestrianPrefabList [p].gameObject);
 				tempGO.transform.parent = pedestrianContainer.transform;
 				Pedestrian tempPed = tempGO.GetComponent<Pedestrian> ();
 				tempPed.Load (BasicDefines.TOO_FAR_POSITION);	

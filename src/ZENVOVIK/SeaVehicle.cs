@@ -82,7 +82,7 @@ namespace ZENVOVIK
 			{
 				// While driving, hitting anything without the marker component kills forward
 				// speed; marked ground keeps it.
-				SolidGroundForSeaVehicles solidCol = col.collider.GetComponent<SolidGroundForSeaVehicles>() as SolidGroundForSeaVehicles;
+				SolidGroundForSeaVehicles solidCol = col.collider.GetComponent<SolidGroundForSeaVehicles>();
 				
 				if (!solidCol)
 				{

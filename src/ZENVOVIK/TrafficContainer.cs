@@ -151,7 +151,7 @@ namespace ZENVOVIK
 			}
 			
 			//Separate spawners in loop
-			float autoSeparationDistance = (mainSplineFunction.TotalLength / (float)carSpawnerList.Count);
+			float autoSeparationDistance = (mainSplineFunction.TotalLength / carSpawnerList.Count);
 			for (int i = 0; i < trafficCarList.Count; i++)
 			{
 				trafficCarList[i].SplineCounter = (autoSeparationDistance * i);

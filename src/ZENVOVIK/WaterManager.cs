@@ -26,7 +26,7 @@ namespace ZENVOVIK
 			int extent = tileNumber / 2;
 			for (int i = -extent; i < extent; i++) {
 				for (int j = -extent; j < extent; j++) {
-					GameObject instance = Instantiate (waterTile) as GameObject;
+					GameObject instance = Instantiate (waterTile);
 					instance.transform.localPosition = new Vector3 (2500*i, 0, 2500*j);
 					instance.transform.localScale = new Vector3 (50, 1, 25);
 					// Parenting after placement keeps the position set above; Update then shifts

@@ -47,7 +47,7 @@ namespace ZENVOVIK
 		void CreateShootLights ()
 		{
 			for (int s = 0; s < 9; s++) {
-				GameObject tempGO = Instantiate (shootLightPrefab) as GameObject;
+				GameObject tempGO = Instantiate (shootLightPrefab);
 				tempGO.gameObject.SetActive (false);
 				shootLightList.Add (tempGO);
 				shootLightCounterList.Add (0);
@@ -68,7 +68,7 @@ namespace ZENVOVIK
 		void CreateBazookaMissiles ()
 		{
 			GameObject tempContainer = GameObject.Find ("PHY_BULLETS");
-			m_BazookaMissile = Instantiate (bazookaMissile) as BazookaMissile;
+			m_BazookaMissile = Instantiate (bazookaMissile);
 			m_BazookaMissile.transform.parent = tempContainer.transform;
 			m_BazookaMissile.gameObject.SetActive (false);
 		}

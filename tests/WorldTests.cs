@@ -609,7 +609,7 @@ namespace Tests
 			Near(worldPosition, t.position);
 
 			TrailRenderer trail = Make<TrailRenderer>("Trail");
-			trail.ResetMissingScriptsFinderVariables(Scene.UI);
+			trail.ClearTrail(Scene.UI);
 			Assert.Equal(0f, trail.time);
 			EngineHost.RunFrame();
 			Assert.Equal(5f, trail.time);

@@ -32,8 +32,8 @@ namespace ZENVOVIK
 
 			PlayerPrefs.SetInt("Player", 0);
 			int arrayID = PlayerPrefs.GetInt("Player");
-			Pedestrian temp =  Instantiate(m_PlayerPed[arrayID],m_PlayerSpawnPoint.position, m_PlayerSpawnPoint.rotation) as Pedestrian;
-			temp.transform.name = "MainPedestrian";
+			Pedestrian mainPedestrian =  Instantiate(m_PlayerPed[arrayID],m_PlayerSpawnPoint.position, m_PlayerSpawnPoint.rotation);
+			mainPedestrian.transform.name = "MainPedestrian";
 		}
 
 		// Use this for initialization

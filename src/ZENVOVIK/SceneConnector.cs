@@ -58,7 +58,7 @@ namespace ZENVOVIK
 			GoToLevel (1, 2.0f);
 		}
 
-		public void GoToLevel (int l, float loadingTime)
+		public void GoToLevel (int level, float loadingTime)
 		{
 			counterBeforeRemovingLoadingScreen = loadingTime;
 			if (counterBeforeRemovingLoadingScreen > 0) {
@@ -68,7 +68,7 @@ namespace ZENVOVIK
 			}
 
 			previousLevel = actualLevel;
-			actualLevel = l;
+			actualLevel = level;
 			counterBeforeLoad = 4;
 			SceneConnector.PAUSE_MODE = false;
 			SceneConnector.SPECIAL_PAUSE = false;

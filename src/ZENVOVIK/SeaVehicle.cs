@@ -31,7 +31,7 @@ namespace ZENVOVIK
 		/// Seconds of ocean contact left: refreshed to 0.5 on each Ocean trigger stay and lowered
 		/// by the step time in FixedUpdate, so steering survives brief gaps in contact.
 		/// </summary>
-		private float weAreOnOcean;
+		private float oceanContactTimeLeft;
 		private AudioSource actualAudio;
 		private bool driveAllowed;
 		
@@ -72,7 +72,7 @@ namespace ZENVOVIK
 		{
 			if (col.name == "Ocean")
 			{
-				weAreOnOcean = 0.5f;
+				oceanContactTimeLeft = 0.5f;
 			}
 		}
 		
@@ -135,7 +135,7 @@ namespace ZENVOVIK
 					}
 				}
 				
-				if (weAreOnOcean > 0.0f)
+				if (oceanContactTimeLeft > 0.0f)
 				{
 					// On open water, pitch and roll are frozen so only yaw changes; elsewhere all
 					// rotation is free.
@@ -146,7 +146,7 @@ namespace ZENVOVIK
 					mainRigidbody.constraints = RigidbodyConstraints.None;
 				}
 				
-				if (driveAllowed && weAreOnOcean > 0.0f)
+				if (driveAllowed && oceanContactTimeLeft > 0.0f)
 				{		
 					goForward     = CrossPlatformInputManager.GetButton("WaterUp") || goForward;
 					goBack        = CrossPlatformInputManager.GetButton("WaterBack") || goBack;
@@ -245,7 +245,7 @@ namespace ZENVOVIK
 			
 			// Counts the ocean timer down; it keeps falling below zero until the next Ocean stay
 			// refreshes it.
-			weAreOnOcean -= Time.deltaTime;
+			oceanContactTimeLeft -= Time.deltaTime;
 		}
 	}
 }

@@ -261,13 +261,13 @@ namespace ZENVOVIK
 							{
 								Vector3 realNewForward = (actualGenericCar.RealPosition - actualGenericCar.PreviousPosition);
 								realNewForward.Normalize();
-								Quaternion a = Quaternion.LookRotation(realNewForward);
-								actualGenericCar.gameObject.transform.rotation = Quaternion.Slerp(actualGenericCar.gameObject.transform.rotation, a, 20 * Time.deltaTime); 
+								Quaternion targetRotation = Quaternion.LookRotation(realNewForward);
+								actualGenericCar.gameObject.transform.rotation = Quaternion.Slerp(actualGenericCar.gameObject.transform.rotation, targetRotation, 20 * Time.deltaTime); 
 							}
 							else
 							{
-								Quaternion c = Quaternion.LookRotation (-newForward, actualGenericCar.LastFloorNormal);
-								actualGenericCar.gameObject.transform.rotation = Quaternion.Slerp (actualGenericCar.gameObject.transform.rotation, c, Time.deltaTime * rotationSpeed);
+								Quaternion targetRotation = Quaternion.LookRotation (-newForward, actualGenericCar.LastFloorNormal);
+								actualGenericCar.gameObject.transform.rotation = Quaternion.Slerp (actualGenericCar.gameObject.transform.rotation, targetRotation, Time.deltaTime * rotationSpeed);
 							}
 						}
 					}	

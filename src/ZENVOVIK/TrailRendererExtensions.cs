@@ -9,14 +9,14 @@ namespace ZENVOVIK
 {
 	public static class TrailRendererExtensions
 	{
-		public static void ResetMissingScriptsFinderVariables(
+		public static void ClearTrail(
 			this TrailRenderer trail, MonoBehaviour instance)
 		{
-			instance.StartCoroutine(ResetMissingScriptsFinderVariablesTrail(
+			instance.StartCoroutine(ClearTrailRoutine(
 				trail));
 		}
 
-		private static IEnumerator ResetMissingScriptsFinderVariablesTrail(
+		private static IEnumerator ClearTrailRoutine(
 			TrailRenderer trail)
 		{
 			var trailTime = trail.time;

@@ -94,10 +94,10 @@ namespace ZENVOVIK
 
 		void OnCollisionEnter(Collision col)
 		{
-			if (!col.collider.CompareTag ("Player")) {
+			if (!col.collider.CompareTag (Tag.PLAYER)) {
 				// Climbing into anything but the player, or touching an Ocean-tagged collider at
 				// any speed, spawns an explosion and disables the vehicle.
-				if (upwardVelocity > 0 || col.collider.CompareTag("Ocean")) {
+				if (upwardVelocity > 0 || col.collider.CompareTag(Tag.OCEAN)) {
 					m_Explosion.Spawn (transform.position);
 					DisableOnDamage ();
 				}

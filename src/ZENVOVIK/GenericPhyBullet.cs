@@ -155,7 +155,7 @@ namespace ZENVOVIK
 				return;
 			}
 
-			if (col.CompareTag("BuildingDestroy"))
+			if (col.CompareTag(Tag.BUILDING_DESTROY))
 			{
 				Shake shake = col.GetComponent<Shake>();
 				if (!shake && col.transform.parent)
@@ -167,7 +167,7 @@ namespace ZENVOVIK
 					shake.hitByBullet(Mathf.RoundToInt(m_Damage));
 				}
 			}
-			else if (col.CompareTag("PoliceAI"))
+			else if (col.CompareTag(Tag.POLICE_AI))
 			{
 				EnemyController officer = col.GetComponent<EnemyController>();
 				if (!officer && col.transform.parent)

@@ -259,13 +259,9 @@ namespace ZENVOVIK
 						} else if (lateralRotation < 0) {
 							lateralRotation = 360;
 						}
-						Vector3 velocity = rigidBody.velocity;
-
 						// The velocity is replaced rather than added to, so gravity and collision
 						// impulses do not build up while piloted.
-						velocity = forwardVelocity * transform.forward + upwardVelocity * Vector3.up;
-
-						rigidBody.velocity = velocity;
+						rigidBody.velocity = forwardVelocity * transform.forward + upwardVelocity * Vector3.up;
 
 						// Rebuilding the rotation from the start rotation plus a world yaw on
 						// every step discards any pitch or roll the physics introduced.

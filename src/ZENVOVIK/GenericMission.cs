@@ -145,7 +145,7 @@ namespace ZENVOVIK
         public virtual void Reset() {
         }
         public void LoadIndicator(GameObject indicatorPrefab) {
-            indicator = (GameObject)Instantiate(indicatorPrefab);
+            indicator = Instantiate(indicatorPrefab);
             GameObject container = BasicFunctions.CreateContainerIfNotExists("_MISSIONS_INDICATORS");
             indicator.transform.parent = container.transform;
             TextMesh textMesh = indicator.GetComponent<TextMesh>();

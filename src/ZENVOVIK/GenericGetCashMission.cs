@@ -51,14 +51,14 @@ namespace ZENVOVIK
 				}
 				counterBeforeShowAMessageAboutVideos -= Time.deltaTime;
 
-				float actualCounter = (totalCashTarget - ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash);
-				if (actualCounter <= 0) {
-					actualCounter = 0;
+				float cashLeft = (totalCashTarget - ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash);
+				if (cashLeft <= 0) {
+					cashLeft = 0;
 				}
 
-				if (actualCounter > 0) {
+				if (cashLeft > 0) {
 
-					UIManager.Instance.Mission.ShowMissionInformation (actualCounter + "$ left!");
+					UIManager.Instance.Mission.ShowMissionInformation (cashLeft + "$ left!");
 				} else {
 					ownState = cOwnState.finishing;
 				}

@@ -190,16 +190,16 @@ namespace ZENVOVIK
                             MissionBase.gameObject.SetActive(true);
                             if (indicator && MainManager.MAIN_MANAGER) {
                                 Transform mainCharacterTr = MainManager.MAIN_MANAGER.mainCharacter.transform;
-                                Vector3 posIndicator = mainCharacterTr.position;
-                                posIndicator.y = transform.position.y;
-                                if (Vector3.Distance(transform.position, posIndicator) < 170.0f) {
+                                Vector3 mainCharacterPosition = mainCharacterTr.position;
+                                mainCharacterPosition.y = transform.position.y;
+                                if (Vector3.Distance(transform.position, mainCharacterPosition) < Constant.ICON_DISTANCE) {
                                     Vector3 finalPos = transform.position;
                                     finalPos.y = indicator.transform.position.y;
                                     indicator.transform.position = finalPos;
                                 }
                                 else {
                                     Vector3 dir = (transform.position - mainCharacterTr.position).normalized;
-                                    Vector3 finalPos = mainCharacterTr.position + 170.0f * dir;
+                                    Vector3 finalPos = mainCharacterTr.position + Constant.ICON_DISTANCE * dir;
                                     finalPos.y = indicator.transform.position.y;
                                     indicator.transform.position = finalPos;
                                 }

@@ -69,8 +69,8 @@ namespace ZENVOVIK
                     }
                     break;
                 case cOwnState.runFromTheCar:
-                    float distanceToStarting = Vector3.Distance(MainManager.MAIN_MANAGER.mainCharacter.transform.position, vehicleLeavePosition);
-                    if(distanceToStarting > 100.0f) {
+                    float distanceFromLeavePosition = Vector3.Distance(MainManager.MAIN_MANAGER.mainCharacter.transform.position, vehicleLeavePosition);
+                    if(distanceFromLeavePosition > 100.0f) {
                         vehicleToStole.IndicatorForcedToDisable = true;
                         vehicleToStole.IndicatorForcedToEnable = false;
                         vehicleToStole.gameObject.SetActive(false);
